@@ -240,7 +240,7 @@ public class FreeTalkBgChangeController : MonoBehaviour
         Color nameAndTimeColor = new Color(0.4f, 0.4f, 0.4f, 1f);
         Color normalColor = new Color(1f, 1f, 1f, 1f);
 
-        List<GameObject> objs = GetAllChildObjects.GetAll(FreeTalkScrollContents);
+        List<GameObject> objs = GetAllChildren.GetAll(FreeTalkScrollContents);
 
         for (int i = 0; i < objs.Count; i++)
         {
@@ -270,7 +270,7 @@ public class FreeTalkBgChangeController : MonoBehaviour
         Color nameAndTimeColor = new Color(0.4f, 0.4f, 0.4f, 1f);
         Color normalColor = new Color(1f, 1f, 1f, 1f);
 
-        List<GameObject> objs = GetAllChildObjects.GetAll(FreeTalkScrollContents);
+        List<GameObject> objs = GetAllChildren.GetAll(FreeTalkScrollContents);
 
         for (int i = 0; i < objs.Count; i++)
         {

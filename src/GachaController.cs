@@ -590,7 +590,7 @@ public class GachaController : MonoBehaviour
 		}else if(flagGachaType == IS_FIVE){
 			//FiveItemList配下のオブジェクトを取得
 			string allKind = string.Empty;
-			List<GameObject> Gmlist = GetAllChildObjects.GetAll(FiveItemList);
+			List<GameObject> Gmlist = GetAllChildren.GetAll(FiveItemList);
 			// Iterates over FiveItemList's children, so drewItems and DrewSprites must hold at
 			// least as many entries as there are child slots.
 			for (int fcnt = 0; fcnt < Gmlist.Count; fcnt++) {
@@ -695,7 +695,7 @@ public class GachaController : MonoBehaviour
 			FiveResultPopup.SetActive(true);
 			// Clears the appended text for the next five-draw result.
 			FiveItemGetText.text = string.Empty;
-			List<GameObject> Gmlist = GetAllChildObjects.GetAll(FiveItemList);
+			List<GameObject> Gmlist = GetAllChildren.GetAll(FiveItemList);
 			for (int cnt = 0; cnt < Gmlist.Count; cnt++) {
 				Gmlist [cnt].gameObject.transform.GetComponent<Image> ().sprite = Transparent;
 			}

@@ -604,7 +604,7 @@ public class LimitedGachaController : MonoBehaviour {
 			FabricUtil.OnDrawGachaOne();
 		} else if (flagGachaType == IS_FIVE) {
 			string resultItemKindStr = string.Empty;
-			var childList = GetAllChildObjects.GetAll(FiveItemList);
+			var childList = GetAllChildren.GetAll(FiveItemList);
 			for (int i = 0; i < childList.Count; i++) {
 				// This local cnt shadows the sample counter field.
 				int cnt = i;
@@ -726,7 +726,7 @@ public class LimitedGachaController : MonoBehaviour {
 			// FiveItemGetText is appended to in showResultPopup, so it must be cleared here before
 			// the next five-draw.
 			FiveItemGetText.text = string.Empty;
-			var childList = GetAllChildObjects.GetAll(FiveItemList);
+			var childList = GetAllChildren.GetAll(FiveItemList);
 			for (int i = 0; i < childList.Count; i++) {
 				int cnt = i;
 				childList[cnt].gameObject.transform.GetComponent<Image>().sprite = Transparent;

@@ -315,7 +315,7 @@ public class SpecialSalePopupContoroller : MonoBehaviour
 
         // The loop runs once per child of FiveItemList, not once per drawn item. drewItems and
         // DrewSprites must hold at least that many entries.
-        var TApiGetItemImageIds = GetAllChildObjects.GetAll(FiveItemList);
+        var TApiGetItemImageIds = GetAllChildren.GetAll(FiveItemList);
         for (int i = 0; i < TApiGetItemImageIds.Count; i++)
         {
             int index = i;

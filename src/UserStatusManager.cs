@@ -142,7 +142,7 @@ public class UserStatusManager : SingletonMonoBehaviour<UserStatusManager> {
 		Status.t_beginner_mission = t_beginner_mission_;
 	}
 
-	public void SetBadges(Badges _badges) {
+	public void SetBadges(Badge _badges) {
 	}
 
 	/// <summary>

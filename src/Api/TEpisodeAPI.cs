@@ -51,7 +51,7 @@ namespace Api {
 				/// JSON shape of the read reply. Field names must match the server keys exactly for
 				/// JsonMapper to fill them.
 				/// </summary>
-				private class ReadedData{
+				public class ReadedData{
 						public TUser[] t_user;
 						public UserStatus user_status;
 						public EpisodeTalkGroup[] push_story_talk_data;

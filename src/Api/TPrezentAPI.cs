@@ -75,7 +75,7 @@ namespace Api
 					Debug.Log(www.text);
 					Debug.Log(www.url);
 
-					ReceivePresent receivePresent = JsonMapper.ToObject<ReceivePresent>(www.text);
+					TEpisodeAPI.ReadedData receivePresent = JsonMapper.ToObject<TEpisodeAPI.ReadedData>(www.text);
 					// Assumes the reply holds at least one t_user row; an empty array throws
 					// before the callback runs.
 					SingletonMonoBehaviour<Me>.Instance.setByTable(receivePresent.t_user[0]);

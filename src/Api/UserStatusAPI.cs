@@ -207,7 +207,7 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				Badges badges = JsonMapper.ToObject<Badges>(www.text);
+				Badge badges = JsonMapper.ToObject<Badge>(www.text);
 				UserStatusManager.Instance.SetBadges (badges);
 				callback(true);
 			} else {
@@ -270,7 +270,7 @@ namespace Api
 		//ガオトーク押し出し用
 		private class FirstGaoTalk
 		{
-			public Badges badges;
+			public Badge badges;
 			public EpisodeTalkGroup[] push_story_talk_data;
 		}
 

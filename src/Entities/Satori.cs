@@ -1,0 +1,7 @@
+/// <summary>
+/// One line of a Satori message.
+/// </summary>
+public class Satori
+{
+	public string message;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A card skill; no field is read by the client.
+/// </summary>
+public class TCardSkillMaster
+{
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Switches the talk scene's lists: the group list, the story talk list and the event list.
+/// </summary>
+public class TalkController : SingletonMonoBehaviour<TalkController> {
+
+	/// <summary>
+	/// Set when the free talk is opened from the event map, so closing it goes back there.
+	/// </summary>
+	public static bool FromEventMapToFreeTalk = false;
+
+	/// <summary>
+	/// Set when the talk scene is opened from a push notification.
+	/// </summary>
+	public static bool fromPush = false;
+
+	public GameObject GroupList;
+	public GameObject StoryTalkList;
+	public GameObject EventList;
+
+	public void ShowStoryTalkList() {
+		StoryTalkList.SetActive(true);
+	}
+
+	public void ShowEventList() {
+		EventList.SetActive(true);
+	}
+
+	public void HideGroupList() {
+		GroupList.SetActive(false);
+	}
+}

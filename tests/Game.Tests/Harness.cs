@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// One run of the game: a fresh data folder, the server stand-in on a free loopback port, the scene table
+	/// of play, and the engine stand-in reset. Disposed at the end of each test.
+	/// </summary>
+	public class Harness : IDisposable
+	{
+		public readonly GameServer.Server Server;
+		public readonly string DataPath;
+
+		public Harness()
+		{
+			Player.Reset();
+			DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(DataPath);
+			Application.persistentDataPath = DataPath;
+			Server = GameServer.Server.Start(0);
+			Environment.SetEnvironmentVariable("GAME_SERVER", Server.BaseUrl);
+			Play.Scenes.Register();
+		}
+
+		/// <summary>Loads the scene and runs frames until the condition holds; fails past the frame limit.</summary>
+		public void Load(string scene, Func<bool> until = null, int maxFrames = 600)
+		{
+			Player.LoadScene(scene);
+			Run(until ?? (() => true), maxFrames);
+		}
+
+		public void Run(Func<bool> until, int maxFrames = 600)
+		{
+			Assert.True(Player.RunUntil(until, maxFrames), "condition not met; scene " + Player.ActiveScene + "\n" + Player.Dump());
+		}
+
+		public object Call(string target, params string[] args)
+		{
+			object result = Play.Program.Call(target, args);
+			Player.Step(1);
+			return result;
+		}
+
+		public bool Sent(string endpoint, string field = null, string value = null)
+		{
+			lock (Server.Log)
+			{
+				return Server.Log.Any(r => r.Path.EndsWith("/" + endpoint) && (field == null ||
+					(r.Fields.ContainsKey(field) && (value == null || r.Fields[field] == value))));
+			}
+		}
+
+		public void Dispose()
+		{
+			Player.Reset();
+			Server.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER", null);
+			try { Directory.Delete(DataPath, true); } catch (IOException) { }
+		}
+	}
+}
