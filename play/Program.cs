@@ -65,6 +65,10 @@ namespace Play
 			case "set":
 				Set(parts[1], parts.Length > 2 ? parts[2] : "");
 				break;
+			case "touch":
+				Player.Touch();
+				Player.Step(1);
+				break;
 			default:
 				Console.WriteLine("unknown command: " + parts[0]);
 				break;
@@ -86,7 +90,7 @@ namespace Play
 			return result;
 		}
 
-		/// <summary>Types into an InputField or sets a Text, found as a component type or a GameObject name.</summary>
+		/// <summary>Types into an InputField (or the one on a GameObject field), sets a Text or moves a Slider, found as a component type or a GameObject name.</summary>
 		public static void Set(string target, string text)
 		{
 			int dot = target.LastIndexOf('.');
@@ -98,6 +102,12 @@ namespace Play
 				FieldInfo info = component.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 				if (info == null) throw new MissingFieldException(target);
 				value = info.GetValue(component);
+				if (value is GameObject) value = ((GameObject)value).GetComponent<UnityEngine.UI.InputField>();
+				if (value is UnityEngine.UI.Slider)
+				{
+					((UnityEngine.UI.Slider)value).value = float.Parse(text, CultureInfo.InvariantCulture);
+					return;
+				}
 				if (!(value is UnityEngine.UI.InputField) && !(value is UnityEngine.UI.Text))
 				{
 					info.SetValue(component, Convert(text, info.FieldType));
@@ -115,7 +125,7 @@ namespace Play
 
 		static Component FindOrNull(string typeName)
 		{
-			Type type = typeof(SplashSceneController).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes())
+			Type type = typeof(SplashSceneController).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()).Concat(typeof(UniWebView).Assembly.GetTypes())
 				.FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
 			if (type == null) return null;
 			return (Component)UnityEngine.Object.FindObjectOfType(type);

@@ -14,15 +14,182 @@ namespace Play
 			Player.RegisterScene("Splash", typeof(SplashSceneController), typeof(Me), typeof(DataManeger), typeof(PopupManager),
 				typeof(UserStatusManager), typeof(VoicePlayer), typeof(SoundEffectPlayer), typeof(NativeReciver),
 				typeof(LoadingManager), typeof(CommonPopupManager), typeof(BgmPlayer), typeof(GameManager));
-			Player.RegisterScene("Top", typeof(TopSceneController), typeof(TopButtonController));
+			Player.RegisterScene("Top", typeof(TopSceneController), typeof(TopButtonController), typeof(NameSettingPopupController));
+			// The title's takeover popup (closed) holds its controller; the shared profile popup holds the favourite-colour card.
+			Player.RegisterField(typeof(TopSceneController), "RestorePopup", false, typeof(RestorePopup));
+			Player.RegisterField(typeof(CommonPopupManager), "ProfileSettingPopupObj", false, typeof(ProfileSettingPopup), typeof(FavColorArea));
+			// The menu's shared popups (closed) hold their controllers: news, the web page, settings, help and the other page.
+			Player.RegisterField(typeof(CommonPopupManager), "InformationPopupObj", false, typeof(InformationPopup));
+			Player.RegisterField(typeof(CommonPopupManager), "WebInformationPopupObj", false, typeof(WebInformationPopup));
+			Player.RegisterField(typeof(CommonPopupManager), "SettingPopupObj", false, typeof(SettingPopup));
+			Player.RegisterField(typeof(CommonPopupManager), "HelpPopupObj", false, typeof(HelpPopup));
+			Player.RegisterField(typeof(CommonPopupManager), "OtherPopupObj", false, typeof(OtherPopup));
+			Player.RegisterField(typeof(OtherPopup), "BLACK", false);
+			Player.RegisterField(typeof(InformationPopup), "InfomationDetailPopup", false);
+			Player.RegisterField(typeof(HelpPopup), "HelpDetailPopup", false);
+			// The shared canvas also holds the input manager (whose object bears the tap effect), living on with it through the scenes.
+			Player.RegisterFieldContents(typeof(CommonPopupManager), "Bg", bg => {
+				UnityEngine.GameObject input = new UnityEngine.GameObject("InputManager");
+				input.transform.SetParent(bg.transform.parent, false);
+				input.AddComponent<InputManager>();
+			});
 			Player.RegisterScene("DownLoad", typeof(DownLoadSceneController));
-			Player.RegisterScene("Story", typeof(StoryController));
+			Player.RegisterScene("Story", typeof(StoryController), typeof(StoryPopupController), typeof(StorySlidingMenuController));
+			// The story's closed panels: the title, the choice, the satori offer, and the finish panel with its controller.
+			foreach (string panel in new[] { "StoryNamePopup", "Select", "SatoriPopup" })
+				Player.RegisterField(typeof(StoryController), panel, false);
+			Player.RegisterField(typeof(StoryPopupController), "StoryFinish", false, typeof(StoryFinishController));
 			Player.RegisterScene("KareStory", typeof(KareStoryController));
 			Player.RegisterScene("Gift", typeof(GiftSceneContoroller));
+			Player.RegisterScene("Mypage", typeof(MypageSceneController), typeof(FooterController), typeof(LifePointManager),
+				typeof(HeaderController), typeof(CommonMenuPopupAdapter), typeof(MypagePopupController),
+				typeof(MyPageBigButtonController), typeof(FooterButtonController), typeof(BeginnerMButton), typeof(CharaCommonController),
+				typeof(TutorialController), typeof(MypageVoiceController), typeof(SocketIOManager));
+			// My page's partner change: the character-change popup (closed) and the story tab (closed until the footer opens it).
+			Player.RegisterField(typeof(CommonMenuPopupAdapter), "CharaChangePopup", false, typeof(CharaChangePopupController));
+			Player.RegisterField(typeof(FooterController), "CharaStoryPanel", false, typeof(CharaStoryController));
+			// My page's login bonus board (shown by its alpha) holds its controller, its closed get popup and the beginner and
+			// comeback boxes; the beginner mission panel holds one node per mission; the level-up popup (closed) its controller.
+			Player.RegisterField(typeof(MypageSceneController), "LoginBouns", true, typeof(LoginBonusController));
+			Player.RegisterField(typeof(LoginBonusController), "LoginBonusGetPopup", false);
+			Player.RegisterField(typeof(LoginBonusController), "LoginBonusBeginnerBox", false, typeof(LoginBonusBeginnerController));
+			Player.RegisterField(typeof(LoginBonusController), "LoginBonusComebackBox", false, typeof(LoginBonusComebackController));
+			Player.RegisterFieldContents(typeof(MypageSceneController), "BeginnerMission", panel => {
+				for (int i = 1; i <= 9; i++)
+				{
+					UnityEngine.GameObject node = new UnityEngine.GameObject("Mission" + i);
+					node.transform.SetParent(panel.transform, false);
+					node.AddComponent<BeginerMissionNode>().beginner_mission_id = i.ToString();
+				}
+			});
+			Player.RegisterField(typeof(BeginerMissionNode), "Stamp", false);
+			Player.RegisterField(typeof(CommonMenuPopupAdapter), "LevelUpPopup", false, typeof(LevelUpController));
+			// My page's common header (shop, candy) and the popups it opens (closed): use candy and the special sale.
+			Player.RegisterField(typeof(MypageSceneController), "CommonHeader", true, typeof(CommonHeaderController));
+			Player.RegisterField(typeof(CommonMenuPopupAdapter), "UseCandyPopup", false, typeof(UseCandyPopup));
+			Player.RegisterField(typeof(CommonMenuPopupAdapter), "SpecialSalePopup", false, typeof(SpecialSalePopupContoroller));
+			// The sale's draw (hidden until bought) and its result popups; the five-item result holds one image per item.
+			foreach (string panel in new[] { "SpecialSaleAnime", "SeamlessBg", "SpecialItemGetSinglePopup", "ItemGetFivePopup" })
+				Player.RegisterField(typeof(SpecialSalePopupContoroller), panel, false);
+			Player.RegisterFieldContents(typeof(SpecialSalePopupContoroller), "FiveItemList", list => {
+				for (int i = 1; i <= 5; i++)
+				{
+					UnityEngine.GameObject image = new UnityEngine.GameObject("Item" + i);
+					image.transform.SetParent(list.transform, false);
+					image.AddComponent<UnityEngine.UI.Image>();
+				}
+			});
+			// My page's gacha tab (closed until the footer opens it): the normal and the limited gacha with their popups.
+			Player.RegisterField(typeof(FooterController), "GachaPanel", false, typeof(GachaController), typeof(LimitedGachaController),
+				typeof(GachaPopupController), typeof(LimitedGachaPopupController));
+			foreach (string popup in new[] { "Bg", "SeamlessBg", "GachaItemListPopup", "ItemDetailPopup", "ItemGetSinglePopup", "ItemGetFivePopup" })
+			{
+				Player.RegisterField(typeof(GachaPopupController), popup, false);
+				Player.RegisterField(typeof(LimitedGachaPopupController), popup, false);
+			}
+			Player.RegisterField(typeof(LimitedGachaPopupController), "ItemDetailPopupForWP", false);
+			Player.RegisterField(typeof(GachaController), "GachaAnime", false);
+			Player.RegisterField(typeof(LimitedGachaController), "GachaAnime", false);
+			Player.RegisterScene("LoginBonus", typeof(LoginBonusController));
+			Player.RegisterScene("NextLoading", typeof(NextLoading));
+			Player.RegisterScene("Map", typeof(MapSceneController), typeof(LifePointManager), typeof(MapBtnCharaEpisodeController));
+			// The map's popups (closed) hold their controllers.
+			Player.RegisterField(typeof(MapPopupController), "ChapterPopup", false, typeof(MapConfirmTicketController));
+			Player.RegisterField(typeof(MapPopupController), "ConfirmSp", false, typeof(MapConfirmSpController));
+			Player.RegisterField(typeof(MapPopupController), "NotEnughLevel", false, typeof(MapNotEnughLevelController));
+			Player.RegisterList(typeof(StoryScrollViewController));
+			Player.RegisterScene("CharaEpisodeMap", typeof(CharaEpisodeMapSelectCharaController));
+			Player.RegisterScene("CharaEpisodeSelect", typeof(CharaEpisodeSelectSceneController));
+			Player.RegisterScene("CharaStory", typeof(CharaEpisodeController));
+			Player.RegisterScene("Collection", typeof(CollectionSceneController), typeof(LifePointManager), typeof(CollectionPopup));
+			// The collection's panels (closed until chosen) hold their lists, the card popups and the still viewer.
+			foreach (string panel in new[] { "PopupBg", "CharaDetail" })
+				Player.RegisterField(typeof(CollectionSceneController), panel, false);
+			Player.RegisterField(typeof(CollectionSceneController), "StillList", false, typeof(CollectionStillList));
+			Player.RegisterField(typeof(CollectionSceneController), "StillDetail", false, typeof(CollectionStillDetail));
+			Player.RegisterField(typeof(CollectionSceneController), "VoiceList", false, typeof(VoiceList));
+			Player.RegisterField(typeof(CollectionSceneController), "CardList", false, typeof(CollectionCardList));
+			Player.RegisterField(typeof(CollectionSceneController), "CardDetail", false, typeof(StoryCardPopup));
+			Player.RegisterField(typeof(CollectionSceneController), "ChatList", false, typeof(CollectionChatList));
+			Player.RegisterField(typeof(CollectionSceneController), "StoryCardDetail", false, typeof(StoryCardDetail));
+			// My page's profile tab (closed until the footer opens it) turns between the normal and the beast look with its clips.
+			Player.RegisterField(typeof(FooterController), "CharaProfilePanel", false, typeof(CharaProfileController));
+			Player.RegisterAnimationEvent("TransformBeast", typeof(CharaProfileController), "TransformBeastFinish", 0.5f);
+			Player.RegisterAnimationEvent("TransformNormal", typeof(CharaProfileController), "TransformNormalFinish", 0.5f);
+			Player.RegisterScene("CardStory", typeof(CardStoryController), typeof(CardStoryPopupController));
+			// The card story's title and choices (closed until their turn) and its finish panel.
+			foreach (string panel in new[] { "Select", "StoryNamePopup" })
+				Player.RegisterField(typeof(CardStoryController), panel, false);
+			Player.RegisterField(typeof(CardStoryPopupController), "StoryFinish", false, typeof(CardStoryFinishController));
+			Player.RegisterScene("LockerRoom", typeof(LockerRoomSceneController), typeof(LifePointManager));
+			// The locker room's my-page panel (shown by its alpha) holds the layout controller and a grid of the seven characters.
+			Player.RegisterField(typeof(LockerRoomSceneController), "MypagePopup", true, typeof(LockerRoomMyPageSettingController));
+			Player.RegisterField(typeof(LockerRoomSceneController), "Popup", false);
+			Player.RegisterField(typeof(LockerRoomSceneController), "FinishPopup", false);
+			Player.RegisterFieldContents(typeof(LockerRoomMyPageSettingController), "Grid", grid => {
+				for (int i = 1; i <= 7; i++)
+				{
+					UnityEngine.GameObject cell = new UnityEngine.GameObject(i.ToString());
+					cell.transform.SetParent(grid.transform, false);
+					cell.AddComponent<LockerSelectedChara>().CharaId = i.ToString();
+				}
+			});
+			Player.RegisterScene("GroupTalk", typeof(GroupTalkSceneController), typeof(LifePointManager),
+				typeof(AreaTimeManager), typeof(AreaTimeManager02), typeof(AreaTimeManager03),
+				typeof(SocketIOManager), typeof(WebSocketTalkManager), typeof(GroupPopup),
+				typeof(TalkController), typeof(TalkPopupController), typeof(GroupListController), typeof(ScreenshotUtill));
+			// The talk screens' popups (closed until shown).
+			foreach (string popup in new[] { "HintPopup", "FirstStampPopup", "FirstFreeTalkPopup", "AdvicePopup", "FinishPopup" })
+				Player.RegisterField(typeof(TalkPopupController), popup, false);
+			Player.RegisterField(typeof(TalkPopupController), "SharePopup", false, typeof(SharePopupController));
+			Player.RegisterField(typeof(TalkPopupController), "CallPopup", false, typeof(CallPopupController));
+			// The free talk, a panel beside the group list (closed until the list opens it and hides itself), and its wallpaper picker (slid in by its animator).
+			Player.RegisterFieldContents(typeof(GroupListController), "FreeTalk", free => free.transform.SetParent(null, false));
+			Player.RegisterField(typeof(GroupListController), "FreeTalk", false, typeof(FreeTalkController));
+			Player.RegisterField(typeof(FreeTalkController), "BgChange", true, typeof(FreeTalkBgChangeController));
+			// The group talk's chat (closed until a room is chosen) holds the balloons and the form; the stamp popup is one object.
+			Player.RegisterField(typeof(GroupTalkSceneController), "Chat", false, typeof(Baloons), typeof(GroupTalkFormController));
+			Player.RegisterField(typeof(GroupTalkSceneController), "StampSelctPopup", false);
+			Player.RegisterSharedField(typeof(GroupPopup), "StampSelctPopup", typeof(GroupTalkSceneController), "StampSelctPopup");
+			foreach (string baloon in new[] { "CD0401", "CD0402", "CD0403", "CD0404", "CD0301", "CD0302", "CD0303", "CD0201", "CD0202" })
+				Player.RegisterField(typeof(Baloons), baloon, true, typeof(BallonObject));
+			Player.RegisterScene("Game", typeof(MiniGameSceneController), typeof(LifePointManager),
+				typeof(MPGageController), typeof(ChibiCharaController));
+			// The mini game's fever button and effect show when MP is full and during the fever.
+			Player.RegisterField(typeof(MPInfoController), "FeverButton", false, typeof(FeverButtonController));
+			Player.RegisterField(typeof(MagicalEffectController), "MagicalEffect", false);
+			// The gacha and exchange scenes' root is the object "Controller", which their nodes find by name.
+			Player.RegisterScene("Gacha", "Controller", typeof(GachaSceneController), typeof(LifePointManager), typeof(GachaPopUp),
+				typeof(GachaPopupingController), typeof(GetGacha));
+			// The gacha's popups (closed) hold their controllers.
+			foreach (string popup in new[] { "Bg", "SelectPopup", "GachaPopup", "NotEnoughTicketPopup" })
+				Player.RegisterField(typeof(GachaPopUp), popup, false);
+			Player.RegisterField(typeof(GachaPopUp), "CoinBg", false, typeof(GachaCoinPopup));
+			Player.RegisterField(typeof(GachaPopUp), "TicketBg", false, typeof(TicketBg));
+			Player.RegisterField(typeof(GachaPopUp), "NotEnoughJuelPopup", false, typeof(NotEnoughJuelPopup));
+			Player.RegisterField(typeof(GachaSceneController), "bk", false);
+			Player.RegisterField(typeof(GachaSceneController), "GachaDetailPopup", false);
+			Player.RegisterList(typeof(GachaDetailSelectController));
+			// The list's last row (the rates) is no item row.
+			Player.RegisterFieldContents(typeof(GachaDetailSelectController), "Wariai", row => Player.HoldsNone(row, typeof(GachaDetailContentController)));
+			Player.RegisterScene("GachaResult", typeof(GachaResultController));
+			// The result's panels (hidden until their turn): the card reveal, then the grid, and the fragment popup.
+			foreach (string panel in new[] { "StartButton", "AnimeEffect", "KakeraCheckPopup", "gachaItemDetailPopup" })
+				Player.RegisterField(typeof(GachaResultController), panel, false);
+			Player.RegisterField(typeof(GachaResultController), "gacharesult", false, typeof(GachaResultDisplayController));
+			Player.RegisterField(typeof(GachaResultController), "gachagrid", false, typeof(GachaResultGridController));
+			Player.RegisterSharedField(typeof(GachaResultDisplayController), "gachagrid", typeof(GachaResultController), "gachagrid");
+			Player.RegisterField(typeof(GachaResultDisplayController), "gachanew", false);
+			Player.RegisterField(typeof(GachaItemList), "New", false);
+			Player.RegisterScene("Exchange", "Controller", typeof(ExchangeSceneController));
+			Player.RegisterField(typeof(ExchangeSceneController), "PopupConfirm", false);
+			Player.RegisterField(typeof(ExchangeSceneController), "PopupDetail", false, typeof(ExchangeItemDetailController));
 
 			// The transitions' clips: the star mask calls back when each half of its animation ends.
 			Player.RegisterAnimationEvent("CanLoad", typeof(StarMaskController), "EndAnimationUp", 0.5f);
 			Player.RegisterAnimationEvent("IsLoaded", typeof(StarMaskController), "EndAnimationDown", 0.5f);
+			// The story finish panel counts up its points once its clip ends.
+			Player.RegisterAnimationEvent("StartStoryFinishAnime", typeof(StoryFinishController), "StoryFinishAnimeEnd", 1.0f);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,10 +14,29 @@ public class BallonObject : MonoBehaviour {
 	/// <summary>Alpha of a balloon's text once another member has spoken.</summary>
 	const float FADED_ALPHA = 0.5f;
 
+	/// <summary>Seconds a new balloon shows before it reports itself finished.</summary>
+	const float SHOW_SECONDS = 1f;
+
+	/// <summary>Set on the template before it is cloned, so only the clones report.</summary>
+	[SerializeField]
+	bool isSet;
+
 	public void Set(string message, int index) {
 		MessageText.text = message;
 		MessageText.color = new Color(MessageText.color.r, MessageText.color.g, MessageText.color.b, 1f);
 		TalkIndex = index;
+		isSet = true;
+	}
+
+	/// <summary>
+	/// A balloon cloned from a filled template tells Baloons when it has been shown, as CharacterStamp does for a stamp.
+	/// </summary>
+	IEnumerator Start() {
+		if (!isSet) {
+			yield break;
+		}
+		yield return new WaitForSeconds(SHOW_SECONDS);
+		FindObjectOfType<Baloons>().FinishTalk(TalkIndex);
 	}
 
 	public void TextAlfa() {

@@ -71,7 +71,9 @@ public class CharaChangePopupController : MonoBehaviour {
 		});
 	}
 
+	// The change button works only for a character other than the current partner.
 	private void ChangeBtnActiveBranch(){
+		ChangeBtn.interactable = !PreCharaId.Equals(SingletonMonoBehaviour<Me>.Instance.getPreCharaId());
 	}
 
 	//キャラクター変更

@@ -118,7 +118,7 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
     private void GetStoryData()
     {
         LoadingManager.Instance.ShowProgress();
-        tCharaStoryAPI.RequestAll(CharaEpisodeSelectSceneController.SelectedCharaId, (isSuccess, _storys) =>
+        tCharaStoryAPI.RequestAll(CharaEpisodeSelectSceneController.SelectedCharaEpisodeId, (isSuccess, _storys) =>
         {
             if (isSuccess)
             {

@@ -40,6 +40,7 @@ public class CharaEpisodeSelectCellController : MonoBehaviour
         
         CellData = charaEpisodeSelect;
         Debug.Log(CellData.episode_title + "\n" + keycount + "/" + CellData.key_count);
+        NeedKeyCount.text = keycount + "/" + CellData.key_count;
         // The title is shown on the child ChaptorNum text, so the public text field is overwritten
         // here.
         text = ChaptorNum.GetComponent<Text>();
@@ -49,7 +50,7 @@ public class CharaEpisodeSelectCellController : MonoBehaviour
 
     public void OnClickCell()
     {
-        string charaID = CharaEpisodeSelectSceneController.SelectedCharaId;
+        CharaEpisodeSelectSceneController.SelectedCharaEpisodeId = CellData.chara_episode_id;
         LoadingManager.Instance.LoadLevelAnime("CharaStory");
     }
 }

@@ -12,6 +12,13 @@ public class CharaEpisodeSelectSceneController : MonoBehaviour
     [SerializeField]
     private CharaEpisodeSelectListController ListContoroller;
 
+    //シーンに並んでいるエピソードのセル
+    [SerializeField]
+    private CharaEpisodeSelectCellController[] Cells;
+
+    //選んだエピソード (CharaStoryで読む)
+    public static string SelectedCharaEpisodeId = "0";
+
     void Awake()
     {
         CharaStorySelectAPI = gameObject.AddComponent<CharaEpisodeSelectAPI>();
@@ -49,5 +56,15 @@ public class CharaEpisodeSelectSceneController : MonoBehaviour
     //選んだキャラのCellのDataを作成
     private void SetCellData(CharaEpisodeSelect[] episodes)
     {
+        // A cell opens when the player holds its keys (from the mini game); cells past the list are hidden.
+        int haveKeyCount = int.Parse(SingletonMonoBehaviour<UserStatusManager>.Instance.GetKeyCountByCharaId(SelectedCharaId));
+        for (int i = 0; i < Cells.Length; i++)
+        {
+            Cells[i].gameObject.SetActive(i < episodes.Length);
+            if (i < episodes.Length)
+            {
+                Cells[i].Init(episodes[i], haveKeyCount);
+            }
+        }
     }
 }

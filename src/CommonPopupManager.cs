@@ -152,6 +152,14 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 		ClosePopup(GrobalMenu);
 	}
 
+	/// <summary>
+	/// The menu's "other" page opens over the menu, on the menu's background.
+	/// </summary>
+	public void viewOtherPopup() {
+		GetPopup<OtherPopup>(OtherPopupObj);
+		OpenPopup(OtherPopupObj);
+	}
+
 	public void hiddenOtherPopup() {
 		ClosePopup(OtherPopupObj);
 	}
@@ -261,6 +269,15 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 		webInformationPopup.WebViewObject.Load();
 		viewBg();
 		OpenPopup(WebInformationPopupObj);
+	}
+
+	// The help and how-to-play pages, from the menu's buttons.
+	public void viewHelpWebPopup() {
+		OpenWebInformationPopup().ShowHelp();
+	}
+
+	public void viewPlayGamePopup() {
+		OpenWebInformationPopup().ShowPlayGame();
 	}
 
 	public void viewPlayTalkPopup() {

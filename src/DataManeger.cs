@@ -146,8 +146,8 @@ public class DataManeger : SingletonMonoBehaviour<DataManeger>
     public void SetBadgeSQL(string key, string value)
     {
         char[] dele = { '_' };
-        // Key layout is type_item_set, or avatar_item_chara_set for avatars; fewer parts than that
-        // throws IndexOutOfRangeException.
+        // Key layout is type_item_chara, or avatar_item_chara_set for avatars; fewer parts than
+        // that throws IndexOutOfRangeException.
         string[] bageTmp = key.Split(dele);
 
         string type = bageTmp[0];
@@ -163,7 +163,7 @@ public class DataManeger : SingletonMonoBehaviour<DataManeger>
         }
         else
         {
-            set_id = bageTmp[2];
+            chara_id = bageTmp[2];
         }
 
         // Column order is key, item_id, chara_id, set_id, value, and must match the badge table.

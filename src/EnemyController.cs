@@ -136,7 +136,14 @@ public class EnemyController : MonoBehaviour {
 
 	private void OnTriggerEnter2D(Collider2D collider)
 	{
-		
+		// A hit counts once: the enemy leaves the count, scores, and flies off in the Damage state.
+		if (nextState == State.Damage)
+		{
+			return;
+		}
+		ChangeState(State.Damage);
+		SingletonMonoBehaviour<EnemyManager>.Instance.RemoveEnemy(this);
+		SingletonMonoBehaviour<MiniGameSceneController>.Instance.DamageEnemy(EnemyData);
 	}
 	#endregion
 

@@ -36,6 +36,11 @@ public class FooterController : MonoBehaviour {
 
 	void Start() {
 		InitGiftBoxBadge();
+		// 他の画面のガチャボタンから来た時はガチャを表示する
+		if (MypageActiveController.toShowGacha) {
+			MypageActiveController.toShowGacha = false;
+			activeGacha();
+		}
 	}
 
 	public void activeGacha() {

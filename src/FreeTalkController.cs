@@ -241,6 +241,8 @@ public class FreeTalkController : UnityEngine.MonoBehaviour
 
     private void SetTitleText()
     {
+        // The one-to-one talk is with the partner character, as StoryTalkController titles its talk.
+        this.TitleText.text = Chara.instance.getCharaName();
     }
 
     private void initScrollContents()

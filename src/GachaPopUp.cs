@@ -120,11 +120,11 @@ public class GachaPopUp : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// This is empty, so the hide paths leave GachaPopup as it is.
-    /// </summary>
     public void hiddenGachaPopup()
     {
+        StartCoroutine(CommonPopupManager.Instance.DoLerpAlphaScale(GachaPopup.GetComponent<CanvasGroup>(), 1, 0, 1f, 1f, 0.15f, () => {
+            GachaPopup.SetActive(false);
+        }));
     }
 
     public void viewSelectPopup()

@@ -100,8 +100,7 @@ public class HeaderController : MonoBehaviour {
 
 	private void Update(){
 		if(this.isInit){
-			// The level text is compared with the master level, but setLv only ever clears it, so
-			// this check can fire every frame once the tutorial is done.
+			// The level text follows the master level; setLv celebrates a rise.
 			if(!this.Lv.text.Equals(UserStatusManager.Instance.GetMasterLevel())){
 				this.setLv();
 			}
@@ -144,7 +143,16 @@ public class HeaderController : MonoBehaviour {
 	private void setLv(){
 		if(Me.Instance.getIsTutoFinish().Equals("0")){
 			this.Lv.text = string.Empty;
+			return;
 		}
+		// The first level set (again after a character change clears SettedLv) is the baseline;
+		// a higher level after it starts the level-up popup.
+		string level = UserStatusManager.Instance.GetMasterLevel();
+		if(this.SettedLv && int.Parse(level) > int.Parse(this.Lv.text)){
+			StartCoroutine(StartLevelUp());
+		}
+		this.Lv.text = level;
+		this.SettedLv = true;
 	}
 
 	public IEnumerator StartLevelUp(){

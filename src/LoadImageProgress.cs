@@ -11,11 +11,12 @@ public class LoadImageProgress : SingletonMonoBehaviour<LoadImageProgress> {
 	public delegate void CallBackObjects(bool isSuccess, Sprite result);
 
 	/// <summary>
-	/// 画像の種類ごとのURL (1:アイテムサムネイル 2:アイテム 5:着せ替えサムネイル 6:着せ替え 7:誕生日)
+	/// 画像の種類ごとのURL (1:アイテムサムネイル 2:アイテム 3:ガチャバナー 5:着せ替えサムネイル 6:着せ替え 7:誕生日)
 	/// </summary>
 	private static readonly Dictionary<int, string> URLS = new Dictionary<int, string>() {
 		{ 1, "https://game.example/assets/item/itemthum/" },
 		{ 2, "https://game.example/assets/item/" },
+		{ 3, "https://game.example/assets/gacha/main/" },
 		{ 5, "https://game.example/assets/item/avatar/itemthum/" },
 		{ 6, "https://game.example/assets/item/avatar/image/" },
 		{ 7, "https://game.example/assets/birthday/" },

@@ -86,10 +86,17 @@ public class LockerRoomItemContentSetting : MonoBehaviour
     }
     
     /// <summary>
-    /// Does nothing; the list controller's call here sets up no data.
+    /// Sets the cell from the list controller's thumbnail arrays; an item not owned (has_get other than 1) shows Lock.
     /// </summary>
     public void Init(Sprite image, string file, int chara, string itenno, int has_get)
     {
+        selectthum = image;
+        ItemImage.GetComponent<Image>().sprite = image;
+        filename = file;
+        charaname = chara;
+        fileno = itenno;
+        filenflg = has_get;
+        Lock.SetActive(has_get != 1);
     }
 
     public void Click()

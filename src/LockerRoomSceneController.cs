@@ -943,7 +943,7 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
 		// remove it.
 		LockerRoomAPI _api = this.gameObject.AddComponent<LockerRoomAPI>();
 
-		_api.RequestSet(savachara_id,  neck_itemno, head_itemno, outer_itemno, inner_itemno, bottoms_itemno, shoes_itemno, delegate(bool isSuccess_, UserStatus _lockerRoom){
+		_api.RequestSet(SelectedCharaId,  neck_itemno, head_itemno, outer_itemno, inner_itemno, bottoms_itemno, shoes_itemno, delegate(bool isSuccess_, UserStatus _lockerRoom){
 
 			if(isSuccess_){
 

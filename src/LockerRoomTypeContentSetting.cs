@@ -65,7 +65,8 @@ public class LockerRoomTypeContentSetting : MonoBehaviour
 
     public void Init(int id, int i)
     {
-        
+        ii = id;
+        iid = i;
     }
 
     public void Click()

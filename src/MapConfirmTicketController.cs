@@ -43,8 +43,8 @@ public class MapConfirmTicketController : MonoBehaviour
     {
         SingletonMonoBehaviour<LoadingManager>.Instance.ShowMiniLoading();
 
-        // isSpecial is reset to 0 here, so this path always saves and loads as a normal episode.
-        StoryController.isSpecial = 0;
+        // The premium route (IsSp) saves and loads the cell's special mode, the normal route 0.
+        StoryController.isSpecial = IsSp ? int.Parse(CellData.is_special) : 0;
 
         // Either free or bought tickets alone must cover the cost; they are not added together.
         // For example, 1 free and 1 bought fail a cost of 2.
@@ -94,7 +94,7 @@ public class MapConfirmTicketController : MonoBehaviour
                 }
 
                 //ストーリー本編をロードする 前半引数：どのエピソードのストーリをロードするか。後半：前日談かどうか
-                SingletonMonoBehaviour<MapPopupController>.Instance.LoadStory(CellData,false);
+                SingletonMonoBehaviour<MapPopupController>.Instance.LoadStory(CellData,IsSp);
 
             }
             else

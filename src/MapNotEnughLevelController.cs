@@ -15,7 +15,7 @@ public class MapNotEnughLevelController : MonoBehaviour
     {
         CurrentLevel.GetComponent<Text>().text = SingletonMonoBehaviour<Me>.Instance.getMasterLevel();
         CurrentPoint.GetComponent<Text>().text = SingletonMonoBehaviour<Me>.Instance.getMasterPoint();
-        // NeedLevel is static and is set by ShowMapPopup from the cell's episode_id before this
+        // NeedLevel is static and is set by ShowMapPopup from the cell's lovers_level before this
         // popup is activated.
         NextLevel.GetComponent<Text>().text = MapPopupController.NeedLevel;
     }

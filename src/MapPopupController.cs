@@ -46,9 +46,9 @@ public class MapPopupController : SingletonMonoBehaviour<MapPopupController>
         //　解放状態の判定
         if (!isRelease)
         {
-            // For a locked cell, the cell's episode_id is stored as NeedLevel and the level popup
+            // For a locked cell, the cell's level is stored as NeedLevel and the level popup
             // opens, with no ticket check.
-            NeedLevel = mapCell.episode_id;
+            NeedLevel = mapCell.lovers_level;
             NotEnughLevel.SetActive(true);
             return;
         }

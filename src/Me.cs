@@ -105,6 +105,10 @@ public class Me : SingletonMonoBehaviour<Me>
 		if(tUser.tp_recovery_count!=null){setTpRecoveryCount(tUser.tp_recovery_count);}
 		if(tUser.next_title!=null){setNextTitle(tUser.next_title);}
 		if(tUser.gacha_ticket!=null){ setGachaTicket(tUser.gacha_ticket);}
+		// The partner: the server's chara_id is Me's preCharaId.
+		if(tUser.chara_id!=null){ setPreCharaId(tUser.chara_id);}
+		if(tUser.free_ticket!=null){ setFreeTicket(tUser.free_ticket);}
+		if(tUser.buy_ticket!=null){ setBuyTicket(tUser.buy_ticket);}
 		// These two are set with no null check, so a missing value clears the earlier one.
 		setgachepoint(tUser.gache_point);
 		setsatoriticket(tUser.satori_ticket);

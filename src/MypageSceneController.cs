@@ -603,8 +603,22 @@ public class MypageSceneController : MonoBehaviour
     }
 
     public void TappedBegginerMission() {
+        SetBeginnerMissionNodes();
         CommonPopupManager.Instance.LerpAlphaScale(BeginnerMission.GetComponent<CanvasGroup>(), 0f, 1f, 1.4f, 1f, 0.15f, () => {
         });
+    }
+
+    /// <summary>
+    /// Each node of the mission panel shows its mission's state (try button or stamp).
+    /// </summary>
+    void SetBeginnerMissionNodes() {
+        TBeginnerMission[] missions = UserStatusManager.Instance.getBeginnerMission();
+        if (missions == null) { return; }
+        foreach (BeginerMissionNode node in BeginnerMission.GetComponentsInChildren<BeginerMissionNode>(true)) {
+            foreach (TBeginnerMission mission in missions) {
+                if (mission.beginner_mission_id.Equals(node.beginner_mission_id)) { node.SetData(mission); }
+            }
+        }
     }
 
     public void CloseBeginnerMission() {
@@ -631,6 +645,7 @@ public class MypageSceneController : MonoBehaviour
             // information popup opens and isShowNews is set.
             if (UserStatusManager.Instance.CheckMissionClearCount() > 0)
             {
+                SetBeginnerMissionNodes();
                 CommonPopupManager.Instance.LerpAlphaScale(BeginnerMission.GetComponent<CanvasGroup>(), 0f, 1f, 1.4f, 1f, 0.15f, () => {
                 });
             }

@@ -140,7 +140,6 @@ public class MypageVoiceController : MonoBehaviour {
 		Rand = 0;
 
 		this.AddTimeVoiceAndText ();
-		// Throws if AddTimeVoiceAndText put nothing in TextList, because index 0 must exist.
 		VoiceText.text = TextList [Rand];
 	}
 
@@ -153,7 +152,26 @@ public class MypageVoiceController : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Adds the partner's line and voice file for the time of day: hours 5-10 morning, 11-16 noon,
+	/// 17-23 night and 0-4 midnight (the arrays hold characters 1 to 5, in chara_id order).
+	/// </summary>
 	private void AddTimeVoiceAndText () {
+		int id = int.Parse (Me.Instance.getPreCharaId ()) - 1;
+		int hour = DateTime.Now.Hour;
+		if (hour >= 5 && hour <= 10) {
+			TextList.Add (CHARA_VOICE_TEXT_MORNING [id]);
+			FileNameList.Add (CHARA_VOICE_FILE_MORNING [id]);
+		} else if (hour >= 11 && hour <= 16) {
+			TextList.Add (CHARA_VOICE_TEXT_NOON [id]);
+			FileNameList.Add (CHARA_VOICE_FILE_NOON [id]);
+		} else if (hour >= 17) {
+			TextList.Add (CHARA_VOICE_TEXT_NIGHT [id]);
+			FileNameList.Add (CHARA_VOICE_FILE_NIGHT [id]);
+		} else {
+			TextList.Add (CHARA_VOICE_TEXT_MIDNIGHT [id]);
+			FileNameList.Add (CHARA_VOICE_FILE_MIDNIGHT [id]);
+		}
 	}
 		
 	//ボイスを再生しテキストを表示する関数

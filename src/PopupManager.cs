@@ -388,6 +388,13 @@ public class PopupManager : SingletonMonoBehaviour<PopupManager> {
 	}
 
 	public void ShowSelectDontHaveCandy(){
+		ShowSelect ( "キャンディが足りません", "キャンディが不足しています。\nSHOPでキャンディを購入しますか？", "いいえ", "キャンディ購入へ"
+			, (bool isSuccess) => {
+				if(isSuccess){
+					CommonPopupManager.instance.viewShopItemPopup();
+				}
+				return;
+			});
 	}
 
 	public void ShowSelectDontHaveEventCandy(){

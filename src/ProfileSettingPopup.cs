@@ -219,7 +219,9 @@ public class ProfileSettingPopup : MonoBehaviour
     void ClearMissonProfile() {
         if (StringUtil.checkEmpty(Me.Instance.getColor()) && StringUtil.checkEmpty(Me.Instance.getBirthD()) 
             && StringUtil.checkEmpty(Me.Instance.getBirthM()) && StringUtil.checkEmpty(Me.Instance.getFood())) {
-            
+            if (!UserStatusManager.Instance.AllClearBeginnerMission()) {
+                UserStatusManager.Instance.ClearBeginnerMisson();
+            }
         }       
     }
 

@@ -58,6 +58,8 @@ public class SocketIOManager : SingletonMonoBehaviour<SocketIOManager>
 		SocketController.On("groupTalkReplyGroup", groupTalkReplyGroup);
 		SocketController.On("groupTalkReply", groupTalkReply);
 		SocketController.On("groupTalkMe", groupTalkMe);
+		SocketController.On("publishMe", PublishMe);
+		SocketController.On("publish", receivedPublish);
 	}
 
 	public void groupTalkReplyGroup(SocketIOEvent e)

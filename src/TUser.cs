@@ -53,6 +53,7 @@ public class TUser
 	public string next_title;
 	public string flag_mau_access;
 	public string is_beginner;
+	public string chara_id;
 
 	public UserStatus user_status;
 	/// <summary>

@@ -48,6 +48,7 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.activeSelfFlag = src.activeSelfFlag;
+			dst.holdsNone = src.holdsNone;
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			RectTransform st = (RectTransform)src.transform;

@@ -184,6 +184,22 @@ namespace UnityEngine
 			return t;
 		}
 
+		internal void GetComponentsInChildren<T>(bool includeInactive, List<T> list)
+		{
+			if (!includeInactive && !go.activeInHierarchy)
+			{
+				return;
+			}
+			list.AddRange(GetComponents<T>());
+			foreach (Transform c in children)
+			{
+				if (IsAlive(c))
+				{
+					c.GetComponentsInChildren<T>(includeInactive, list);
+				}
+			}
+		}
+
 		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			if (!includeInactive && !go.activeInHierarchy)

@@ -89,6 +89,7 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("OpenURL: " + url);
+			StandIn.Player.OpenedUrls.Add(url);
 		}
 	}
 
@@ -98,16 +99,17 @@ namespace UnityEngine
 		LandscapeLeft = 3
 	}
 
+	/// <summary>A 750x1334 portrait screen; setting a landscape orientation turns it (width and height swap).</summary>
 	public static class Screen
 	{
 		public static int width
 		{
-			get { return 750; }
+			get { return orientation == ScreenOrientation.LandscapeLeft ? 1334 : 750; }
 		}
 
 		public static int height
 		{
-			get { return 1334; }
+			get { return orientation == ScreenOrientation.LandscapeLeft ? 750 : 1334; }
 		}
 
 		public static ScreenOrientation orientation { get; set; }
@@ -118,12 +120,14 @@ namespace UnityEngine
 		public static int vSyncCount { get; set; }
 	}
 
-	/// <summary>No touches arrive headless.</summary>
+	/// <summary>No touches arrive headless, but for Player.Touch: a touch on the screen during the next frame.</summary>
 	public static class Input
 	{
+		internal static int touchFrame = -1;
+
 		public static bool anyKeyDown
 		{
-			get { return false; }
+			get { return Runtime.frame == touchFrame; }
 		}
 
 		public static Vector3 mousePosition
@@ -133,7 +137,7 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && Runtime.frame == touchFrame;
 		}
 	}
 

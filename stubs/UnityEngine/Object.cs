@@ -135,6 +135,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfFlag = true;
+		/// <summary>Player.HoldsNone: component types this object (and its clones) lacks in the absent scene.</summary>
+		internal HashSet<Type> holdsNone;
 		internal bool dontDestroyOnLoad;
 		internal string tag = "Untagged";
 		internal bool isAsset;
@@ -224,7 +226,7 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			Component found = Runtime.FindComponent(this, typeof(T));
-			if (found == null && !destroyed && Runtime.CanAdd(typeof(T)))
+			if (found == null && !destroyed && Runtime.CanAdd(typeof(T)) && (holdsNone == null || !holdsNone.Contains(typeof(T))))
 			{
 				found = Runtime.AddComponent(this, typeof(T), 1);
 				Runtime.Blank(found);
@@ -240,6 +242,13 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return tr.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			tr.GetComponentsInChildren<T>(includeInactive, list);
+			return list.ToArray();
 		}
 
 		/// <summary>The live object with that name (or path) active in the hierarchy; a blank root of that name when there is none.</summary>

@@ -14,6 +14,13 @@ namespace UnityEngine.StandIn
 			Runtime.scenes[name] = rootComponents ?? Type.EmptyTypes;
 		}
 
+		/// <summary>Registers a scene whose root object bears its own name in the absent scene (e.g. "Controller", which the code finds by name).</summary>
+		public static void RegisterScene(string name, string rootName, params Type[] rootComponents)
+		{
+			RegisterScene(name, rootComponents);
+			Runtime.sceneRoots[name] = rootName;
+		}
+
 		/// <summary>
 		/// Registers an event of the absent animation clips: when an Animator's trigger, or bool set true, of that name is set
 		/// on an object holding the component, the clip calls the method on it after the delay (virtual seconds).
@@ -21,6 +28,51 @@ namespace UnityEngine.StandIn
 		public static void RegisterAnimationEvent(string parameter, Type component, string method, float delay)
 		{
 			Runtime.animationEvents.Add(new System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>>(parameter, Tuple.Create(component, method, delay)));
+		}
+
+		/// <summary>
+		/// Registers what the absent scene holds in a component's field: the blank object made for that field of the owner type
+		/// gets the components; when active is false it starts inactive (a closed popup), so their OnEnable waits for SetActive(true).
+		/// </summary>
+		public static void RegisterField(Type owner, string field, bool active, params Type[] components)
+		{
+			Serial.fieldParts[Tuple.Create(owner, field)] = Tuple.Create(active, components);
+		}
+
+		/// <summary>
+		/// Registers what the absent scene holds inside the object of a component's field (e.g. a grid's cells with their
+		/// data): build gets that object right after it is made for the field.
+		/// </summary>
+		public static void RegisterFieldContents(Type owner, string field, Action<GameObject> build)
+		{
+			Serial.fieldContents[Tuple.Create(owner, field)] = build;
+		}
+
+		/// <summary>
+		/// Marks an object (and its clones) as holding none of these component types, as in the absent scene: GetComponent
+		/// then gives null for them instead of a blank (for code that tells its rows apart by a component).
+		/// </summary>
+		public static void HoldsNone(GameObject go, params Type[] types)
+		{
+			go.holdsNone = new System.Collections.Generic.HashSet<Type>(types);
+		}
+
+		/// <summary>
+		/// Registers a field that holds, in the absent scene, the same object as another component's field: the component of
+		/// that type on the owner's object or above it, whose field was filled first (e.g. a panel that shows the scene's grid).
+		/// </summary>
+		public static void RegisterSharedField(Type owner, string field, Type other, string otherField)
+		{
+			Serial.sharedFields[Tuple.Create(owner, field)] = Tuple.Create(other, otherField);
+		}
+
+		/// <summary>
+		/// Registers a component that sits on a list's content object, which its code clears of rows: the blanks for its
+		/// fields are made beside it (under its parent), as the absent scene held them, not among the rows.
+		/// </summary>
+		public static void RegisterList(Type component)
+		{
+			Serial.listOwners.Add(component);
 		}
 
 		/// <summary>Loads a scene now (outside a frame): its objects get Awake/OnEnable now, Start on the next frame.</summary>
@@ -51,6 +103,33 @@ namespace UnityEngine.StandIn
 			return condition();
 		}
 
+		/// <summary>A touch on the screen (not on a button): Input.anyKeyDown and GetMouseButtonDown(0) hold during the next frame.</summary>
+		public static void Touch()
+		{
+			Input.touchFrame = Runtime.frame + 1;
+		}
+
+		/// <summary>The physics' part (no physics scene here): two objects' 2D colliders meet, and the behaviours of each get OnTriggerEnter2D with the other's collider.</summary>
+		public static void Trigger2D(GameObject a, GameObject b)
+		{
+			Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
+			foreach (GameObject go in new[] { a, b })
+			{
+				foreach (Component c in go.components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					System.Reflection.MethodInfo m = mb == null || mb.destroyed ? null : Runtime.FindMethod(mb.GetType(), "OnTriggerEnter2D", 1);
+					if (m != null)
+					{
+						m.Invoke(mb, new object[] { go == a ? cb : ca });
+					}
+				}
+			}
+		}
+
+		/// <summary>The pages the game opened in the browser (Application.OpenURL), oldest first; Reset clears them.</summary>
+		public static readonly System.Collections.Generic.List<string> OpenedUrls = new System.Collections.Generic.List<string>();
+
 		public static string ActiveScene
 		{
 			get { return Runtime.activeScene; }
@@ -68,6 +147,8 @@ namespace UnityEngine.StandIn
 		{
 			Runtime.ResetAll();
 			PlayerPrefs.Forget();
+			OpenedUrls.Clear();
+			Screen.orientation = default(ScreenOrientation);
 		}
 
 		/// <summary>The hierarchy: one line per object, indented, with its active flag and the texts it shows; inactive objects without their children.</summary>

@@ -23,6 +23,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<double, Object>> delayedDestroy = new List<KeyValuePair<double, Object>>();
 		static readonly Dictionary<ValueTuple<Type, string, int>, MethodInfo> methodCache = new Dictionary<ValueTuple<Type, string, int>, MethodInfo>();
 		internal static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
+		internal static readonly Dictionary<string, string> sceneRoots = new Dictionary<string, string>();
 
 		internal static double time;
 		internal static int frame;
@@ -639,7 +640,7 @@ namespace UnityEngine
 			// its type), as the scene's managers do, so that one calling DontDestroyOnLoad keeps only itself.
 			for (int i = 0; i < types.Length; i++)
 			{
-				AddComponent(new GameObject(i == 0 ? name : types[i].Name), types[i], 0);
+				AddComponent(new GameObject(i == 0 ? (sceneRoots.ContainsKey(name) ? sceneRoots[name] : name) : types[i].Name), types[i], 0);
 			}
 		}
 
@@ -664,6 +665,7 @@ namespace UnityEngine
 			pendingSceneOp = null;
 			time = 0;
 			frame = 0;
+			Input.touchFrame = -1;
 			activeScene = "";
 		}
 

@@ -17,6 +17,14 @@ namespace UnityEngine
 		internal const int ListLength = 10;
 		static readonly HashSet<Type> filling = new HashSet<Type>();
 		static readonly Assembly engine = typeof(Object).Assembly;
+		/// <summary>Player.RegisterList: components whose own object's children are rows their code clears.</summary>
+		internal static readonly HashSet<Type> listOwners = new HashSet<Type>();
+		/// <summary>Player.RegisterField: (owner type, field) -> (active, components of the object in that field).</summary>
+		internal static readonly Dictionary<Tuple<Type, string>, Tuple<bool, Type[]>> fieldParts = new Dictionary<Tuple<Type, string>, Tuple<bool, Type[]>>();
+		/// <summary>Player.RegisterSharedField: (owner type, field) -> (type of a component above, its field holding the same object).</summary>
+		internal static readonly Dictionary<Tuple<Type, string>, Tuple<Type, string>> sharedFields = new Dictionary<Tuple<Type, string>, Tuple<Type, string>>();
+		/// <summary>Player.RegisterFieldContents: (owner type, field) -> what builds the children the scene holds in that object.</summary>
+		internal static readonly Dictionary<Tuple<Type, string>, Action<GameObject>> fieldContents = new Dictionary<Tuple<Type, string>, Action<GameObject>>();
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
@@ -37,7 +45,8 @@ namespace UnityEngine
 			filling.Add(type);
 			try
 			{
-				FillFields(c, type, c.gameObject, depth);
+				Transform parent = c.gameObject.transform.parentTransform;
+				FillFields(c, type, listOwners.Contains(type) && parent != null ? parent.gameObject : c.gameObject, depth);
 			}
 			finally
 			{
@@ -55,12 +64,69 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					object blank = MakeBlank(f.FieldType, f.Name, host, depth);
+					Tuple<bool, Type[]> parts;
+					bool active = !fieldParts.TryGetValue(Tuple.Create(t, f.Name), out parts) || parts.Item1;
+					object blank = SharedField(t, f, host) ?? MakeBlank(f.FieldType, f.Name, host, depth, active);
 					if (blank != null)
 					{
 						f.SetValue(target, blank);
+						AddParts(t, f.Name, blank, depth);
 					}
 				}
+			}
+		}
+
+		/// <summary>Player.RegisterSharedField: the object that a component above holds in its own field, or null.</summary>
+		static object SharedField(Type owner, FieldInfo f, GameObject host)
+		{
+			Tuple<Type, string> other;
+			if (!sharedFields.TryGetValue(Tuple.Create(owner, f.Name), out other))
+			{
+				return null;
+			}
+			for (Transform p = host.transform; p != null; p = p.parentTransform)
+			{
+				Component above = Runtime.FindComponent(p.gameObject, other.Item1);
+				FieldInfo of = above == null ? null : other.Item1.GetField(other.Item2, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				object value = of == null ? null : of.GetValue(above);
+				if (value is Component && f.FieldType == typeof(GameObject))
+				{
+					// A GameObject field and a component field can name the same object.
+					value = ((Component)value).gameObject;
+				}
+				if (value != null && f.FieldType.IsInstanceOfType(value))
+				{
+					return value;
+				}
+			}
+			// Else the scene's live component of that type (e.g. its controller on another root object).
+			Component live = Object.FindObjectOfType(other.Item1) as Component;
+			FieldInfo lf = live == null ? null : other.Item1.GetField(other.Item2, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			object found = lf == null ? null : lf.GetValue(live);
+			if (found is Component && f.FieldType == typeof(GameObject))
+			{
+				found = ((Component)found).gameObject;
+			}
+			return found != null && f.FieldType.IsInstanceOfType(found) ? found : null;
+		}
+
+		static void AddParts(Type owner, string field, object blank, int depth)
+		{
+			Tuple<bool, Type[]> parts;
+			GameObject go = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
+			Action<GameObject> build;
+			if (go != null && fieldContents.TryGetValue(Tuple.Create(owner, field), out build))
+			{
+				build(go);
+			}
+			if (go == null || !fieldParts.TryGetValue(Tuple.Create(owner, field), out parts))
+			{
+				return;
+			}
+			go.SetActive(parts.Item1);
+			foreach (Type part in parts.Item2)
+			{
+				Runtime.Blank(Runtime.AddComponent(go, part, depth + 1));
 			}
 		}
 
@@ -78,7 +144,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A blank value of that type, as the absent scene would leave it; null when Unity would not serialize it.</summary>
-		static object MakeBlank(Type t, string name, GameObject host, int depth)
+		static object MakeBlank(Type t, string name, GameObject host, int depth, bool active = true)
 		{
 			if (t == typeof(string))
 			{
@@ -96,7 +162,7 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(t))
 			{
-				return BlankComponent(t, name, host, depth);
+				return BlankComponent(t, name, host, depth, active);
 			}
 			if (typeof(Object).IsAssignableFrom(t))
 			{
@@ -153,7 +219,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		static object BlankComponent(Type t, string name, GameObject host, int depth)
+		/// <summary>A component's blank object; one registered closed starts inactive, so its OnEnable waits until it opens.</summary>
+		static object BlankComponent(Type t, string name, GameObject host, int depth, bool active)
 		{
 			if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != engine && IsSingleton(t))
 			{
@@ -178,6 +245,7 @@ namespace UnityEngine
 			}
 			GameObject child = new GameObject(name);
 			child.transform.SetParent(host.transform, false);
+			child.SetActive(active);
 			if (typeof(Transform).IsAssignableFrom(t))
 			{
 				return t.IsInstanceOfType(child.transform) ? child.transform : null;

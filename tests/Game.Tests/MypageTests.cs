@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J07 my page, J06 tutorial, J08 login bonus, J09 beginner missions, J44 level-up and system notices.</summary>
+	public class MypageTests
+	{
+		/// <summary>Splash, Top (top.php stored), then the start button with a name already set leads to Mypage.</summary>
+		static void ToMypage(Harness h)
+		{
+			h.Server.Player["first_name"] = "太郎";
+			h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+			h.Call("TopButtonController.OnClickGameStart");
+			h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+		}
+
+		/// <summary>A field the scene sets (serialized, maybe private).</summary>
+		static GameObject Held(object owner, string field)
+		{
+			return (GameObject)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		static bool Shown(GameObject popup)
+		{
+			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
+		}
+
+		[Fact]
+		public void MypageDressesThePartnerAndSpeaksWhenTapped()
+		{
+			using (Harness h = new Harness())
+			{
+				ToMypage(h);
+				MypageSceneController mypage = MypageSceneController.Instance;
+				h.Run(() => h.Sent("naked_1.png"));
+				Assert.True(Held(mypage, "Center").activeSelf);
+				Assert.False(Held(mypage, "Left").activeSelf);
+				Assert.False(mypage.NextStory.activeSelf);
+
+				// The scene's time-of-day lines for the partner (index 0) are the same as the saved one.
+				foreach (string[] lines in new[] { mypage.MorningText, mypage.NoonText, mypage.NightText }) lines[0] = "ボイス1";
+				foreach (string[] files in new[] { mypage.Morning, mypage.Noon, mypage.Night }) files[0] = "voice_1_1";
+				h.Call("MypageSceneController.TappedCenter");
+				h.Run(() => mypage.CenterVoceText.text == "ボイス1", 300);
+				Assert.True(h.Sent("voice_1_1"));
+				Assert.True(mypage.CenterVoce.activeSelf);
+
+				h.Call("MyPageBigButtonController.OnClickLoadGachaSecene");
+				h.Run(() => Player.ActiveScene == "Gacha", 300);
+			}
+		}
+
+		[Fact]
+		public void LoginBonusOffersTheDayAndSendsTheClaim()
+		{
+			using (Harness h = new Harness())
+			{
+				ToMypage(h);
+				LoginBonusController board = Held(MypageSceneController.Instance, "LoginBouns").GetComponent<LoginBonusController>();
+				h.Run(() => board.LoginBonusGetPopup.activeSelf, 120);
+				Assert.Equal("ジュエルx10GET！", board.ItemTextOnPopup.text);
+
+				h.Call("LoginBonusController.OnClickGetPopupOk");
+				h.Run(() => h.Sent("user_status.php", "update_login_bonus", "1"));
+				// The day got clears the login mission (9), which then opens the mission panel after the board.
+				h.Run(() => h.Sent("beginner_mission.php", "beginner_mission_id", "9"));
+				h.Call("MypageSceneController.CloseLoginBouns");
+				h.Run(() => !MypageSceneController.Instance.LoginBouns.activeSelf, 60);
+			}
+		}
+
+		[Fact]
+		public void ADayAlreadyGotIsNotOfferedAgain()
+		{
+			using (Harness h = new Harness())
+			{
+				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
+				h.Server.SetReply("top", top.Replace("\"has_get\":\"0\",\"can_get\":\"1\"", "\"has_get\":\"1\",\"can_get\":\"0\""));
+				ToMypage(h);
+				LoginBonusController board = Held(MypageSceneController.Instance, "LoginBouns").GetComponent<LoginBonusController>();
+				Player.Step(90);
+				Assert.False(board.LoginBonusGetPopup.activeSelf);
+				Assert.True(board.ItemGrid.transform.GetChild(0).Find("Stamp").gameObject.activeSelf);
+				Assert.False(h.Sent("user_status.php", "update_login_bonus"));
+			}
+		}
+
+		[Fact]
+		public void BeginnerMissionsShowTheirStampsAndTheBadge()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				ToMypage(h);
+				BeginnerMButton button = UnityEngine.Object.FindObjectOfType<BeginnerMButton>();
+				h.Run(() => button.BagueCount.text == "2", 120);
+				Assert.True(h.Sent("beginner_mission.php", "clear_all", "1"));
+
+				h.Call("MypageSceneController.TappedBegginerMission");
+				Transform panel = MypageSceneController.Instance.BeginnerMission.transform;
+				Assert.True(panel.Find("Mission1").GetComponent<BeginerMissionNode>().Stamp.activeSelf);
+				Assert.True(panel.Find("Mission3").GetComponent<BeginerMissionNode>().TryButton.activeSelf);
+				Assert.False(panel.Find("Mission3").GetComponent<BeginerMissionNode>().Stamp.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void TutorialPartnerChoiceFinishesTheFirstTurn()
+		{
+			using (Harness h = new Harness())
+			{
+				ToMypage(h);
+				MypageSceneController first = MypageSceneController.Instance;
+				h.Call("CharaCommonController.OnClickFirstCharaSelectBtn");
+				h.Run(() => MypageSceneController.Instance != first && MypageSceneController.Instance != null, 600);
+				Assert.True(h.Sent("user_status.php", "isTutorial", "1"));
+				Assert.True(h.Sent("t_user.php", "is_tutofinish", "1"));
+				Assert.True(h.Sent("chara.php"));
+				Assert.Equal("1", Me.Instance.getIsTutoFinish());
+				Assert.False(GaoTalkPushWrap.isEmpty);
+			}
+		}
+
+		[Fact]
+		public void PassingALevelShowsTheLevelUpPopup()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				ToMypage(h);
+				// The state the partner choice leaves: partner 1 chosen, the characters' status loaded (chara.php).
+				Me.Instance.setPreCharaId("1");
+				Chara.instance.UpdateCharaData();
+				h.Run(() => h.Sent("chara.php") && Chara.instance.Status != null);
+				h.Server.Player["master_level"] = "2";
+				h.Call("UserStatusManager.AddPoint", "100");
+				GameObject popup = CommonMenuPopupAdapter.Instance.LevelUpPopup;
+				h.Run(() => popup.activeSelf, 120);
+				Assert.Equal("1 → 2", popup.GetComponent<LevelUpController>().LvSmallText.text);
+			}
+		}
+
+		[Theory]
+		[InlineData("mente")]
+		[InlineData("update")]
+		[InlineData("custom:ただいま混み合っています")]
+		public void ServerNoticesOnBeginnerMissionsLeadBackToSplash(string reply)
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				h.Server.SetReply("beginner_mission", reply);
+				ToMypage(h);
+				PopupManager popups = PopupManager.Instance;
+				if (reply == "mente")
+				{
+					h.Run(() => popups.MentePopup.activeSelf, 120);
+					return;
+				}
+				h.Run(() => popups.Alert.activeSelf && popups.AlertBody.text != "", 120);
+				Assert.Equal(reply == "update" ? "新しいバージョンがあります。\nストアへ移動します。" : "ただいま混み合っています", popups.AlertBody.text);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Player.ActiveScene == "Splash", 300);
+			}
+		}
+
+		[Fact]
+		public void DayChangeShowsTheDialogAndLeadsBackToSplash()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "4";
+				h.Server.Player["lastaccess"] = "2017-04-01 23:59:40";
+				Console.SetOut(new System.IO.StreamWriter("/tmp/jm-debug-day.txt") { AutoFlush = true });
+				ToMypage(h);
+				PopupManager popups = PopupManager.Instance;
+				h.Run(() => popups.AlertTitle.text == "日付変更のお知らせ", 900);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Player.ActiveScene == "Splash", 300);
+			}
+		}
+	}
+}
