@@ -40,6 +40,8 @@ namespace Play
 				Player.RegisterField(typeof(StoryController), panel, false);
 			Player.RegisterField(typeof(StoryPopupController), "StoryFinish", false, typeof(StoryFinishController));
 			Player.RegisterScene("KareStory", typeof(KareStoryController));
+			// The kare story's choice panel is closed until its line.
+			Player.RegisterField(typeof(KareStoryController), "Select", false);
 			Player.RegisterScene("Gift", typeof(GiftSceneContoroller));
 			Player.RegisterScene("Mypage", typeof(MypageSceneController), typeof(FooterController), typeof(LifePointManager),
 				typeof(HeaderController), typeof(CommonMenuPopupAdapter), typeof(MypagePopupController),
@@ -48,6 +50,11 @@ namespace Play
 			// My page's partner change: the character-change popup (closed) and the story tab (closed until the footer opens it).
 			Player.RegisterField(typeof(CommonMenuPopupAdapter), "CharaChangePopup", false, typeof(CharaChangePopupController));
 			Player.RegisterField(typeof(FooterController), "CharaStoryPanel", false, typeof(CharaStoryController));
+			// The album tab (closed until the footer opens it) and my page's story and album popups (closed until shown).
+			Player.RegisterField(typeof(FooterController), "CharaAlbumPanel", false, typeof(CharaAlbumController));
+			Player.RegisterField(typeof(MypagePopupController), "AlbumDetail", false, typeof(AlbumDetailController));
+			foreach (string popup in new[] { "SpStory", "SpVoiceStory", "TicketConsumePopup", "SpDescriptionPopup", "SimpleSpDescriptionPopup", "SpNoCondition", "SpHowTo" })
+				Player.RegisterField(typeof(MypagePopupController), popup, false);
 			// My page's login bonus board (shown by its alpha) holds its controller, its closed get popup and the beginner and
 			// comeback boxes; the beginner mission panel holds one node per mission; the level-up popup (closed) its controller.
 			Player.RegisterField(typeof(MypageSceneController), "LoginBouns", true, typeof(LoginBonusController));
@@ -68,6 +75,8 @@ namespace Play
 			Player.RegisterField(typeof(MypageSceneController), "CommonHeader", true, typeof(CommonHeaderController));
 			Player.RegisterField(typeof(CommonMenuPopupAdapter), "UseCandyPopup", false, typeof(UseCandyPopup));
 			Player.RegisterField(typeof(CommonMenuPopupAdapter), "SpecialSalePopup", false, typeof(SpecialSalePopupContoroller));
+			// The sale's countdown writes into the sale's own timer text.
+			Player.RegisterSharedField(typeof(TimerText), "Timer", typeof(SpecialSalePopupContoroller), "Timer");
 			// The sale's draw (hidden until bought) and its result popups; the five-item result holds one image per item.
 			foreach (string panel in new[] { "SpecialSaleAnime", "SeamlessBg", "SpecialItemGetSinglePopup", "ItemGetFivePopup" })
 				Player.RegisterField(typeof(SpecialSalePopupContoroller), panel, false);

@@ -56,6 +56,9 @@ public class Chara : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 
 		CharaAPI = gameObject.AddComponent<Api.CharaAPI>();
+		// A new session (e.g. a returning player, who skips the tutorial's reload) has no status
+		// yet: it is loaded once when Chara is made.
+		UpdateCharaData();
 	}
 
 	#region キャラ情報

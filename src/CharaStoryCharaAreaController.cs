@@ -187,22 +187,38 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 	}
 				
 	/// <summary>
+	/// The scene's story player holds the sprites and the touch screen: CharaEpisodeController in
+	/// CharaStory, KareStoryController in KareStory.
+	/// </summary>
+	private Sprite GetSpriteDict(string fileName) {
+		CharaEpisodeController player = FindObjectOfType<CharaEpisodeController>();
+		return player != null ? player.GetSpriteDict(fileName) : SingletonMonoBehaviour<KareStoryController>.Instance.GetSpriteDict(fileName);
+	}
+
+	private GameObject TouchScreen {
+		get {
+			CharaEpisodeController player = FindObjectOfType<CharaEpisodeController>();
+			return player != null ? player.TouchScreen : SingletonMonoBehaviour<KareStoryController>.Instance.TouchScreen;
+		}
+	}
+
+	/// <summary>
 	/// Sprites are looked up by file name in the story controller. The name is also what the fade
 	/// compares with the current sprite's name.
 	/// </summary>
 	private void SetChara(string fileName)
     {       
-		StartCoroutine(CharaFade(fileName, SingletonMonoBehaviour <KareStoryController>.Instance.GetSpriteDict(fileName) ));
+		StartCoroutine(CharaFade(fileName, GetSpriteDict(fileName) ));
     }
 				
 	private void SetCharaLeft(string fileName)
     {       
-		StartCoroutine(CharaFadeLeft(fileName, SingletonMonoBehaviour <KareStoryController>.Instance.GetSpriteDict(fileName) ));
+		StartCoroutine(CharaFadeLeft(fileName, GetSpriteDict(fileName) ));
     }
 	
 	private void SetCharaRight(string fileName)
     {       
-		StartCoroutine(CharaFadeRight(fileName, SingletonMonoBehaviour <KareStoryController>.Instance.GetSpriteDict(fileName) ));
+		StartCoroutine(CharaFadeRight(fileName, GetSpriteDict(fileName) ));
     }
 
 
@@ -218,7 +234,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 
 		// Input is blocked while a fade is pending. It is re-enabled by CharaZoomIn or
 		// CharaZoomOut.
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(false);
+		TouchScreen.SetActive(false);
 		
 			// This runs when appearing from blank. Both inner images are placed at the character's
 			// offset before the fade-in.
@@ -435,7 +451,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 		Color visible = new Color(1f, 1f, 1f, 1f);
 		Color invisible = new Color(1f, 1f, 1f, 0f);
 
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(false);
+		TouchScreen.SetActive(false);
 		
 			if(imageName1 == "empty_left" &&  assetName != "empty_left" ){
 
@@ -497,7 +513,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 		Color visible = new Color(1f, 1f, 1f, 1f);
 		Color invisible = new Color(1f, 1f, 1f, 0f);
 
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(false);
+		TouchScreen.SetActive(false);
 
 			
 			if(imageName1 == "empty_right" &&  assetName != "empty_right" ){
@@ -551,7 +567,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 	/// </summary>
 	private IEnumerator CharaZoomIn() {
 
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(false);
+		TouchScreen.SetActive(false);
 
 		int nameflg2 = 0;
 
@@ -633,7 +649,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 		}
 
 		// Input blocked by the fade coroutines is released here. The zoom runs in a single frame.
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(true);
+		TouchScreen.SetActive(true);
 
 		yield return null;
 	}
@@ -646,7 +662,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 		
 		Debug.Log("ズームアウト");
 
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(false);
+		TouchScreen.SetActive(false);
 
 		CharaCenter.GetComponent<RectTransform>().localScale = new Vector2(1.1f,1.1f);
 
@@ -747,7 +763,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 
 
 		// This re-enables the input that the fade coroutines switched off.
-		SingletonMonoBehaviour <KareStoryController>.Instance.TouchScreen.SetActive(true);
+		TouchScreen.SetActive(true);
 
 		yield return null;
 	}

@@ -175,7 +175,27 @@ public class CharaStoryController : MonoBehaviour {
         return _isRead;
     }
 
+    /// <summary>
+    /// Page vIndex holds chapter vIndex + 1: its number as the cells label it, how many of its
+    /// episodes are read, and whether a page lies above or below it.
+    /// </summary>
     public void SetEpisodeInfo(int vIndex){
+        int read = 0;
+        int total = 0;
+        bool hasNext = false;
+        for (int i = 0; i < episodes.Length; i++)
+        {
+            if (episodes[i].chapter.Equals((vIndex + 1).ToString()))
+            {
+                total++;
+                if (episodes[i].is_read.Equals("1")) read++;
+            }
+            hasNext |= episodes[i].chapter.Equals((vIndex + 2).ToString());
+        }
+        EpisodeName.text = "第" + (vIndex + 1 > 15 ? vIndex : vIndex + 1) + "章";
+        EpisodeCount.text = read + "/" + total;
+        Up.interactable = vIndex > 0;
+        Down.interactable = hasNext;
     }
 
     void SetScrollView(){
@@ -370,6 +390,14 @@ public class CharaStoryController : MonoBehaviour {
 
                     episodeListObj.GetComponent<Button>().onClick.AddListener(() =>
                     {
+                        if (PreCharaId.Equals("6") && episodes[index].chara_id.Equals("99"))
+                        {
+                            PopupManager.Instance.ShowSelectPrologue(episodes[index]);
+                        }
+                        else
+                        {
+                            CheckSpStory(episodes[index]);
+                        }
                     });
 
                     // Reading episode 10 of chapter 14 is what opens chapter 15, and episode 10 of

@@ -74,9 +74,7 @@ public class KareStoryController : SingletonMonoBehaviour<KareStoryController> {
 	}
 
 	void Start() {
-		// CharaStoryCharaAreaController reaches this player through Instance for its sprites,
-		// which also makes one in the CharaStory scene, where no kare episode is set: it then only
-		// answers with empty dictionaries.
+		// Made with no kare episode set (e.g. through Instance), it plays nothing.
 		if (episode == null) {
 			return;
 		}

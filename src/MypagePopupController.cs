@@ -516,7 +516,7 @@ public class MypagePopupController : MonoBehaviour {
     }
 
     private void GetSampleStill(Image img, string still_id) {
-        string path = null;
+        string path = still_id;
 
         path += ".png";
 

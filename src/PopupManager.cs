@@ -291,7 +291,27 @@ public class PopupManager : SingletonMonoBehaviour<PopupManager> {
 			});
 	}
 
+	/// <summary>
+	/// The saved episode (save_episode_id) was paid for when it was opened, so resuming it uses no
+	/// ticket; declining, or an episode not in the characters' status, opens the story list.
+	/// </summary>
 	public void ShowSelectHaveSaveEpisode(){
+		string savedId = PlayerPrefs.GetInt("save_episode_id").ToString();
+		MapCell saved = null;
+		for (int i = 0; Chara.instance.Status != null && i < Chara.instance.Status.Length; i++)
+			foreach (MapCell e in Chara.instance.Status[i].t_episode)
+				if (e.episode_id.Equals(savedId)) saved = e;
+		ShowSelect ( "ストーリーの再開", "読みかけのストーリーがあります。\n続きから読みますか？"
+			, (bool isSuccess) => {
+				if(isSuccess && saved != null){
+					StoryController.isSpecial = PlayerPrefs.GetInt("save_is_special");
+					StoryController.episode = saved;
+					SingletonMonoBehaviour<LoadingManager>.Instance.LoadLevelFade("Story");
+				}else{
+					FooterController.instance.activeCharaStory();
+				}
+				return;
+			});
 	}
 
 	public void ShowSelectReadEpisode(MapCell _episode){

@@ -24,9 +24,14 @@ public class StorySelectController : MonoBehaviour {
 	/// 選択肢１をタップしたときの処理
 	/// </summary>
 	public void OnClickSelect01() {
-		// StoryController handles the choice first; the sprites only show which button is
+		// The scene's player handles the choice first: KareStoryController in KareStory (it has no
+		// choice buttons of its own), else StoryController; the sprites only show which button is
 		// highlighted.
-		SingletonMonoBehaviour<StoryController>.Instance.SelectStory01();
+		if (SingletonMonoBehaviour<KareStoryController>.HasInstance) {
+			SingletonMonoBehaviour<KareStoryController>.Instance.SelectStory01();
+		} else {
+			SingletonMonoBehaviour<StoryController>.Instance.SelectStory01();
+		}
 
 		Select01BgImg.sprite = SelectOnBg;
 		Select02BgImg.sprite = SelectOffBg;
@@ -37,7 +42,11 @@ public class StorySelectController : MonoBehaviour {
 	/// </summary>
 	public void OnClickSelect02() {
 		// Mirrors option one with the highlight swapped.
-		SingletonMonoBehaviour<StoryController>.Instance.SelectStory02();
+		if (SingletonMonoBehaviour<KareStoryController>.HasInstance) {
+			SingletonMonoBehaviour<KareStoryController>.Instance.SelectStory02();
+		} else {
+			SingletonMonoBehaviour<StoryController>.Instance.SelectStory02();
+		}
 
 		Select01BgImg.sprite = SelectOffBg;
 		Select02BgImg.sprite = SelectOnBg;
@@ -47,8 +56,12 @@ public class StorySelectController : MonoBehaviour {
 	/// 選択肢の決定を押したときの処理
 	/// </summary>
 	public void OnClickSelectDecision() {
-		// Validation of whether a choice was made is left to StoryController.
-		SingletonMonoBehaviour<StoryController>.Instance.SelectDecisionCheck();
+		// Validation of whether a choice was made is left to the player.
+		if (SingletonMonoBehaviour<KareStoryController>.HasInstance) {
+			SingletonMonoBehaviour<KareStoryController>.Instance.SelectDecisionCheck();
+		} else {
+			SingletonMonoBehaviour<StoryController>.Instance.SelectDecisionCheck();
+		}
 	}
 
 	/// <summary>

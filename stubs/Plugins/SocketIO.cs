@@ -77,6 +77,10 @@ namespace SocketIO
 		private ClientWebSocket socket;
 		private CancellationTokenSource cancel;
 		private volatile bool running;
+		// A frame after an emit waits a little real time for the server's answer, as a frame with a WWW in flight does.
+		private const int ReplyWaitMs = 500;
+		private readonly ManualResetEventSlim arrived = new ManualResetEventSlim(false);
+		private int awaiting;
 
 		public void On(string ev, Action<SocketIOEvent> callback)
 		{
@@ -99,6 +103,8 @@ namespace SocketIO
 			JsonObject message = new JsonObject();
 			message["event"] = ev;
 			message["data"] = data == null || data.node == null ? null : data.node.DeepClone();
+			arrived.Reset();
+			Interlocked.Exchange(ref awaiting, 1);
 			outgoing.Writer.TryWrite(JSONObject.ToJson(message));
 		}
 
@@ -238,11 +244,16 @@ namespace SocketIO
 				JsonNode name = frame["event"];
 				JsonNode data = frame["data"];
 				received.Enqueue(new SocketIOEvent(name == null ? null : name.GetValue<string>(), data == null ? null : new JSONObject(data.DeepClone())));
+				arrived.Set();
 			}
 		}
 
 		void Update()
 		{
+			if (Interlocked.Exchange(ref awaiting, 0) == 1 && running && received.IsEmpty)
+			{
+				arrived.Wait(ReplyWaitMs);
+			}
 			SocketIOEvent e;
 			while (received.TryDequeue(out e))
 			{

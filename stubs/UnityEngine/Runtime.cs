@@ -646,11 +646,15 @@ namespace UnityEngine
 
 		internal static void ResetAll()
 		{
-			foreach (GameObject go in objects.ToArray())
+			// Again while an OnDestroy made a new object (e.g. a singleton's Instance), so that none outlives the reset.
+			for (int round = 0; round < 10 && objects.Exists(go => !go.destroyed && go.transform.parentTransform == null); round++)
 			{
-				if (!go.destroyed && go.transform.parentTransform == null)
+				foreach (GameObject go in objects.ToArray())
 				{
-					DestroyGameObject(go);
+					if (!go.destroyed && go.transform.parentTransform == null)
+					{
+						DestroyGameObject(go);
+					}
 				}
 			}
 			objects.Clear();

@@ -127,7 +127,7 @@ namespace Game.Tests
 				Assert.True(h.Sent("t_user.php", "chara_id", "2"));
 				Assert.Equal("2", Me.Instance.getPreCharaId());
 				Assert.Equal("キャラクターを 水無月サクヤ に変更しました。", PopupManager.Instance.AlertBody.text);
-				Assert.Equal(1, MypageVoiceController.Instance.TextList.Count);
+				Assert.Single(MypageVoiceController.Instance.TextList);
 				Assert.Equal(MypageVoiceController.Instance.TextList[0], MypageVoiceController.Instance.VoiceText.text);
 			}
 		}

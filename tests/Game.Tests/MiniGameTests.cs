@@ -91,7 +91,6 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				Console.WriteLine("DEBUG-ME " + Me.HasInstance + " " + (UnityEngine.Object.FindObjectOfType<Me>() != null));
 				h.Load("Game", () => Player.ActiveScene == "Splash", 10);
 				Assert.NotNull(UnityEngine.Object.FindObjectOfType<SplashSceneController>());
 			}

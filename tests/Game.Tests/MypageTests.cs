@@ -174,11 +174,11 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "4";
-				h.Server.Player["lastaccess"] = "2017-04-01 23:59:40";
-				Console.SetOut(new System.IO.StreamWriter("/tmp/jm-debug-day.txt") { AutoFlush = true });
 				ToMypage(h);
+				// The server's clock (as Splash sets it from lastaccess) ten seconds before midnight.
+				NtpDate.Instance.Set("2017-04-01 23:59:50");
 				PopupManager popups = PopupManager.Instance;
-				h.Run(() => popups.AlertTitle.text == "日付変更のお知らせ", 900);
+				h.Run(() => popups.AlertTitle.text == "日付変更のお知らせ", 600);
 				h.Call("PopupManager.OnPressAcceptBtn");
 				h.Run(() => Player.ActiveScene == "Splash", 300);
 			}

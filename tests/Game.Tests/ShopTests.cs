@@ -19,6 +19,15 @@ namespace Game.Tests
 			h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
 		}
 
+		/// <summary>The requests of that endpoint that reached the server so far.</summary>
+		static GameServer.Request[] Requests(Harness h, string endpoint)
+		{
+			lock (h.Server.Log)
+			{
+				return h.Server.Log.Where(r => r.Path.EndsWith("/" + endpoint)).ToArray();
+			}
+		}
+
 		static bool Shown(GameObject popup)
 		{
 			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
@@ -102,7 +111,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				ShopPopup shop = OpenJewelShop(h);
-				int listed = h.Server.Log.Count(r => r.Path.EndsWith("/t_product.php"));
+				int listed = Requests(h, "t_product.php").Length;
 				AndroidInAppPurchaseManager.TestNextPurchaseSucceeds = true;
 				// The server credits the jewels once it has verified the receipt.
 				h.Server.Player["coin"] = "110";
@@ -111,13 +120,14 @@ namespace Game.Tests
 				Assert.Equal("10ジュエルを購入しました。", PopupManager.Instance.AlertBody.text);
 				Assert.True(h.Sent("t_payment.php", "product_identity", "coin_1"));
 				Assert.True(h.Sent("t_payment.php", "product_id", "1"));
-				Assert.StartsWith("GPA.", h.Server.Log.Last(r => r.Path.EndsWith("/t_payment.php")).Fields["order_id"]);
+				Assert.StartsWith("GPA.", Requests(h, "t_payment.php").Last().Fields["order_id"]);
 				Assert.False(PlayerPrefs.HasKey("coin_1order_id"));
 				Assert.False(AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased("coin_1"));
 				Assert.Equal("110", Me.Instance.getCoin());
 
+				Player.Step(10);
 				h.Call("PopupManager.OnPressAcceptBtn");
-				h.Run(() => h.Server.Log.Count(r => r.Path.EndsWith("/t_product.php")) > listed, 120);
+				h.Run(() => Requests(h, "t_product.php").Length > listed, 120);
 				Assert.Equal("110個", shop.HaveCount.text);
 			}
 		}
@@ -183,8 +193,187 @@ namespace Game.Tests
 				h.Run(() => PopupManager.Instance.SelectTitle.text == "スキップドリンク交換", 60);
 				Player.Step(10);
 				h.Call("PopupManager.OnPressAcceptBtn");
-				h.Run(() => PopupManager.Instance.Select2Title.text == "ジュエルが足りません" || PopupManager.Instance.SelectTitle.text == "ジュエルが足りません", 60);
+				h.Run(() => PopupManager.Instance.Select2Title.text == "ジュエルが足りません", 60);
 				Assert.False(h.Sent("t_shop.php", "buy"));
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Shown(CommonPopupManager.Instance.ShopCoinPopupObj), 60);
+			}
+		}
+
+		static SpecialSalePopupContoroller OpenSpecialSale(Harness h)
+		{
+			ToMypage(h);
+			h.Call("CommonMenuPopupAdapter.ShowSpecialSalePopup");
+			SpecialSalePopupContoroller sale = CommonMenuPopupAdapter.Instance.SpecialSalePopup.GetComponent<SpecialSalePopupContoroller>();
+			h.Run(() => Shown(sale.gameObject), 120);
+			return sale;
+		}
+
+		[Fact]
+		public void SpecialSaleCountsDownAndSellsAnOffer()
+		{
+			using (Harness h = new Harness())
+			{
+				SpecialSalePopupContoroller sale = OpenSpecialSale(h);
+				Assert.True(sale.NowOnSaleObj.activeSelf);
+				Assert.Equal("限定スタンプ", sale.ItemName.text);
+				Assert.Equal("×50", sale.Price.text);
+				Assert.StartsWith("販売終了まであと1日と1時間", sale.Timer.text);
+				Assert.Equal(3, Rows(sale.ScrollContents).Length);
+
+				// The sold-out page.
+				sale.ScrollSnap.SetPage(2);
+				Player.Step(1);
+				Assert.Equal("購入済み", sale.BuyBtn.transform.Find("Text").GetComponent<Text>().text);
+				Assert.False(sale.BuyBtn.GetComponent<Button>().interactable);
+
+				sale.ScrollSnap.SetPage(0);
+				Player.Step(1);
+				sale.BuyBtn.GetComponent<Button>().onClick.Invoke();
+				h.Run(() => PopupManager.Instance.SelectBody.text.StartsWith("限定スタンプ"), 60);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "購入完了", 120);
+				Assert.True(h.Sent("t_shop_special.php", "shop_special_id", "1"));
+				Assert.True(h.Sent("t_shop_special.php", "buy", "1"));
+				int listed = Requests(h, "t_shop_special.php").Length;
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Requests(h, "t_shop_special.php").Length > listed, 120);
+			}
+		}
+
+		[Fact]
+		public void SpecialSaleLuckyBagDrawsItsItems()
+		{
+			using (Harness h = new Harness())
+			{
+				SpecialSalePopupContoroller sale = OpenSpecialSale(h);
+				h.Call("SpecialSalePopupContoroller.OnClickBuy", "1");
+				h.Run(() => PopupManager.Instance.SelectBody.text.StartsWith("限定福袋"), 60);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => sale.SpecialSaleAnime.activeSelf, 300);
+				Assert.True(h.Sent("t_shop_special.php", "draw", "1"));
+				for (int i = 0; i <= 5; i++)
+				{
+					h.Call("SpecialSalePopupContoroller.tappedAnimation");
+					Player.Step(35);
+				}
+				h.Run(() => sale.ItemGetFivePopup.activeSelf, 60);
+				Assert.Equal("ボイス・アバター・スタンプゲット！", sale.FiveItemKindText.text);
+				Assert.StartsWith("・アイテム401\n・アイテム402", sale.FiveItemGetText.text);
+			}
+		}
+
+		[Fact]
+		public void GiftBoxListsAndReceivesOnePresent()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				ToMypage(h);
+				h.Call("FooterButtonController.OnClickShowGiftBox");
+				GiftPopup gifts = CommonPopupManager.Instance.GiftPopupObj.GetComponent<GiftPopup>();
+				h.Run(() => Shown(gifts.gameObject) && Rows(gifts.ScrollContents).Length == 2, 120);
+				Transform first = Rows(gifts.ScrollContents)[0];
+				Assert.Equal("プレゼント1", RowText(first, "ItemTitile"));
+				Assert.Equal("×1", RowText(first, "ItemCount"));
+				Assert.True(first.Find("FromAdminmaster").gameObject.activeSelf);
+				Assert.Equal(2, DataManeger.Instance.badge.badge_gift);
+				Tap(first, "GetBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "アイテム受け取り完了", 120);
+				Assert.Equal("プレゼント1を受け取りました。", PopupManager.Instance.AlertBody.text);
+				Assert.True(h.Sent("t_prezent.php", "present_id", "1"));
+				Assert.True(h.Sent("t_prezent.php", "receive", "1"));
+			}
+		}
+
+		[Fact]
+		public void ReceivingAllPresentsEmptiesTheBox()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				ToMypage(h);
+				h.Call("FooterButtonController.OnClickShowGiftBox");
+				GiftPopup gifts = CommonPopupManager.Instance.GiftPopupObj.GetComponent<GiftPopup>();
+				h.Run(() => Shown(gifts.gameObject) && Rows(gifts.ScrollContents).Length == 2, 120);
+				// The server has given the presents and credited the jewels.
+				h.Server.Player["coin"] = "150";
+				h.Call("GiftPopup.ReceiveAll");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "アイテム受け取り完了", 120);
+				Assert.True(h.Sent("t_prezent.php", "receive_all", "1"));
+				Assert.Equal("150", Me.Instance.getCoin());
+				h.Server.SetReply("t_prezent", "{\"prezents\": [], \"count\": 0}");
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => gifts.NoItemImg.activeSelf, 120);
+				Assert.False(gifts.GrtBtn.activeSelf);
+				Assert.Equal(0, DataManeger.Instance.badge.badge_gift);
+				Assert.Empty(Rows(gifts.ScrollContents));
+			}
+		}
+
+		static UseCandyPopup OpenUseCandy(Harness h)
+		{
+			ToMypage(h);
+			h.Call("CommonHeaderController.OnClickLoversPlusBtn");
+			UseCandyPopup popup = CommonMenuPopupAdapter.Instance.UseCandyPopup.GetComponent<UseCandyPopup>();
+			h.Run(() => Shown(popup.gameObject), 60);
+			return popup;
+		}
+
+		static void Press(Button button)
+		{
+			button.onClick.Invoke();
+			Player.Step(15);
+		}
+
+		[Fact]
+		public void CandyRaisesTheAffection()
+		{
+			using (Harness h = new Harness())
+			{
+				UseCandyPopup popup = OpenUseCandy(h);
+				Assert.Equal("所持数 : 5", popup.UseCandyCandyCount.text);
+				Press(popup.UseCandyAddBtn);
+				Press(popup.UseCandyAddBtn);
+				Press(popup.UseCandyRemoveBtn);
+				Assert.Equal("1", popup.UseCandyAddCount.text);
+				Press(popup.UseCandyAllBtn);
+				Assert.Equal("5", popup.UseCandyAddCount.text);
+				Press(popup.UseCandyResetBtn);
+				Assert.Equal("0", popup.UseCandyAddCount.text);
+				Press(popup.UseCandyAddBtn);
+				Press(popup.UseCandyAddBtn);
+				Press(popup.UseCandyOkBtn);
+				h.Run(() => PopupManager.Instance.SelectBody.text == "キャンディを2個使います。\nよろしいですか？", 60);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => h.Sent("master_level.php"), 120);
+				Assert.True(h.Sent("t_user.php", "candy", "3"));
+				Assert.True(h.Sent("master_level.php", "add_master_point", "20"));
+				h.Run(() => PopupManager.Instance.LoversEffect.transform.Find("Heart (15)/Text").GetComponent<Text>().text == "+20", 60);
+				Assert.Equal("3", Me.Instance.getCandy());
+			}
+		}
+
+		[Fact]
+		public void NoCandyOffersTheCandyShop()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["candy"] = "0";
+				UseCandyPopup popup = OpenUseCandy(h);
+				Press(popup.UseCandyAddBtn);
+				h.Run(() => PopupManager.Instance.SelectTitle.text == "キャンディが足りません", 60);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Shown(CommonPopupManager.Instance.ShopItemPopupObj), 60);
+				Assert.False(popup.gameObject.activeSelf);
+				Assert.False(h.Sent("t_user.php", "candy"));
 			}
 		}
 	}
