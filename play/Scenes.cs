@@ -53,6 +53,10 @@ namespace Play
 			// The album tab (closed until the footer opens it) and my page's story and album popups (closed until shown).
 			Player.RegisterField(typeof(FooterController), "CharaAlbumPanel", false, typeof(CharaAlbumController));
 			Player.RegisterField(typeof(MypagePopupController), "AlbumDetail", false, typeof(AlbumDetailController));
+			// My page's pushed-talk popup (closed until a push is queued), whose three looks show once the group icon is in.
+			Player.RegisterField(typeof(MypagePopupController), "GaoTalk", false, typeof(GaoTalkPushWrap));
+			foreach (string look in new[] { "GaoTalkPush", "GaoTalkPushSelf", "GaoTalkPushTuto" })
+				Player.RegisterField(typeof(GaoTalkPushWrap), look, false);
 			foreach (string popup in new[] { "SpStory", "SpVoiceStory", "TicketConsumePopup", "SpDescriptionPopup", "SimpleSpDescriptionPopup", "SpNoCondition", "SpHowTo" })
 				Player.RegisterField(typeof(MypagePopupController), popup, false);
 			// My page's login bonus board (shown by its alpha) holds its controller, its closed get popup and the beginner and
@@ -121,6 +125,8 @@ namespace Play
 			Player.RegisterField(typeof(CollectionSceneController), "CardDetail", false, typeof(StoryCardPopup));
 			Player.RegisterField(typeof(CollectionSceneController), "ChatList", false, typeof(CollectionChatList));
 			Player.RegisterField(typeof(CollectionSceneController), "StoryCardDetail", false, typeof(StoryCardDetail));
+			// The collection's talk overlay (closed until a chat is chosen or a push opens it) plays the story talk, with its call and finish popups.
+			Player.RegisterField(typeof(CollectionSceneController), "Talk", false, typeof(StoryTalkController), typeof(TalkPopupController));
 			// My page's profile tab (closed until the footer opens it) turns between the normal and the beast look with its clips.
 			Player.RegisterField(typeof(FooterController), "CharaProfilePanel", false, typeof(CharaProfileController));
 			Player.RegisterAnimationEvent("TransformBeast", typeof(CharaProfileController), "TransformBeastFinish", 0.5f);
@@ -159,6 +165,8 @@ namespace Play
 			// The group talk's chat (closed until a room is chosen) holds the balloons and the form; the stamp popup is one object.
 			Player.RegisterField(typeof(GroupTalkSceneController), "Chat", false, typeof(Baloons), typeof(GroupTalkFormController));
 			Player.RegisterField(typeof(GroupTalkSceneController), "StampSelctPopup", false);
+			// The talk scene's story talk (closed until a cut-in or a push opens it).
+			Player.RegisterField(typeof(GroupTalkSceneController), "Talk", false, typeof(StoryTalkController));
 			Player.RegisterSharedField(typeof(GroupPopup), "StampSelctPopup", typeof(GroupTalkSceneController), "StampSelctPopup");
 			foreach (string baloon in new[] { "CD0401", "CD0402", "CD0403", "CD0404", "CD0301", "CD0302", "CD0303", "CD0201", "CD0202" })
 				Player.RegisterField(typeof(Baloons), baloon, true, typeof(BallonObject));

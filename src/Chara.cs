@@ -56,9 +56,12 @@ public class Chara : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 
 		CharaAPI = gameObject.AddComponent<Api.CharaAPI>();
-		// A new session (e.g. a returning player, who skips the tutorial's reload) has no status
-		// yet: it is loaded once when Chara is made.
-		UpdateCharaData();
+		// A returning player's session has no status yet: it is loaded once when Chara is made. A
+		// player still in the tutorial ("0") gets it when the partner is chosen.
+		string tutoFinish = Me.Instance.getIsTutoFinish();
+		if (tutoFinish != null && !tutoFinish.Equals("0")) {
+			UpdateCharaData();
+		}
 	}
 
 	#region キャラ情報

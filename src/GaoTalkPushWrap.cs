@@ -84,9 +84,9 @@ public class GaoTalkPushWrap : MonoBehaviour {
 
 	public void startTalk(){
 
-		// The talk is handed over before the data is cleared, because the next line after it nulls
-		// push_story_talk_data.
-		StoryTalkController.tEpisodeTalk = push_story_talk_data [0].t_user_episode_talk [0];
+		// The talk is handed over (where StoryTalkController.OnEnable reads it) before the data is
+		// cleared, because the next line after it nulls push_story_talk_data.
+		SingletonMonoBehaviour<DataManeger>.Instance.t_user_episode_talk = push_story_talk_data [0].t_user_episode_talk [0];
 		TalkController.fromPush = true;
 
         isEmpty = true;

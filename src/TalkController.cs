@@ -19,6 +19,16 @@ public class TalkController : SingletonMonoBehaviour<TalkController> {
 	public GameObject StoryTalkList;
 	public GameObject EventList;
 
+	/// <summary>
+	/// A talk opened from the push popup (GaoTalkPushWrap.startTalk) is shown once the room data is in, as the cut-in talk is.
+	/// </summary>
+	void Update() {
+		if (fromPush && GroupTalkSceneController.Instance.GroupTalkOrginal != null) {
+			fromPush = false;
+			GroupTalkSceneController.Instance.TappedTalk();
+		}
+	}
+
 	public void ShowStoryTalkList() {
 		StoryTalkList.SetActive(true);
 	}

@@ -82,7 +82,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Playback state only: isPlaying from Play until Stop or the clip's length has passed (0 for blank clips).</summary>
+	/// <summary>Playback state only: isPlaying from Play until Stop or the clip's length has passed (0 for blank clips, which are still heard through the next frame).</summary>
 	public class AudioSource : Behaviour
 	{
 		bool playing;
@@ -104,8 +104,8 @@ namespace UnityEngine
 				{
 					return true;
 				}
-				float length = clip == null ? 0f : clip.length;
-				if (Runtime.time > playedAt + length + 1e-6 || (Runtime.time > playedAt && length <= 0f))
+				float length = Math.Max(clip == null ? 0f : clip.length, Runtime.FrameTime);
+				if (Runtime.time > playedAt + length + 1e-6)
 				{
 					playing = false;
 				}

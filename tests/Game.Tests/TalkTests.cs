@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J21: the pushed talk from my page, the collection's chat with its phone call, and the talk reply's error path.</summary>
+	public class TalkTests
+	{
+		/// <summary>The pushed talk and its flags live on across scenes (statics): each test starts with none queued.</summary>
+		static void NoPush()
+		{
+			GaoTalkPushWrap.push_story_talk_data = null;
+			GaoTalkPushWrap.isEmpty = true;
+			GaoTalkPushWrap.isShowing = false;
+			TalkController.fromPush = false;
+		}
+
+		static string[] Texts(GameObject root)
+		{
+			return root.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
+		}
+
+		/// <summary>Splash, Top, then the collection with character 1's chat list built (t_collection.php chat).</summary>
+		static CollectionSceneController ToChatList(Harness h)
+		{
+			h.Server.Player["first_name"] = "太郎";
+			h.Load("Splash", () => Player.ActiveScene == "Top" && h.Sent("top.php"), 1200);
+			Player.Step(5);
+			h.Load("Collection", () => CollectionPopup.instance != null);
+			CollectionSceneController book = UnityEngine.Object.FindObjectOfType<CollectionSceneController>();
+			// The character's name, as the scene's inspector array holds it.
+			book.Names[1] = "キャラ1";
+			h.Call("CollectionSceneController.TappedChractorDetail", "1");
+			h.Run(() => book.CharaDetail.activeSelf);
+			h.Call("CollectionSceneController.TappedChractorChatList");
+			h.Run(() => book.ChatList.GetComponent<CollectionChatList>().Grid.transform.childCount == 1);
+			return book;
+		}
+
+		[Fact]
+		public void PushedTalkOpensInTheTalkScene()
+		{
+			using (Harness h = new Harness())
+			{
+				NoPush();
+				h.Server.Player["first_name"] = "太郎";
+				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+				h.Call("TopButtonController.OnClickGameStart");
+				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				// The partner choice queues the first pushed talk (user_status.php isTutorial).
+				MypageSceneController first = MypageSceneController.Instance;
+				h.Call("CharaCommonController.OnClickFirstCharaSelectBtn");
+				h.Run(() => MypageSceneController.Instance != first && MypageSceneController.Instance != null && !GaoTalkPushWrap.isEmpty, 600);
+				// My page shows a queued push (MypageSceneController.SetUpMypage sets this flag).
+				GaoTalkPushWrap.isShowing = true;
+				GaoTalkPushWrap wrap = UnityEngine.Object.FindObjectOfType<MypagePopupController>().GaoTalk.GetComponent<GaoTalkPushWrap>();
+				h.Run(() => wrap.GaoTalkPushTuto.activeSelf, 120);
+				Assert.Contains("よろしくね", Texts(wrap.GaoTalkPushTuto));
+
+				h.Call("GaoTalkPushWrap.startTalk");
+				h.Run(() => Player.ActiveScene == "GroupTalk" && h.Sent("story_talk.php", "episode_talk_id", "1"), 600);
+				GameObject talk = GroupTalkSceneController.Instance.Talk;
+				h.Run(() => talk.activeSelf && Texts(talk.GetComponent<StoryTalkController>().Content).Contains("元気？"), 120);
+				Assert.True(h.Sent("story_talk.php", "readed", "1"));
+				Assert.False(TalkController.fromPush);
+			}
+		}
+
+		[Fact]
+		public void CollectionChatPlaysTheLinesAndTheCall()
+		{
+			using (Harness h = new Harness())
+			{
+				NoPush();
+				CollectionSceneController book = ToChatList(h);
+				h.Call("ChatList.Tapped");
+				StoryTalkController story = book.Talk.GetComponent<StoryTalkController>();
+				h.Run(() => book.Talk.activeSelf && story.InputField.text == "元気だよ、太郎です", 120);
+				Assert.True(h.Sent("story_talk.php", "episode_talk_id", "2"));
+				Assert.Contains("元気？", Texts(story.Content));
+				Assert.True(story.SubmitButton.interactable);
+				Assert.Equal("キャラ1", story.TitleText.text);
+
+				// The player's line goes out with the tap; the next line rings the phone.
+				h.Call("StoryTalkController.tappedNext");
+				Assert.Contains("元気だよ、太郎です", Texts(story.Content));
+				GameObject call = TalkPopupController.Instance.CallPopup;
+				h.Run(() => call.activeSelf, 120);
+				CallPopupController phone = call.GetComponent<CallPopupController>();
+				Assert.True(phone.Calling.activeSelf);
+
+				h.Call("CallPopupController.AnswerThePhone");
+				h.Run(() => h.Sent("voice_call_1") && !call.activeSelf && !book.Talk.activeSelf, 120);
+			}
+		}
+
+		[Fact]
+		public void TalkPushedWithTheTopDataEndsBackOnMypage()
+		{
+			using (Harness h = new Harness())
+			{
+				NoPush();
+				// top.php's user status names a pushed talk, which my page offers (PushBg).
+				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
+				h.Server.SetReply("top", top.Replace("\"user_status\": {", "\"user_status\": {\"push_story_talk_data\":{\"chara_name\":\"キャラ1\",\"episode_talk_id\":\"5\",\"title\":\"電話\",\"chara_id\":\"1\"},"));
+				h.Server.Player["first_name"] = "太郎";
+				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+				h.Call("TopButtonController.OnClickGameStart");
+				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				h.Call("MypageSceneController.GoToTalk");
+				h.Run(() => Player.ActiveScene == "Collection" && h.Sent("story_talk.php", "episode_talk_id", "5"), 600);
+				CollectionSceneController book = UnityEngine.Object.FindObjectOfType<CollectionSceneController>();
+				StoryTalkController story = book.Talk.GetComponent<StoryTalkController>();
+				Assert.Equal("キャラ1", story.TitleText.text);
+				h.Run(() => story.SubmitButton.interactable, 120);
+				h.Call("StoryTalkController.tappedNext");
+				h.Run(() => TalkPopupController.Instance.CallPopup.activeSelf, 120);
+				h.Call("CallPopupController.AnswerThePhone");
+				// The push's call ends back on my page, once.
+				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				Assert.False(DataManeger.Instance.isPush);
+			}
+		}
+
+		[Fact]
+		public void TalkUnderMaintenanceShowsTheNoticeAndNoLines()
+		{
+			using (Harness h = new Harness())
+			{
+				NoPush();
+				CollectionSceneController book = ToChatList(h);
+				h.Server.SetReply("story_talk", "mente");
+				h.Call("ChatList.Tapped");
+				h.Run(() => PopupManager.Instance.MentePopup.activeSelf, 120);
+				Player.Step(60);
+				Assert.Empty(Texts(book.Talk.GetComponent<StoryTalkController>().Content));
+			}
+		}
+	}
+}
