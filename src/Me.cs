@@ -563,7 +563,8 @@ public class Me : SingletonMonoBehaviour<Me>
 
 	public bool isFinishTutorial(){
 		
-		bool isFinish = false;
+		// The last tutorial step ("4", HeaderController.FinishTutorial) marks it finished, as the other checks read it.
+		bool isFinish = int.Parse(getIsTutoFinish()) >= 4;
 		
 		return isFinish;
 	}
