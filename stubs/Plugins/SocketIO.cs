@@ -77,8 +77,9 @@ namespace SocketIO
 		private ClientWebSocket socket;
 		private CancellationTokenSource cancel;
 		private volatile bool running;
-		// A frame after an emit waits a little real time for the server's answer, as a frame with a WWW in flight does.
+		// Frames after an emit wait a little real time for the server's answers, as a frame with a WWW in flight does.
 		private const int ReplyWaitMs = 500;
+		private const int TrailWaitMs = 150;
 		private readonly ManualResetEventSlim arrived = new ManualResetEventSlim(false);
 		private int awaiting;
 
@@ -250,9 +251,20 @@ namespace SocketIO
 
 		void Update()
 		{
-			if (Interlocked.Exchange(ref awaiting, 0) == 1 && running && received.IsEmpty)
+			int state = Volatile.Read(ref awaiting);
+			if (state != 0 && running)
 			{
-				arrived.Wait(ReplyWaitMs);
+				// After an emit, frames wait for the server's answers: the first up to ReplyWaitMs, each further
+				// one up to TrailWaitMs, until a wait passes with nothing new.
+				if (received.IsEmpty && !arrived.Wait(state == 1 ? ReplyWaitMs : TrailWaitMs))
+				{
+					Interlocked.CompareExchange(ref awaiting, 0, state);
+				}
+				else
+				{
+					arrived.Reset();
+					Interlocked.CompareExchange(ref awaiting, 2, state);
+				}
 			}
 			SocketIOEvent e;
 			while (received.TryDequeue(out e))

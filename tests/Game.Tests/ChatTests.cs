@@ -148,7 +148,7 @@ namespace Game.Tests
 				free.InputText.text = "こんにちは";
 				h.Call("FreeTalkController.tappedSend");
 				h.Run(() => h.Sent("publish", "value", "こんにちは"));
-				h.Run(() => Texts(free.Content).Contains("うん"), 300);
+				h.Run(() => Texts(free.Content).Contains("うん") && Texts(free.Content).Contains("そうだね"), 300);
 				Assert.Contains("こんにちは", Texts(free.Content));
 				Assert.True(h.Sent("user_talk_status.php", "add_count", "1"));
 			}
