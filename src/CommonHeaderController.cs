@@ -112,9 +112,11 @@ public class CommonHeaderController : SingletonMonoBehaviour<CommonHeaderControl
         HpLifeLastTime.text = FindObjectOfType<LifePointManager>().GetRestRecoveryTimeLabel();
     }
 
+    // The level and jewel buttons work only once the tutorial is finished.
     private void EnabledBtnByIsTutorial()
     {
-
+        LoversLvBtn.enabled = SingletonMonoBehaviour<Me>.Instance.isFinishTutorial();
+        CoinBtn.enabled = SingletonMonoBehaviour<Me>.Instance.isFinishTutorial();
     }
 
     void setLvBgImage()
@@ -249,5 +251,43 @@ public class CommonHeaderController : SingletonMonoBehaviour<CommonHeaderControl
 
     private void GetProducts()
     {
+        if (SingletonMonoBehaviour<Me>.Instance.isFinishTutorial())
+        {
+            if (SingletonMonoBehaviour<LoadingManager>.Instance.IsMatchSceneName("Mypage"))
+            {
+                // Limited-offer products are only fetched on the Mypage scene after the tutorial.
+                gameObject.AddComponent<Api.TProductAPI>().RequestAll(delegate (bool isSuccess, TProduct[] products) {
+                    if (isSuccess)
+                    {
+                        ShowRemainTimeLimitedProduct(products);
+                    }
+                });
+            }
+        }
+        else
+        {
+            RemainTimeBalloon.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The first product with a non-empty second_span starts the countdown; the balloon hides only
+    /// if none has one.
+    /// </summary>
+    private void ShowRemainTimeLimitedProduct(TProduct[] products)
+    {
+        for (int i = 0; i < products.Length; i++)
+        {
+            if (StringUtil.isNotNullOrNotEmpty(products[i].second_span))
+            {
+                RemainTimeBalloon.SetActive(true);
+                RemainTime.GetComponent<TimerText>().StartTimer(int.Parse(products[i].second_span));
+                break;
+            }
+            else
+            {
+                RemainTimeBalloon.SetActive(false);
+            }
+        }
     }
 }

@@ -29,14 +29,23 @@ public class GroupListController : MonoBehaviour {
 
     void Awake()
     {
-
+        resRequest = gameObject.AddComponent<ResRequest>();
+        StoryTalkAPI = gameObject.AddComponent<StoryTalkAPI>();
     }
 	// Use this for initialization
 	void Start () {
 	}
 
 	void OnEnable () {
-        
+        // The rows are rebuilt from the server's groups each time the list is shown.
+        RemoveScroll();
+        StoryTalkAPI.RequestGroups((isSuccess, groups) => {
+            if (isSuccess)
+            {
+                tEpisodeTalkGroup = groups;
+                SetScrollView();
+            }
+        });
     }
     
     public void tappedFreeTalk()

@@ -45,6 +45,7 @@ public class Me : SingletonMonoBehaviour<Me>
 
     public string preCharaId;
     public string preLastName;
+	private Api.TUserAPI tUserAPI;
 
 
     protected override void Awake()
@@ -557,8 +558,15 @@ public class Me : SingletonMonoBehaviour<Me>
 	}
 
 	
+	/// <summary>
+	/// Fetches the player's record again; the reply is applied through setByTable.
+	/// </summary>
 	public void getUserDataActiveLoad()
 	{
+		if (tUserAPI == null) {
+			tUserAPI = gameObject.AddComponent<Api.TUserAPI> ();
+		}
+		tUserAPI.UserGet (getUuId (), (isSuccess) => {});
 	}
 
 	public bool isFinishTutorial(){

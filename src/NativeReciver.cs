@@ -204,14 +204,15 @@ public class NativeReciver : MonoBehaviour
 
 	/// <summary>
 	/// An owned, unconsumed product is consumed and reported as a success at once, without a new
-	/// purchase. The consume result goes to callBackConsume, not to callback.
+	/// purchase. The consume result goes to no one, neither to callback nor to an earlier caller's
+	/// callBackConsume.
 	/// </summary>
 	public void PurchaseByProductId (string productId, CallBack callback_)
 	{
 		Debug.Log ("PurchaseByProductId");
 		callback = callback_;
 		if (AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased (productId)) {
-			consume (productId);
+			ConsumeByProductIdentity (productId, (isConsumed) => {});
 			callback (true, productId, "RESTORE", "RESTORE", string.Empty, "RESTORE");		
 		} else {
 			AndroidInAppPurchaseManager.Client.Purchase (productId);
@@ -250,6 +251,7 @@ public class NativeReciver : MonoBehaviour
 		AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnBillingConnected;
 
 		AndroidInAppPurchaseManager.Instance.LoadStore ();
+		isInit = true;
 	}
 
 	private void OnTransactionComplete (PurchaseResult result)
@@ -372,8 +374,19 @@ public class NativeReciver : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// A product the store still holds unconsumed, whose receipt ShopPopup kept in PlayerPrefs because
+	/// the server's check did not go through, is sent again through RePayment; one per start, as
+	/// RePayment sends one at a time.
+	/// </summary>
 	private static void CheckPurchasedProduct ()
 	{
+		for (int i = 0; i < products.Length; i++) {
+			if (AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased (products [i].product_identity) && PlayerPrefs.HasKey (products [i].product_identity)) {
+				RePayment (products [i]);
+				return;
+			}
+		}
 	}
 
 	/// <summary>
@@ -425,7 +438,7 @@ public class NativeReciver : MonoBehaviour
                     switch (paymentStatus.propaty_code) {
                         case PROPATY_ANDROID_SUCCESS:
 							PaymentedComplete(buyProductAmount);
-                            consume(productIdentity);
+                            Instance.ConsumeByProductIdentity(productIdentity, (isConsumed) => {});
 							if(product != null) {
 								FabricUtil.OnPurchase(product, false);
 								MobileInsightUtil.OnPuchase(product, false);

@@ -37,6 +37,8 @@ public class StoryFinishController : MonoBehaviour {
 
 	void Start() {
 		Debug.Log("選択肢 : " + PlayerPrefs.GetInt("selected"));
+		EpisodeTitleText.text = StoryController.episode.episode_name;
+		EpisodeNameText.text = StoryController.episode.episode_title;
 	}
 
 	int AddMasterPoint;

@@ -142,7 +142,13 @@ public class UserStatusManager : SingletonMonoBehaviour<UserStatusManager> {
 		Status.t_beginner_mission = t_beginner_mission_;
 	}
 
+	/// <summary>
+	/// The badge counts a reply carries replace the shared ones that the footer reads.
+	/// </summary>
 	public void SetBadges(Badge _badges) {
+		if (_badges != null) {
+			SingletonMonoBehaviour<DataManeger>.Instance.badge = _badges;
+		}
 	}
 
 	/// <summary>

@@ -5,11 +5,24 @@ using LitJson;
 namespace Api
 {
 	/// <summary>
-	/// Marks a situation talk (episode talk) as read and returns it with the player's read state.
+	/// Fetches the talk groups with their situation talks (episode talks), and marks a talk as read,
+	/// returning it with the player's read state.
 	/// </summary>
 	public class StoryTalkAPI : MonoBehaviour {
 
 		public delegate void CallBackObjects(bool isSuccess, TUserEpisodeTalk tEpisodeTalk);
+		public delegate void CallBackGroups(bool isSuccess, EpisodeTalkGroup[] groups);
+
+		// トークのグループ一覧を取得する
+		public void RequestGroups(CallBackGroups callback){
+
+			var form = new WWWForm();
+
+			form.AddField("uuid", SingletonMonoBehaviour<Me>.Instance.getUuId());
+			form.AddField("group", "1");
+
+			StartCoroutine(RequestProgres(form, text => callback(true, JsonMapper.ToObject<EpisodeTalkGroup[]>(text)), () => callback(false, null)));
+		}
 
 		// トークを既読にする
 		public void RequestRead(string episode_talk_id, CallBackObjects callback){
@@ -20,13 +33,13 @@ namespace Api
 			form.AddField("episode_talk_id", episode_talk_id);
 			form.AddField("readed", "1");
 
-			StartCoroutine(RequestProgres(form, callback));
+			StartCoroutine(RequestProgres(form, text => callback(true, JsonMapper.ToObject<TUserEpisodeTalk>(text)), () => callback(false, null)));
 		}
 
 		/// <summary>
 		/// Maintenance, update and custom-error replies show dialogs and never call the callback.
 		/// </summary>
-		IEnumerator RequestProgres(WWWForm form, CallBackObjects callback)
+		IEnumerator RequestProgres(WWWForm form, System.Action<string> onReply, System.Action onError)
 		{
 			var www = new WWW(WebData.URL + "/api/v2/story_talk.php", form);
 			yield return www;
@@ -43,14 +56,12 @@ namespace Api
 					});
 				} else {
 					Debug.Log("StoryTalkAPI: " + www.text);
-
-					TUserEpisodeTalk tEpisodeTalk = JsonMapper.ToObject<TUserEpisodeTalk>(www.text);
-					callback(true, tEpisodeTalk);
+					onReply(www.text);
 				}
 			} else {
 				Debug.Log("ERROR :: "  + www.ToString() + " URL: "  + www.url);
 				Debug.Log("ERROR :: "  + www.error);
-				callback(false, null);
+				onError();
 			}
 		}
 	}

@@ -168,6 +168,8 @@ public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager
 		ActionRetrieveProducsFinished = null;
 		ActionProductPurchased = null;
 		ActionProductConsumed = null;
+		// A test's permission ends with its run, so it never carries over to the next one.
+		TestNextPurchaseSucceeds = false;
 	}
 }
 

@@ -113,10 +113,20 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
+				// The first talk's reply carries its own badge counts (three presents).
+				string status = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "user_status.json"));
+				int tutorial = status.IndexOf("\"add_episode_talk+isTutorial\"");
+				h.Server.SetReply("user_status", status.Substring(0, tutorial) + status.Substring(tutorial).Replace("\"badge_gift\":1", "\"badge_gift\":3"));
 				ToMypage(h);
+				// In the tutorial the header's level and jewel buttons are locked and no limited offer is fetched.
+				CommonHeaderController header = CommonHeaderController.Instance;
+				h.Run(() => !header.RemainTimeBalloon.activeSelf, 10);
+				Assert.False(header.CoinBtn.enabled);
+				Assert.False(header.LoversLvBtn.enabled);
 				MypageSceneController first = MypageSceneController.Instance;
 				h.Call("CharaCommonController.OnClickFirstCharaSelectBtn");
 				h.Run(() => MypageSceneController.Instance != first && MypageSceneController.Instance != null, 600);
+				h.Run(() => FooterController.instance != null && FooterController.instance.GiftBoxBadgeText.text == "3", 60);
 				Assert.True(h.Sent("user_status.php", "isTutorial", "1"));
 				Assert.True(h.Sent("t_user.php", "is_tutofinish", "1"));
 				Assert.True(h.Sent("chara.php"));

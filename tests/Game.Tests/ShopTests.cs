@@ -78,6 +78,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HeaderCountsDownTheLimitedOfferAfterTheTutorial()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "4";
+				h.Server.SetReply("t_product", "[{\"product_id\":\"5\",\"product_identity\":\"coin_5\",\"product_name\":\"50\",\"second_span\":\"7200\",\"buy_limit\":\"1\",\"price\":\"600\",\"amount\":\"50\",\"price_ios\":\"600\",\"visible\":\"1\",\"discription\":\"期間限定\"}]");
+				ToMypage(h);
+				CommonHeaderController header = CommonHeaderController.Instance;
+				h.Run(() => header.RemainTime.GetComponent<TimerText>().Timer.text == "1時間", 120);
+				Assert.True(header.RemainTimeBalloon.activeSelf);
+				Assert.True(header.CoinBtn.enabled);
+			}
+		}
+
+		[Fact]
 		public void HiddenAndExpiredProductsAreNotListed()
 		{
 			using (Harness h = new Harness())
@@ -145,6 +160,89 @@ namespace Game.Tests
 				Assert.Equal("購入に失敗しました。\nエラーコード：2001", PopupManager.Instance.AlertBody.text);
 				Assert.True(AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased("coin_2"));
 				Assert.Equal("100", Me.Instance.getCoin());
+			}
+		}
+
+		[Fact]
+		public void ProductStillOwnedIsSentAsRestoreWithoutTheEarlierPurchasesAlert()
+		{
+			using (Harness h = new Harness())
+			{
+				ShopPopup shop = OpenJewelShop(h);
+				AndroidInAppPurchaseManager.TestNextPurchaseSucceeds = true;
+				Tap(Product(shop, "¥120"), "BuyBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "購入完了", 300);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Server.SetReply("t_payment", "{\"t_user\": \"$t_user\", \"payment_status\": [{\"propaty_code\": \"2001\", \"product_identity\": \"$form.product_identity\"}]}");
+				AndroidInAppPurchaseManager.TestNextPurchaseSucceeds = true;
+				Tap(Product(shop, "¥240"), "BuyBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "購入エラー", 300);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				Player.Step(30);
+
+				// The store still holds the 240 pack: a tap sends it as a restore, no new purchase.
+				h.Server.SetReply("t_payment", null);
+				Tap(Product(shop, "¥240"), "BuyBtn");
+				string[] seen = Enumerable.Range(0, 120).Select(f => { Player.Step(1); return PopupManager.Instance.AlertBody.text; }).Distinct().ToArray();
+				Assert.True(h.Sent("t_payment.php", "order_id", "RESTORE"));
+				Assert.DoesNotContain("10ジュエルを購入しました。", seen);
+			}
+		}
+
+		[Fact]
+		public void PurchaseLeftUnverifiedIsRestoredAtTheNextStart()
+		{
+			using (Harness h = new Harness())
+			{
+				ShopPopup shop = OpenJewelShop(h);
+				AndroidInAppPurchaseManager.TestNextPurchaseSucceeds = true;
+				h.Server.Stop();
+				Tap(Product(shop, "¥120"), "BuyBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "ジュエル購入失敗", 300);
+				Assert.True(PlayerPrefs.HasKey("coin_1order_id"));
+
+				// The server is back and credits the jewels once it has verified the receipt.
+				GameServer.Server back = GameServer.Server.Start(h.Server.Port);
+				try
+				{
+					back.Player["coin"] = "110";
+					Player.Step(10);
+					h.Call("PopupManager.OnPressAcceptBtn");
+					h.Run(() => PopupManager.Instance.AlertTitle.text == "ジュエル復元完了", 600);
+					Assert.Equal("購入エラーとなった10ジュエルを復元しました。", PopupManager.Instance.AlertBody.text);
+					Assert.StartsWith("GPA.", back.Log.Last(r => r.Path.EndsWith("/t_payment.php")).Fields["order_id"]);
+					Assert.False(PlayerPrefs.HasKey("coin_1order_id"));
+					Assert.Equal("110", Me.Instance.getCoin());
+					Player.Step(5);
+					Assert.False(AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased("coin_1"));
+				}
+				finally
+				{
+					back.Stop();
+				}
+			}
+		}
+
+		[Fact]
+		public void BeginnerPackReloadsThePlayersData()
+		{
+			using (Harness h = new Harness())
+			{
+				string beginner = (string)typeof(ShopPopup).GetField("BEGINNER_PRODUCT_1200", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+				h.Server.SetReply("t_product", "[{\"product_id\":\"11\",\"product_identity\":\"" + beginner + "\",\"product_name\":\"ビギナーセット\",\"second_span\":\"\",\"buy_limit\":\"1\",\"price\":\"1200\",\"amount\":\"1800\",\"price_ios\":\"1200\",\"visible\":\"1\",\"discription\":\"説明\"}]");
+				ShopPopup shop = OpenJewelShop(h);
+				AndroidInAppPurchaseManager.TestNextPurchaseSucceeds = true;
+				Tap(Product(shop, "¥1,200"), "BuyBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "購入完了", 300);
+				int users = Requests(h, "t_user.php").Length;
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Requests(h, "t_user.php").Length > users, 120);
+				GameServer.Request reload = Requests(h, "t_user.php").Last();
+				Assert.Equal(Me.Instance.getUuId(), reload.Fields["uuid"]);
+				Assert.False(reload.Fields.ContainsKey("user_id"));
 			}
 		}
 

@@ -130,6 +130,8 @@ namespace Game.Tests
 				h.Run(() => h.Sent("t_episode.php", "readed", "1"));
 				Assert.True(h.Sent("t_episode.php", "episode_id", "2"));
 				h.Run(() => FinishPanel().AddPointText.text == "+3", 150);
+				Assert.Equal("第2話", FinishPanel().EpisodeTitleText.text);
+				Assert.Equal("エピソード2", FinishPanel().EpisodeNameText.text);
 				Player.Step(5);
 				h.Call("StoryFinishController.OnClickLoadMap");
 				h.Run(() => Player.ActiveScene == "Map", 300);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J21: the pushed talk from my page, the collection's chat with its phone call, and the talk reply's error path.</summary>
+	/// <summary>J21: the pushed talk from my page, the collection's chat with its phone call, the talk scene's group list, and the talk reply's error path.</summary>
 	public class TalkTests
 	{
 		/// <summary>The pushed talk and its flags live on across scenes (statics): each test starts with none queued.</summary>
@@ -123,6 +123,27 @@ namespace Game.Tests
 				// The push's call ends back on my page, once.
 				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
 				Assert.False(DataManeger.Instance.isPush);
+			}
+		}
+
+		[Fact]
+		public void TalkGroupListShowsTheGroupsWithTheirUnreadCounts()
+		{
+			using (Harness h = new Harness())
+			{
+				NoPush();
+				h.Load("Splash", () => Player.ActiveScene == "Top" && h.Sent("top.php"), 1200);
+				h.Call("LoadingManager.LoadLevelAnime", "GroupTalk");
+				GroupListController list = null;
+				h.Run(() => Player.ActiveScene == "GroupTalk" && (list = UnityEngine.Object.FindObjectOfType<GroupListController>()) != null
+					&& list.ScrollContents.transform.childCount == 2, 300);
+				Assert.True(h.Sent("story_talk.php", "group", "1"));
+				// The group without talks gets no row; only the group with an unread talk shows a badge.
+				Transform first = list.ScrollContents.transform.GetChild(0), second = list.ScrollContents.transform.GetChild(1);
+				Assert.Equal(new[] { "グループ1", "はじめまして", "1" }, Texts(first.gameObject).Where(t => t != "").ToArray());
+				Assert.True(first.Find("Badge").gameObject.activeSelf);
+				Assert.Equal("グループ2", second.Find("Name").GetComponent<Text>().text);
+				Assert.False(second.Find("Badge").gameObject.activeSelf);
 			}
 		}
 
