@@ -36,6 +36,15 @@ namespace Game.Tests
 			Run(until ?? (() => true), maxFrames);
 		}
 
+		/// <summary>A named player's way in: Splash, Top (top.php stored), then the start button leads to Mypage.</summary>
+		public void ToMypage()
+		{
+			Server.Player["first_name"] = "太郎";
+			Load("Splash", () => Player.ActiveScene == "Top", 1200);
+			Call("TopButtonController.OnClickGameStart");
+			Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+		}
+
 		public void Run(Func<bool> until, int maxFrames = 600)
 		{
 			Assert.True(Player.RunUntil(until, maxFrames), "condition not met; scene " + Player.ActiveScene + "\n" + Player.Dump());

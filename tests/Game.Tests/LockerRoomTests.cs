@@ -113,10 +113,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.Server.Player["first_name"] = "太郎";
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				h.Call("TopButtonController.OnClickGameStart");
-				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				h.ToMypage();
 				h.Call("CommonMenuPopupAdapter.ShowCharaChangePopup");
 				h.Call("CharaChangePopupController.OnClickCharaBtn", "2");
 				h.Call("CharaChangePopupController.OnClickChangeBtn");

@@ -13,10 +13,7 @@ namespace Game.Tests
 		/// <summary>Splash, Top, then the start button with a name already set leads to Mypage, where the footer's menu opens.</summary>
 		static CommonPopupManager ToMenu(Harness h)
 		{
-			h.Server.Player["first_name"] = "太郎";
-			h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-			h.Call("TopButtonController.OnClickGameStart");
-			h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+			h.ToMypage();
 			h.Call("FooterButtonController.OnClickShowMenu");
 			return CommonPopupManager.Instance;
 		}

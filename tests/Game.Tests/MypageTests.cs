@@ -9,15 +9,6 @@ namespace Game.Tests
 	/// <summary>J07 my page, J06 tutorial, J08 login bonus, J09 beginner missions, J44 level-up and system notices.</summary>
 	public class MypageTests
 	{
-		/// <summary>Splash, Top (top.php stored), then the start button with a name already set leads to Mypage.</summary>
-		static void ToMypage(Harness h)
-		{
-			h.Server.Player["first_name"] = "太郎";
-			h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-			h.Call("TopButtonController.OnClickGameStart");
-			h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
-		}
-
 		/// <summary>A field the scene sets (serialized, maybe private).</summary>
 		static GameObject Held(object owner, string field)
 		{
@@ -34,7 +25,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				ToMypage(h);
+				h.ToMypage();
 				MypageSceneController mypage = MypageSceneController.Instance;
 				h.Run(() => h.Sent("naked_1.png"));
 				Assert.True(Held(mypage, "Center").activeSelf);
@@ -59,7 +50,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				ToMypage(h);
+				h.ToMypage();
 				LoginBonusController board = Held(MypageSceneController.Instance, "LoginBouns").GetComponent<LoginBonusController>();
 				h.Run(() => board.LoginBonusGetPopup.activeSelf, 120);
 				Assert.Equal("ジュエルx10GET！", board.ItemTextOnPopup.text);
@@ -80,7 +71,7 @@ namespace Game.Tests
 			{
 				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
 				h.Server.SetReply("top", top.Replace("\"has_get\":\"0\",\"can_get\":\"1\"", "\"has_get\":\"1\",\"can_get\":\"0\""));
-				ToMypage(h);
+				h.ToMypage();
 				LoginBonusController board = Held(MypageSceneController.Instance, "LoginBouns").GetComponent<LoginBonusController>();
 				Player.Step(90);
 				Assert.False(board.LoginBonusGetPopup.activeSelf);
@@ -95,7 +86,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "1";
-				ToMypage(h);
+				h.ToMypage();
 				BeginnerMButton button = UnityEngine.Object.FindObjectOfType<BeginnerMButton>();
 				h.Run(() => button.BagueCount.text == "2", 120);
 				Assert.True(h.Sent("beginner_mission.php", "clear_all", "1"));
@@ -117,7 +108,7 @@ namespace Game.Tests
 				string status = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "user_status.json"));
 				int tutorial = status.IndexOf("\"add_episode_talk+isTutorial\"");
 				h.Server.SetReply("user_status", status.Substring(0, tutorial) + status.Substring(tutorial).Replace("\"badge_gift\":1", "\"badge_gift\":3"));
-				ToMypage(h);
+				h.ToMypage();
 				// In the tutorial the header's level and jewel buttons are locked and no limited offer is fetched.
 				CommonHeaderController header = CommonHeaderController.Instance;
 				h.Run(() => !header.RemainTimeBalloon.activeSelf, 10);
@@ -141,7 +132,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "1";
-				ToMypage(h);
+				h.ToMypage();
 				// The state the partner choice leaves: partner 1 chosen, the characters' status loaded (chara.php).
 				Me.Instance.setPreCharaId("1");
 				Chara.instance.UpdateCharaData();
@@ -164,7 +155,7 @@ namespace Game.Tests
 			{
 				h.Server.Player["is_tutofinish"] = "1";
 				h.Server.SetReply("beginner_mission", reply);
-				ToMypage(h);
+				h.ToMypage();
 				PopupManager popups = PopupManager.Instance;
 				if (reply == "mente")
 				{
@@ -184,7 +175,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "4";
-				ToMypage(h);
+				h.ToMypage();
 				// The server's clock (as Splash sets it from lastaccess) ten seconds before midnight.
 				NtpDate.Instance.Set("2017-04-01 23:59:50");
 				PopupManager popups = PopupManager.Instance;

@@ -10,15 +10,6 @@ namespace Game.Tests
 	/// <summary>J28 buy jewels, J29 drinks shop, J30 special sale, J31 presents, J37 use candy.</summary>
 	public class ShopTests
 	{
-		/// <summary>Splash, Top, then the start button with a name already set leads to Mypage.</summary>
-		static void ToMypage(Harness h)
-		{
-			h.Server.Player["first_name"] = "太郎";
-			h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-			h.Call("TopButtonController.OnClickGameStart");
-			h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
-		}
-
 		/// <summary>The requests of that endpoint that reached the server so far.</summary>
 		static GameServer.Request[] Requests(Harness h, string endpoint)
 		{
@@ -52,7 +43,7 @@ namespace Game.Tests
 		/// <summary>My page with the age answered (as the age dialog stores it) and the jewel shop open.</summary>
 		static ShopPopup OpenJewelShop(Harness h)
 		{
-			ToMypage(h);
+			h.ToMypage();
 			PlayerPrefs.SetString("age", "20");
 			h.Call("CommonHeaderController.tappedShowShopCoinPopup");
 			GameObject popup = CommonPopupManager.Instance.ShopCoinPopupObj;
@@ -70,7 +61,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				ToMypage(h);
+				h.ToMypage();
 				h.Call("CommonHeaderController.tappedShowShopCoinPopup");
 				h.Run(() => Shown(CommonPopupManager.Instance.AgeConfirmPopupObj), 60);
 				Assert.False(CommonPopupManager.Instance.ShopCoinPopupObj.activeSelf);
@@ -84,7 +75,7 @@ namespace Game.Tests
 			{
 				h.Server.Player["is_tutofinish"] = "4";
 				h.Server.SetReply("t_product", "[{\"product_id\":\"5\",\"product_identity\":\"coin_5\",\"product_name\":\"50\",\"second_span\":\"7200\",\"buy_limit\":\"1\",\"price\":\"600\",\"amount\":\"50\",\"price_ios\":\"600\",\"visible\":\"1\",\"discription\":\"期間限定\"}]");
-				ToMypage(h);
+				h.ToMypage();
 				CommonHeaderController header = CommonHeaderController.Instance;
 				h.Run(() => header.RemainTime.GetComponent<TimerText>().Timer.text == "1時間", 120);
 				Assert.True(header.RemainTimeBalloon.activeSelf);
@@ -249,7 +240,7 @@ namespace Game.Tests
 		/// <summary>My page with the drinks shop open and its rows listed.</summary>
 		static ShopNonProductPopup OpenDrinkShop(Harness h)
 		{
-			ToMypage(h);
+			h.ToMypage();
 			PlayerPrefs.SetString("age", "20");
 			h.Call("CommonHeaderController.tappedShowShopItemPopup");
 			ShopNonProductPopup shop = CommonPopupManager.Instance.ShopItemPopupObj.GetComponent<ShopNonProductPopup>();
@@ -301,7 +292,7 @@ namespace Game.Tests
 
 		static SpecialSalePopupContoroller OpenSpecialSale(Harness h)
 		{
-			ToMypage(h);
+			h.ToMypage();
 			h.Call("CommonMenuPopupAdapter.ShowSpecialSalePopup");
 			SpecialSalePopupContoroller sale = CommonMenuPopupAdapter.Instance.SpecialSalePopup.GetComponent<SpecialSalePopupContoroller>();
 			h.Run(() => Shown(sale.gameObject), 120);
@@ -371,7 +362,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "1";
-				ToMypage(h);
+				h.ToMypage();
 				h.Call("FooterButtonController.OnClickShowGiftBox");
 				GiftPopup gifts = CommonPopupManager.Instance.GiftPopupObj.GetComponent<GiftPopup>();
 				h.Run(() => Shown(gifts.gameObject) && Rows(gifts.ScrollContents).Length == 2, 120);
@@ -394,7 +385,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				h.Server.Player["is_tutofinish"] = "1";
-				ToMypage(h);
+				h.ToMypage();
 				h.Call("FooterButtonController.OnClickShowGiftBox");
 				GiftPopup gifts = CommonPopupManager.Instance.GiftPopupObj.GetComponent<GiftPopup>();
 				h.Run(() => Shown(gifts.gameObject) && Rows(gifts.ScrollContents).Length == 2, 120);
@@ -416,7 +407,7 @@ namespace Game.Tests
 
 		static UseCandyPopup OpenUseCandy(Harness h)
 		{
-			ToMypage(h);
+			h.ToMypage();
 			h.Call("CommonHeaderController.OnClickLoversPlusBtn");
 			UseCandyPopup popup = CommonMenuPopupAdapter.Instance.UseCandyPopup.GetComponent<UseCandyPopup>();
 			h.Run(() => Shown(popup.gameObject), 60);

@@ -47,10 +47,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				NoPush();
-				h.Server.Player["first_name"] = "太郎";
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				h.Call("TopButtonController.OnClickGameStart");
-				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				h.ToMypage();
 				// The partner choice queues the first pushed talk (user_status.php isTutorial).
 				MypageSceneController first = MypageSceneController.Instance;
 				h.Call("CharaCommonController.OnClickFirstCharaSelectBtn");
@@ -107,10 +104,7 @@ namespace Game.Tests
 				// top.php's user status names a pushed talk, which my page offers (PushBg).
 				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
 				h.Server.SetReply("top", top.Replace("\"user_status\": {", "\"user_status\": {\"push_story_talk_data\":{\"chara_name\":\"キャラ1\",\"episode_talk_id\":\"5\",\"title\":\"電話\",\"chara_id\":\"1\"},"));
-				h.Server.Player["first_name"] = "太郎";
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				h.Call("TopButtonController.OnClickGameStart");
-				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				h.ToMypage();
 				h.Call("MypageSceneController.GoToTalk");
 				h.Run(() => Player.ActiveScene == "Collection" && h.Sent("story_talk.php", "episode_talk_id", "5"), 600);
 				CollectionSceneController book = UnityEngine.Object.FindObjectOfType<CollectionSceneController>();
