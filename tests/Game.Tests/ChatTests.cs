@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -33,11 +34,6 @@ namespace Game.Tests
 		static string[] Lines(GameObject grid)
 		{
 			return grid.GetComponentsInChildren<BallonObject>(true).Select(b => b.MessageText.text).ToArray();
-		}
-
-		static string[] Texts(GameObject root)
-		{
-			return root.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
 		}
 
 		/// <summary>What the player's own balloon shows (the scene's private MyBaloon).</summary>

@@ -66,6 +66,24 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A popup faded fully in.</summary>
+		public static bool Shown(GameObject popup)
+		{
+			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
+		}
+
+		/// <summary>The rows of a list: the live objects under its content object, in order.</summary>
+		public static Transform[] Rows(GameObject contents)
+		{
+			return contents.transform.Cast<Transform>().Where(t => t.gameObject != null).ToArray();
+		}
+
+		/// <summary>Every text under the object, shown or not.</summary>
+		public static string[] Texts(GameObject root)
+		{
+			return root.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.text).ToArray();
+		}
+
 		public void Dispose()
 		{
 			Player.Reset();

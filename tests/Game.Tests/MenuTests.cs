@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -16,17 +17,6 @@ namespace Game.Tests
 			h.ToMypage();
 			h.Call("FooterButtonController.OnClickShowMenu");
 			return CommonPopupManager.Instance;
-		}
-
-		static bool Shown(GameObject popup)
-		{
-			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
-		}
-
-		/// <summary>The rows of a list: the clones under its content object, in order.</summary>
-		static Transform[] Rows(GameObject contents)
-		{
-			return Enumerable.Range(0, contents.transform.childCount).Select(i => contents.transform.GetChild(i)).ToArray();
 		}
 
 		[Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -13,11 +14,6 @@ namespace Game.Tests
 		static GameObject Held(object owner, string field)
 		{
 			return (GameObject)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
-		}
-
-		static bool Shown(GameObject popup)
-		{
-			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
 		}
 
 		[Fact]

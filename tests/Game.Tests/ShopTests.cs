@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -17,16 +18,6 @@ namespace Game.Tests
 			{
 				return h.Server.Log.Where(r => r.Path.EndsWith("/" + endpoint)).ToArray();
 			}
-		}
-
-		static bool Shown(GameObject popup)
-		{
-			return popup.activeInHierarchy && popup.GetComponent<CanvasGroup>().alpha == 1f;
-		}
-
-		static Transform[] Rows(GameObject contents)
-		{
-			return contents.transform.Cast<Transform>().Where(t => t.gameObject != null).ToArray();
 		}
 
 		static string RowText(Transform row, string child)

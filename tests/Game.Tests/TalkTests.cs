@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -17,11 +18,6 @@ namespace Game.Tests
 			GaoTalkPushWrap.isEmpty = true;
 			GaoTalkPushWrap.isShowing = false;
 			TalkController.fromPush = false;
-		}
-
-		static string[] Texts(GameObject root)
-		{
-			return root.GetComponentsInChildren<Text>(true).Select(t => t.text).ToArray();
 		}
 
 		/// <summary>Splash, Top, then the collection with character 1's chat list built (t_collection.php chat).</summary>
