@@ -28,6 +28,7 @@ namespace Game.Tests
 				h.Load("Splash", () => h.Sent("t_product.php"));
 				Assert.True(h.Sent("t_user.php", "uuid", Me.Instance.getUuId()));
 				Assert.Equal(h.Server.Player["user_id"], Me.Instance.getUserId());
+				h.Call("SplashSceneController.TappedSkip");
 				h.Run(() => Player.ActiveScene == "Top");
 			}
 		}
