@@ -242,12 +242,17 @@ public class GooglePlayUtils : Singleton<GooglePlayUtils>
 
 	public void GetAdvertisingId()
 	{
-		Answer(() => {
-			if (ActionAdvertisingIdLoaded != null)
-			{
-				ActionAdvertisingIdLoaded(new GP_AdvertisingIdLoadResult(advertisingId));
-			}
-		});
+		StartCoroutine(AnswerWhenLookedUp());
+	}
+
+	// Play services look the id up off the main thread and answer a while later (here 1 s of virtual time).
+	private System.Collections.IEnumerator AnswerWhenLookedUp()
+	{
+		yield return new WaitForSeconds(1f);
+		if (ActionAdvertisingIdLoaded != null)
+		{
+			ActionAdvertisingIdLoaded(new GP_AdvertisingIdLoadResult(advertisingId));
+		}
 	}
 
 	protected override void ClearStaticEvents()

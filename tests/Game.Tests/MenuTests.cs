@@ -174,6 +174,7 @@ namespace Game.Tests
 				Assert.Equal(Me.Instance.getUuId(), push.Fields["uuid"]);
 				Assert.False(string.IsNullOrEmpty(push.Fields["device_token"]));
 				Assert.False(string.IsNullOrEmpty(ad.Fields["advertising_id"]));
+				Assert.Equal(h.Server.Player["user_id"], ad.Fields["user_id"]);
 				h.Run(() => h.Server.Player["device_token"] == push.Fields["device_token"], 300);
 			}
 		}
