@@ -85,13 +85,22 @@ public class CachingLoadAssetBundle : MonoBehaviour
 
 			// Unload(false) runs right after the callback. Callbacks must load what they need
 			// synchronously; objects already loaded stay alive.
-			if (dAssetBundle != null) {
+			if (dAssetBundle != null && !KeepsBundles) {
 				dAssetBundle.Unload (false);
 			}
 
 			DictLoadedAssets.Remove (bundleURL+version);
 
 			cachedBundle.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// Whether the bundles stay loaded after the callback (CachingLoadAssetBundleNotUnLoad).
+	/// </summary>
+	protected virtual bool KeepsBundles {
+		get {
+			return false;
 		}
 	}
 

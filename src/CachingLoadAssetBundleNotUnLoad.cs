@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -8,41 +7,9 @@ using UnityEngine;
 /// </summary>
 public class CachingLoadAssetBundleNotUnLoad : CachingLoadAssetBundle
 {
-	/// <summary>
-	/// AssetBundleをダウンロード (アンロードしない). The final URL is base + "Android/" + assetName.
-	/// </summary>
-	public new void LoadAssetBundle(string bundleURL, string assetName, int version, CallBack callback) {
-
-		bundleURL = bundleURL + AssetBundleDir + assetName;
-		Debug.Log("バンドルURL" + bundleURL);
-
-		StartCoroutine(DownloadAndKeep(bundleURL, version, callback));
-	}
-
-	private IEnumerator DownloadAndKeep(string bundleURL, int version, CallBack callback){
-		while (!Caching.ready)
-			yield return null;
-
-		using (var cachedBundle = WWW.LoadFromCacheOrDownload(bundleURL, version)) {
-
-			yield return cachedBundle;
-
-			if (cachedBundle.error != null) {
-				SingletonMonoBehaviour<PopupManager>.Instance.ShowNetWorkErrDialog ();
-
-				Debug.Log("LoadAssetBundle ERROR :: " + cachedBundle.error + " :: " + cachedBundle.url);
-				callback (false, null);
-				yield break;
-			}
-
-			AssetBundle dAssetBundle = cachedBundle.assetBundle;
-
-			// A null bundle is still passed with isSuccess true, as CachingLoadAssetBundle does.
-			if (dAssetBundle == null) {
-				Debug.Log ("BUNDLE IS NULL");
-			}
-
-			callback (true, dAssetBundle);
+	protected override bool KeepsBundles {
+		get {
+			return true;
 		}
 	}
 }
