@@ -65,6 +65,10 @@ namespace Play
 			case "set":
 				Set(parts[1], parts.Length > 2 ? parts[2] : "");
 				break;
+			case "press":
+				if (!Player.Press(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1)) Console.WriteLine("no active button " + parts[1]);
+				Player.Step(1);
+				break;
 			case "touch":
 				Player.Touch();
 				Player.Step(1);

@@ -109,6 +109,45 @@ namespace UnityEngine.StandIn
 			Input.touchFrame = Runtime.frame + 1;
 		}
 
+		/// <summary>
+		/// A tap on a button: the n-th (from 1) active object of that name, counted in the order Dump prints, has its
+		/// Button's onClick invoked when the button is interactable. False when there is no such button.
+		/// </summary>
+		public static bool Press(string name, int n = 1)
+		{
+			System.Collections.Generic.List<GameObject> found = new System.Collections.Generic.List<GameObject>();
+			foreach (GameObject go in Runtime.Snapshot())
+			{
+				if (!go.destroyed && go.transform.parentTransform == null)
+				{
+					Collect(go, name, found);
+				}
+			}
+			Button button = n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => c is Button) as Button : null;
+			if (button == null || !button.enabled || !button.interactable)
+			{
+				return false;
+			}
+			button.onClick.Invoke();
+			return true;
+		}
+
+		static void Collect(GameObject go, string name, System.Collections.Generic.List<GameObject> found)
+		{
+			if (!go.activeSelf)
+			{
+				return;
+			}
+			if (go.name == name)
+			{
+				found.Add(go);
+			}
+			foreach (Transform child in go.transform.children.ToArray())
+			{
+				Collect(child.gameObject, name, found);
+			}
+		}
+
 		/// <summary>The physics' part (no physics scene here): two objects' 2D colliders meet, and the behaviours of each get OnTriggerEnter2D with the other's collider.</summary>
 		public static void Trigger2D(GameObject a, GameObject b)
 		{
