@@ -70,7 +70,9 @@ namespace Play
 				Player.Step(1);
 				break;
 			case "touch":
-				Player.Touch();
+				string[] point = parts.Length > 1 ? line.Split(' ') : null;
+				if (point != null) Player.Touch(float.Parse(point[1], CultureInfo.InvariantCulture), float.Parse(point[2], CultureInfo.InvariantCulture));
+				else Player.Touch();
 				Player.Step(1);
 				break;
 			default:

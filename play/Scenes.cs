@@ -14,9 +14,16 @@ namespace Play
 			Player.RegisterScene("Splash", typeof(SplashSceneController), typeof(Me), typeof(DataManeger), typeof(PopupManager),
 				typeof(UserStatusManager), typeof(VoicePlayer), typeof(SoundEffectPlayer), typeof(NativeReciver),
 				typeof(LoadingManager), typeof(CommonPopupManager), typeof(BgmPlayer), typeof(GameManager));
-			Player.RegisterScene("Top", typeof(TopSceneController), typeof(TopButtonController), typeof(NameSettingPopupController));
-			// The title's takeover popup (closed) holds its controller; the shared profile popup holds the favourite-colour card.
-			Player.RegisterField(typeof(TopSceneController), "RestorePopup", false, typeof(RestorePopup));
+			// The maintenance notice is closed until a reply says mente.
+			Player.RegisterField(typeof(PopupManager), "MentePopup", false);
+			Player.RegisterScene("Top", typeof(TopSceneController), typeof(TopButtonController), typeof(NameSettingPopupController),
+				typeof(TopAnimetionFinished));
+			// The title's clip plays from the start; its event at the end (2 s) asks for the title voice.
+			Player.RegisterDefaultClip(typeof(TopAnimetionFinished), "AnimetionFinished", 2.0f);
+			// The takeover popup (closed) is the shared one, holding its controller, that the title opens; the shared profile
+			// popup holds the favourite-colour card.
+			Player.RegisterField(typeof(CommonPopupManager), "RestorePopupObj", false, typeof(RestorePopup));
+			Player.RegisterSharedField(typeof(TopSceneController), "RestorePopup", typeof(CommonPopupManager), "RestorePopupObj");
 			Player.RegisterField(typeof(CommonPopupManager), "ProfileSettingPopupObj", false, typeof(ProfileSettingPopup), typeof(FavColorArea));
 			// The menu's shared popups (closed) hold their controllers: news, the web page, settings, help and the other page.
 			Player.RegisterField(typeof(CommonPopupManager), "InformationPopupObj", false, typeof(InformationPopup));
@@ -24,6 +31,8 @@ namespace Play
 			Player.RegisterField(typeof(CommonPopupManager), "SettingPopupObj", false, typeof(SettingPopup));
 			Player.RegisterField(typeof(CommonPopupManager), "HelpPopupObj", false, typeof(HelpPopup));
 			Player.RegisterField(typeof(CommonPopupManager), "OtherPopupObj", false, typeof(OtherPopup));
+			// The shop's age question (closed) holds its answer.
+			Player.RegisterField(typeof(CommonPopupManager), "AgeConfirmPopupObj", false, typeof(AgeConfirmPopup));
 			Player.RegisterField(typeof(OtherPopup), "BLACK", false);
 			Player.RegisterField(typeof(InformationPopup), "InfomationDetailPopup", false);
 			Player.RegisterField(typeof(HelpPopup), "HelpDetailPopup", false);
@@ -44,9 +53,32 @@ namespace Play
 			Player.RegisterField(typeof(KareStoryController), "Select", false);
 			Player.RegisterScene("Gift", typeof(GiftSceneContoroller));
 			Player.RegisterScene("Mypage", typeof(MypageSceneController), typeof(FooterController), typeof(LifePointManager),
-				typeof(HeaderController), typeof(CommonMenuPopupAdapter), typeof(MypagePopupController),
+				typeof(CommonMenuPopupAdapter), typeof(HeaderController), typeof(MypagePopupController),
 				typeof(MyPageBigButtonController), typeof(FooterButtonController), typeof(BeginnerMButton), typeof(CharaCommonController),
 				typeof(TutorialController), typeof(MypageVoiceController), typeof(SocketIOManager));
+			// The tutorial's 24 panels (0-23; 22 the mission panel, 23 the overlay), each closed until its step shows it.
+			Player.RegisterFieldValue(typeof(TutorialController), "Tutorials", host => {
+				UnityEngine.GameObject[] panels = new UnityEngine.GameObject[24];
+				for (int i = 0; i < panels.Length; i++)
+				{
+					panels[i] = new UnityEngine.GameObject("Tutorials" + i);
+					panels[i].transform.SetParent(host.transform, false);
+					panels[i].SetActive(false);
+				}
+				return panels;
+			});
+			// The profiles of the seven characters (1-7; 0 has none) that the tutorial and the book hold in inspector arrays:
+			// a plain placeholder entry each.
+			foreach (Type owner in new[] { typeof(TutorialController), typeof(CollectionSceneController) })
+				foreach (string profile in new[] { "Names", "SchoolYears", "Heights", "Weights", "Bloods", "Constellations", "BirthDays",
+					"Likes", "Bads", "Familys", "Skills", "Remarks", "VoiceActor" })
+					Player.RegisterFieldValue(owner, profile, host => {
+						string[] entries = new string[8];
+						entries[0] = "";
+						for (int i = 1; i < entries.Length; i++)
+							entries[i] = (profile == "Names" ? "キャラ" : profile) + i;
+						return entries;
+					});
 			// My page's partner change: the character-change popup (closed) and the story tab (closed until the footer opens it).
 			Player.RegisterField(typeof(CommonMenuPopupAdapter), "CharaChangePopup", false, typeof(CharaChangePopupController));
 			Player.RegisterField(typeof(FooterController), "CharaStoryPanel", false, typeof(CharaStoryController));
@@ -57,6 +89,8 @@ namespace Play
 			Player.RegisterField(typeof(MypagePopupController), "GaoTalk", false, typeof(GaoTalkPushWrap));
 			foreach (string look in new[] { "GaoTalkPush", "GaoTalkPushSelf", "GaoTalkPushTuto" })
 				Player.RegisterField(typeof(GaoTalkPushWrap), look, false);
+			// My page's banner of the talk that top.php pushes (closed until the news closes).
+			Player.RegisterField(typeof(MypageSceneController), "PushBg", false, typeof(PushBg));
 			foreach (string popup in new[] { "SpStory", "SpVoiceStory", "TicketConsumePopup", "SpDescriptionPopup", "SimpleSpDescriptionPopup", "SpNoCondition", "SpHowTo" })
 				Player.RegisterField(typeof(MypagePopupController), popup, false);
 			// My page's login bonus board (shown by its alpha) holds its controller, its closed get popup and the beginner and
@@ -84,14 +118,15 @@ namespace Play
 			// The sale's draw (hidden until bought) and its result popups; the five-item result holds one image per item.
 			foreach (string panel in new[] { "SpecialSaleAnime", "SeamlessBg", "SpecialItemGetSinglePopup", "ItemGetFivePopup" })
 				Player.RegisterField(typeof(SpecialSalePopupContoroller), panel, false);
-			Player.RegisterFieldContents(typeof(SpecialSalePopupContoroller), "FiveItemList", list => {
+			Action<UnityEngine.GameObject> fiveImages = list => {
 				for (int i = 1; i <= 5; i++)
 				{
 					UnityEngine.GameObject image = new UnityEngine.GameObject("Item" + i);
 					image.transform.SetParent(list.transform, false);
 					image.AddComponent<UnityEngine.UI.Image>();
 				}
-			});
+			};
+			Player.RegisterFieldContents(typeof(SpecialSalePopupContoroller), "FiveItemList", fiveImages);
 			// My page's gacha tab (closed until the footer opens it): the normal and the limited gacha with their popups.
 			Player.RegisterField(typeof(FooterController), "GachaPanel", false, typeof(GachaController), typeof(LimitedGachaController),
 				typeof(GachaPopupController), typeof(LimitedGachaPopupController));
@@ -103,6 +138,9 @@ namespace Play
 			Player.RegisterField(typeof(LimitedGachaPopupController), "ItemDetailPopupForWP", false);
 			Player.RegisterField(typeof(GachaController), "GachaAnime", false);
 			Player.RegisterField(typeof(LimitedGachaController), "GachaAnime", false);
+			// Their five-draw results hold one image per item, as the sale's does.
+			Player.RegisterFieldContents(typeof(GachaController), "FiveItemList", fiveImages);
+			Player.RegisterFieldContents(typeof(LimitedGachaController), "FiveItemList", fiveImages);
 			Player.RegisterScene("LoginBonus", typeof(LoginBonusController));
 			Player.RegisterScene("NextLoading", typeof(NextLoading));
 			Player.RegisterScene("Map", typeof(MapSceneController), typeof(LifePointManager), typeof(MapBtnCharaEpisodeController));
@@ -110,10 +148,25 @@ namespace Play
 			Player.RegisterField(typeof(MapPopupController), "ChapterPopup", false, typeof(MapConfirmTicketController));
 			Player.RegisterField(typeof(MapPopupController), "ConfirmSp", false, typeof(MapConfirmSpController));
 			Player.RegisterField(typeof(MapPopupController), "NotEnughLevel", false, typeof(MapNotEnughLevelController));
+			// The map's cells are their buttons.
+			Player.RegisterButton(typeof(MapCellController), "OnClickCell");
 			Player.RegisterList(typeof(StoryScrollViewController));
-			Player.RegisterScene("CharaEpisodeMap", typeof(CharaEpisodeMapSelectCharaController));
+			// The character map holds one button per character (Chara1 to Chara7), each with its selector and id, wired to it.
+			Player.RegisterScene("CharaEpisodeMap", typeof(UnityEngine.Canvas));
+			Player.RegisterSceneContents("CharaEpisodeMap", () => {
+				for (int i = 1; i <= 7; i++)
+				{
+					UnityEngine.GameObject chara = new UnityEngine.GameObject("Chara" + i);
+					chara.transform.SetParent(UnityEngine.GameObject.Find("CharaEpisodeMap").transform, false);
+					CharaEpisodeMapSelectCharaController select = chara.AddComponent<CharaEpisodeMapSelectCharaController>();
+					typeof(CharaEpisodeMapSelectCharaController).GetField("CharaId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(select, i);
+					chara.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(select.OnClickLoadCharaStorySelect);
+				}
+			});
 			Player.RegisterScene("CharaEpisodeSelect", typeof(CharaEpisodeSelectSceneController));
 			Player.RegisterScene("CharaStory", typeof(CharaEpisodeController));
+			// The character story's choice panel is closed until its line.
+			Player.RegisterField(typeof(CharaEpisodeController), "Select", false);
 			Player.RegisterScene("Collection", typeof(CollectionSceneController), typeof(LifePointManager), typeof(CollectionPopup));
 			// The collection's panels (closed until chosen) hold their lists, the card popups and the still viewer.
 			foreach (string panel in new[] { "PopupBg", "CharaDetail" })
@@ -127,6 +180,11 @@ namespace Play
 			Player.RegisterField(typeof(CollectionSceneController), "StoryCardDetail", false, typeof(StoryCardDetail));
 			// The collection's talk overlay (closed until a chat is chosen or a push opens it) plays the story talk, with its call and finish popups.
 			Player.RegisterField(typeof(CollectionSceneController), "Talk", false, typeof(StoryTalkController), typeof(TalkPopupController));
+			// The character's profile popup (closed), which the book fills and its popup controller opens: one popup.
+			Player.RegisterField(typeof(CollectionSceneController), "profilePopup", false);
+			Player.RegisterSharedField(typeof(CollectionPopup), "ProfilePopup", typeof(CollectionSceneController), "profilePopup");
+			// The card list's cells are the card thumbnails' buttons.
+			Player.RegisterButton(typeof(CardlThum), "Tapped");
 			// My page's profile tab (closed until the footer opens it) turns between the normal and the beast look with its clips.
 			Player.RegisterField(typeof(FooterController), "CharaProfilePanel", false, typeof(CharaProfileController));
 			Player.RegisterAnimationEvent("TransformBeast", typeof(CharaProfileController), "TransformBeastFinish", 0.5f);
@@ -137,11 +195,23 @@ namespace Play
 				Player.RegisterField(typeof(CardStoryController), panel, false);
 			Player.RegisterField(typeof(CardStoryPopupController), "StoryFinish", false, typeof(CardStoryFinishController));
 			Player.RegisterScene("LockerRoom", typeof(LockerRoomSceneController), typeof(LifePointManager));
-			// The locker room's my-page panel (shown by its alpha) holds the layout controller and a grid of the seven characters.
+			// The locker room's my-page panel (shown by its alpha) is the character-select popup on the scene's canvas
+			// (Canvas/Popup/CharactorSelectPopup); it holds the layout controller and, in Bg/CharactorGrid, where the cells find
+			// it, a cell (a button) for each of the seven characters.
+			Player.RegisterFieldContents(typeof(LockerRoomSceneController), "MypagePopup", popup => {
+				UnityEngine.GameObject popups = new UnityEngine.GameObject("Popup");
+				popups.transform.SetParent(new UnityEngine.GameObject("Canvas").transform, false);
+				popup.name = "CharactorSelectPopup";
+				popup.transform.SetParent(popups.transform, false);
+			});
 			Player.RegisterField(typeof(LockerRoomSceneController), "MypagePopup", true, typeof(LockerRoomMyPageSettingController));
 			Player.RegisterField(typeof(LockerRoomSceneController), "Popup", false);
 			Player.RegisterField(typeof(LockerRoomSceneController), "FinishPopup", false);
 			Player.RegisterFieldContents(typeof(LockerRoomMyPageSettingController), "Grid", grid => {
+				UnityEngine.GameObject bg = new UnityEngine.GameObject("Bg");
+				bg.transform.SetParent(grid.transform.parent, false);
+				grid.name = "CharactorGrid";
+				grid.transform.SetParent(bg.transform, false);
 				for (int i = 1; i <= 7; i++)
 				{
 					UnityEngine.GameObject cell = new UnityEngine.GameObject(i.ToString());
@@ -149,10 +219,19 @@ namespace Play
 					cell.AddComponent<LockerSelectedChara>().CharaId = i.ToString();
 				}
 			});
+			Player.RegisterButton(typeof(LockerSelectedChara), "Tapped");
+			// The set banners' and the items' cells are their buttons.
+			Player.RegisterButton(typeof(LockerRoomTypeContentSetting), "Click");
+			Player.RegisterButton(typeof(LockerRoomItemContentSetting), "Click");
 			Player.RegisterScene("GroupTalk", typeof(GroupTalkSceneController), typeof(LifePointManager),
 				typeof(AreaTimeManager), typeof(AreaTimeManager02), typeof(AreaTimeManager03),
 				typeof(SocketIOManager), typeof(WebSocketTalkManager), typeof(GroupPopup),
-				typeof(TalkController), typeof(TalkPopupController), typeof(GroupListController), typeof(ScreenshotUtill));
+				typeof(TalkController), typeof(TalkPopupController), typeof(GroupListController), typeof(ScreenshotUtill),
+				typeof(CommonMenuPopupAdapter), typeof(HeaderController));
+			// The header (my page's, the talk scene's) opens the level-up popup of the menu popups, the one whose close it wires at
+			// the tutorial's end; that close opens the first level-up popup (closed), which ends the tutorial.
+			Player.RegisterSharedField(typeof(HeaderController), "LevelUpPopup", typeof(CommonMenuPopupAdapter), "LevelUpPopup");
+			Player.RegisterField(typeof(CommonMenuPopupAdapter), "FirstLevelUpPopup", false, typeof(FirstLevelUpPopupController));
 			// The talk screens' popups (closed until shown).
 			foreach (string popup in new[] { "HintPopup", "FirstStampPopup", "FirstFreeTalkPopup", "AdvicePopup", "FinishPopup" })
 				Player.RegisterField(typeof(TalkPopupController), popup, false);
@@ -175,6 +254,22 @@ namespace Play
 			// The mini game's fever button and effect show when MP is full and during the fever.
 			Player.RegisterField(typeof(MPInfoController), "FeverButton", false, typeof(FeverButtonController));
 			Player.RegisterField(typeof(MagicalEffectController), "MagicalEffect", false);
+			// The mini game's field (12 x 8: its art, whose size sets the bounds, and its collider on the Field layer, which taps
+			// hit) and the colliders of the character and of the enemy prefab, whose meeting is a hit.
+			Player.RegisterSceneContents("Game", () => {
+				UnityEngine.GameObject field = new UnityEngine.GameObject(FieldSetting.NAME);
+				field.layer = UnityEngine.LayerMask.NameToLayer("Field");
+				field.AddComponent<UnityEngine.SpriteRenderer>().bounds = new UnityEngine.Bounds { size = new UnityEngine.Vector3(12f, 8f, 0f) };
+				field.AddComponent<UnityEngine.BoxCollider2D>().size = new UnityEngine.Vector2(12f, 8f);
+				field.AddComponent<FieldSetting>();
+				UnityEngine.Object.FindObjectOfType<ChibiCharaController>().gameObject.AddComponent<UnityEngine.Collider2D>();
+			});
+			// The enemies sit on the Enemy layer, which the project's collision matrix keeps from meeting itself.
+			Player.RegisterFieldContents(typeof(EnemyGenerator), "EnemyPrefab", prefab => {
+				prefab.layer = UnityEngine.LayerMask.NameToLayer("Enemy");
+				prefab.AddComponent<UnityEngine.Collider2D>();
+			});
+			UnityEngine.Physics2D.IgnoreLayerCollision(UnityEngine.LayerMask.NameToLayer("Enemy"), UnityEngine.LayerMask.NameToLayer("Enemy"));
 			// The gacha and exchange scenes' root is the object "Controller", which their nodes find by name.
 			Player.RegisterScene("Gacha", "Controller", typeof(GachaSceneController), typeof(LifePointManager), typeof(GachaPopUp),
 				typeof(GachaPopupingController), typeof(GetGacha));

@@ -12,8 +12,23 @@ public class BeginnerMButton : MonoBehaviour {
   void Start () {
   }
 
+    /// <summary>
+    /// Opens the missions and takes each cleared mission's untaken reward, stamping it; the reply's status lowers the badge.
+    /// </summary>
     public void Tapped()
     {
+        MypageSceneController.Instance.TappedBegginerMission();
+        foreach (BeginerMissionNode node in MypageSceneController.Instance.BeginnerMission.GetComponentsInChildren<BeginerMissionNode>(true))
+        {
+            foreach (TBeginnerMission mission in UserStatusManager.Instance.getBeginnerMission())
+            {
+                if (mission.beginner_mission_id.Equals(node.beginner_mission_id) && mission.has_get_reward.Equals("0") && mission.is_clear.Equals("1"))
+                {
+                    UserStatusManager.Instance.GetBeginnerMissonReward(mission.beginner_mission_id);
+                    node.StartAnime();
+                }
+            }
+        }
     }
 
     // Update is called once per frame

@@ -453,6 +453,7 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
             isSelect = false;
             _isReading = false;
             lineNumber = next;
+            isFinish = !Array.Exists(CurrentStorys.story, s => s.chara_story_id.Equals(CurrentStorys.story[lineNumber].next_chara_story_id));
             Debug.Log("lineNumber: " + lineNumber);
 
             BalloonController.setNameLable(CurrentStorys.story[lineNumber].name);
@@ -564,6 +565,8 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
         isSelect = false;
         _isReading = false;
         lineNumber = next;
+        // A branch whose line leads nowhere ends the story at the next tap.
+        isFinish = !Array.Exists(CurrentStorys.story, s => s.chara_story_id.Equals(CurrentStorys.story[lineNumber].next_chara_story_id));
 
         // Unlike tappedScreen, name placeholders here are swapped by plain Replace, and no
         // hyphenation is applied.

@@ -51,6 +51,9 @@ public class CharaEpisodeSelectCellController : MonoBehaviour
     public void OnClickCell()
     {
         CharaEpisodeSelectSceneController.SelectedCharaEpisodeId = CellData.chara_episode_id;
+        // The story and its finish panel read the episode as the map hands StoryController.episode over.
+        CharaEpisodeController.episode = new MapCell { episode_id = CellData.chara_episode_id, episode_name = CellData.episode_name, episode_title = CellData.episode_title,
+            is_read = CellData.is_read, select1_reward = CellData.select1_reward, select2_reward = CellData.select2_reward };
         LoadingManager.Instance.LoadLevelAnime("CharaStory");
     }
 }

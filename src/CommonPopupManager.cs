@@ -222,6 +222,10 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 		OpenPopup(GetPopup<InformationPopup>(InformationPopupObj).InfomationDetailPopup);
 	}
 
+	public void hiddenInformationDetailPopup() {
+		ClosePopup(GetPopup<InformationPopup>(InformationPopupObj).InfomationDetailPopup);
+	}
+
 	public void hiddenInformationPopup() {
 		hiddenBg();
 		ClosePopup(InformationPopupObj);
@@ -341,8 +345,17 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 		OpenPopup(HelpPopupObj);
 	}
 
+	public void hiddenHelpPopup() {
+		hiddenBg();
+		ClosePopup(HelpPopupObj);
+	}
+
 	public void viewHelpDetailPopup() {
 		OpenPopup(GetPopup<HelpPopup>(HelpPopupObj).HelpDetailPopup);
+	}
+
+	public void hiddenHelpDetailPopup() {
+		ClosePopup(GetPopup<HelpPopup>(HelpPopupObj).HelpDetailPopup);
 	}
 
 	#endregion
@@ -355,6 +368,11 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 	public void viewAgeConfirm() {
 		viewBg();
 		OpenPopup(AgeConfirmPopupObj);
+	}
+
+	public void hiddenAgeConfirm() {
+		hiddenBg();
+		ClosePopup(AgeConfirmPopupObj);
 	}
 
 	/// <summary>

@@ -631,8 +631,8 @@ public class FreeTalkController : UnityEngine.MonoBehaviour
             string message = StringUtil.replacedTalkingText(str);
             cell.transform.Find("MessageBox/MessageBg/Message").GetComponent<UnityEngine.UI.Text>().text = message;
         }
-        // Every cell added during the tutorial advances it: progress 2 becomes 3, then the next
-        // cell makes it 4 and grants a level-up's worth of points.
+        // Every cell added during the tutorial advances it: progress 2 becomes 3, then after a
+        // 2-second wait it becomes 4 and grants a level-up's worth of points.
         if (int.Parse(SingletonMonoBehaviour<Me>.Instance.getIsTutoFinish()) < int.Parse("4"))
         {
             this.doTutorial();
@@ -666,8 +666,7 @@ public class FreeTalkController : UnityEngine.MonoBehaviour
                 break;
             case 2:
                 this.progress = 3;
-                // progress is already 3 before the wait starts, so the 2-second wait does not
-                // delay the next step.
+                // The last step runs after the 2-second wait.
                 this.StartCoroutine(this.sleep());
                 break;
             case 3:
@@ -683,6 +682,7 @@ public class FreeTalkController : UnityEngine.MonoBehaviour
     private System.Collections.IEnumerator sleep()
     {
         yield return new UnityEngine.WaitForSeconds(2f);
+        this.doTutorial();
     }
 
     public void SetRemaingAddCount(int remain)

@@ -63,7 +63,8 @@ public class MypageSceneController : MonoBehaviour
 
     LockerRoomAPI lockerRoomApi;
 
-    public bool isShowNews;
+    // The news shown flag lives in DataManeger, so it outlasts this scene and the next arrival's check reads it.
+    public bool isShowNews { get { return DataManeger.Instance.isShowNews; } set { DataManeger.Instance.isShowNews = value; } }
 
     public GameObject PushBg;
 
@@ -901,6 +902,7 @@ public class MypageSceneController : MonoBehaviour
                 // later visit once DataManeger.isShowNews is set.
                 if (!DataManeger.Instance.isShowNews){
                     CommonPopupManager.Instance.viewInformationPopup();
+                    isShowNews = true;
 
                 }else{
                     // A non-empty flag means a birthday image is due. CloseBirthdayPopup clears

@@ -293,7 +293,9 @@ public class PopupManager : SingletonMonoBehaviour<PopupManager> {
 
 	/// <summary>
 	/// The saved episode (save_episode_id) was paid for when it was opened, so resuming it uses no
-	/// ticket; declining, or an episode not in the characters' status, opens the story list.
+	/// ticket. It is one of the characters' story-tab episodes, or else a map episode
+	/// (MapConfirmTicketController saves those under the same key), looked up in map.php;
+	/// declining, or an episode in neither, opens the story list.
 	/// </summary>
 	public void ShowSelectHaveSaveEpisode(){
 		string savedId = PlayerPrefs.GetInt("save_episode_id").ToString();
@@ -303,15 +305,28 @@ public class PopupManager : SingletonMonoBehaviour<PopupManager> {
 				if (e.episode_id.Equals(savedId)) saved = e;
 		ShowSelect ( "ストーリーの再開", "読みかけのストーリーがあります。\n続きから読みますか？"
 			, (bool isSuccess) => {
-				if(isSuccess && saved != null){
-					StoryController.isSpecial = PlayerPrefs.GetInt("save_is_special");
-					StoryController.episode = saved;
-					SingletonMonoBehaviour<LoadingManager>.Instance.LoadLevelFade("Story");
+				if(isSuccess && saved == null){
+					gameObject.AddComponent<MapAPI>().RequestInit((bool isMap, Map map) => {
+						for (int i = 0; isMap && i < map.chapter.Length; i++)
+							foreach (MapCell e in map.chapter[i].map_cell)
+								if (e.episode_id.Equals(savedId)) saved = e;
+						ResumeSaveEpisode(saved);
+					});
 				}else{
-					FooterController.instance.activeCharaStory();
+					ResumeSaveEpisode(isSuccess ? saved : null);
 				}
 				return;
 			});
+	}
+
+	void ResumeSaveEpisode(MapCell saved){
+		if(saved != null){
+			StoryController.isSpecial = PlayerPrefs.GetInt("save_is_special");
+			StoryController.episode = saved;
+			SingletonMonoBehaviour<LoadingManager>.Instance.LoadLevelFade("Story");
+		}else{
+			FooterController.instance.activeCharaStory();
+		}
 	}
 
 	public void ShowSelectReadEpisode(MapCell _episode){

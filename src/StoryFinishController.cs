@@ -27,6 +27,11 @@ public class StoryFinishController : MonoBehaviour {
 
 	Api.TEpisodeAPI tEpisodeAPI;
 
+	//読んだエピソード: a character story's own (CharaEpisodeController.episode) in its scene, else the main story's
+	MapCell Episode {
+		get { return CharaEpisodeController.HasInstance ? CharaEpisodeController.episode : StoryController.episode; }
+	}
+
 	/// <summary>
 	/// The API component is added here so it exists before OnEnable, which can run RequestReaded as
 	/// soon as the panel is activated.
@@ -37,8 +42,8 @@ public class StoryFinishController : MonoBehaviour {
 
 	void Start() {
 		Debug.Log("選択肢 : " + PlayerPrefs.GetInt("selected"));
-		EpisodeTitleText.text = StoryController.episode.episode_name;
-		EpisodeNameText.text = StoryController.episode.episode_title;
+		EpisodeTitleText.text = Episode.episode_name;
+		EpisodeNameText.text = Episode.episode_title;
 	}
 
 	int AddMasterPoint;
@@ -52,11 +57,11 @@ public class StoryFinishController : MonoBehaviour {
 		//全モードのストーリーで共有しているBDコントローラーを、すべてクリア
 		SingletonMonoBehaviour<StoryController>.Instance.ClearAllDict();
 
-		Debug.Log("イズリード" + StoryController.episode.is_read);
+		Debug.Log("イズリード" + Episode.is_read);
 
 		//既読API
-		if (StoryController.episode.is_read.Equals("0")) {
-			Debug.Log("イズリード" + StoryController.episode.is_read);
+		if (Episode.is_read.Equals("0")) {
+			Debug.Log("イズリード" + Episode.is_read);
 			RequestReaded();
 		}
 		else {
@@ -114,13 +119,13 @@ public class StoryFinishController : MonoBehaviour {
 
 			// int.Parse throws on a non-numeric reward string, which stops the coroutine before
 			// ResetSaveData runs.
-			for (int i = 0; i < int.Parse(StoryController.episode.select1_reward); i++) {
+			for (int i = 0; i < int.Parse(Episode.select1_reward); i++) {
 				AddPointText.text = "+" + (i + 1).ToString();
 				yield return new WaitForSeconds(0.025f);
 			}
 		}
 		else if (PlayerPrefs.GetInt("selected") == 2) {
-			for (int i = 0; i < int.Parse(StoryController.episode.select2_reward); i++) {
+			for (int i = 0; i < int.Parse(Episode.select2_reward); i++) {
 				AddPointText.text = "+" + (i + 1).ToString();
 				yield return new WaitForSeconds(0.025f);
 			}

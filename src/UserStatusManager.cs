@@ -420,6 +420,7 @@ public class UserStatusManager : SingletonMonoBehaviour<UserStatusManager> {
 						}
 					}
 					if(int.Parse(SingletonMonoBehaviour<Me>.Instance.getIsTutoFinish()) < int.Parse("4")){
+						HeaderController.instance.StartCoroutine(HeaderController.instance.FinishTutorial());
 					}
 					// The breakdown is shown and reset only when the list controller exists.
 					// Otherwise both values carry over to the next successful call.

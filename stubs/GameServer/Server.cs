@@ -35,7 +35,8 @@ namespace GameServer
 	/// Data files: the reply is the file's JSON (or its plain text, e.g. "mente", "update",
 	/// "custom:&lt;text&gt;"). Rule for endpoints that answer different shapes by flag: a file that
 	/// is an object {"by_flag": {"&lt;field&gt;": reply, "&lt;a&gt;+&lt;b&gt;": reply, "*": reply}} answers the
-	/// first entry (in file order) whose field(s) are all present in the request, else "*".
+	/// first entry (in file order) whose field(s) are all present in the request ("&lt;field&gt;=&lt;value&gt;": with that
+	/// value, e.g. "draw+limit=5"), else "*".
 	/// In a reply, the string "$t_user" becomes [the player's record], "$user.&lt;field&gt;" the
 	/// record's field, "$form.&lt;field&gt;" the request's field and "$data.&lt;file&gt;.&lt;key&gt;" that
 	/// key of data/&lt;file&gt;.json (e.g. "$data.top.user_status", shared by several replies).
@@ -330,7 +331,8 @@ namespace GameServer
 				bool all = true;
 				foreach (string flag in pair.Key.Split('+'))
 				{
-					all &= fields.ContainsKey(flag);
+					string[] named = flag.Split('=');
+					all &= fields.ContainsKey(named[0]) && (named.Length == 1 || fields[named[0]] == named[1]);
 				}
 				if (all)
 				{
@@ -462,8 +464,9 @@ namespace GameServer
 
 		/// <summary>
 		/// open -> open; groupTalkEmitMe -> groupTalkMe (the data echoed); groupTalkGetReply ->
-		/// groupTalkReply and groupTalkReplyGroup; publish -> publishMe (the data echoed) and publish
-		/// (a character's reply). Replies come from data/chat_reply.json, filled with the message.
+		/// groupTalkReplyGroup (one reply event); publish -> publishMe (the data echoed, a stamp as the
+		/// client writes it, "[stamp:&lt;item_id&gt;]") and publish (a character's reply). Replies come from
+		/// data/chat_reply.json, filled with the message.
 		/// </summary>
 		List<KeyValuePair<string, JsonNode>> ChatReplies(string name, JsonObject data)
 		{
@@ -503,7 +506,6 @@ namespace GameServer
 			}
 			else if (name == "groupTalkGetReply")
 			{
-				replies.Add(new KeyValuePair<string, JsonNode>("groupTalkReply", Reply(file["groupTalkReply"], data)));
 				replies.Add(new KeyValuePair<string, JsonNode>("groupTalkReplyGroup", Reply(file["groupTalkReplyGroup"], data)));
 			}
 			else if (name == "publish")
@@ -511,6 +513,10 @@ namespace GameServer
 				if (me["chara_id"] == null || (string)me["chara_id"] == "")
 				{
 					me["chara_id"] = file["publish"]["chara_id"]?.DeepClone();
+				}
+				if (me["item_id"] != null && (string)me["item_id"] != "")
+				{
+					me["value"] = "[stamp:" + (string)me["item_id"] + "]";
 				}
 				replies.Add(new KeyValuePair<string, JsonNode>("publishMe", me));
 				replies.Add(new KeyValuePair<string, JsonNode>("publish", Reply(file["publish"], data)));

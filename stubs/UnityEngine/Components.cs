@@ -188,8 +188,40 @@ namespace UnityEngine
 		public Vector2 velocity { get; set; }
 	}
 
+	/// <summary>A 2D collider: an axis-aligned box round its object's position, scaled by its transforms; 1 x 1 unless a BoxCollider2D gives a size.</summary>
 	public class Collider2D : Behaviour
 	{
+		public Vector2 offset { get; set; }
+
+		internal virtual Vector2 BoxSize
+		{
+			get { return new Vector2(1f, 1f); }
+		}
+
+		/// <summary>The box in world units: its lower-left and upper-right corners.</summary>
+		internal void Box(out Vector2 min, out Vector2 max)
+		{
+			float sx = 1f, sy = 1f;
+			for (Transform t = transform; t != null; t = t.parentTransform)
+			{
+				sx *= Mathf.Abs(t.localScale.x);
+				sy *= Mathf.Abs(t.localScale.y);
+			}
+			Vector2 center = (Vector2)transform.position + offset;
+			Vector2 half = new Vector2(BoxSize.x * sx / 2f, BoxSize.y * sy / 2f);
+			min = center - half;
+			max = center + half;
+		}
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = new Vector2(1f, 1f);
+
+		internal override Vector2 BoxSize
+		{
+			get { return size; }
+		}
 	}
 
 	public class Collision2D
@@ -206,12 +238,115 @@ namespace UnityEngine
 		public Vector2 point { get; set; }
 	}
 
-	/// <summary>No physics scene here: a ray hits nothing.</summary>
+	/// <summary>
+	/// A plain 2D physics: each frame, before Update, the objects with a Rigidbody2D move by its velocity, and two of them
+	/// whose colliders come to overlap get OnTriggerEnter2D; a ray hits the collider under its origin on the masked layers.
+	/// </summary>
 	public static class Physics2D
 	{
+		static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
+		static readonly HashSet<Tuple<int, int>> ignoredLayers = new HashSet<Tuple<int, int>>();
+
+		/// <summary>The project's collision matrix: colliders on these two layers never meet.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore)
+			{
+				ignoredLayers.Add(Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+			}
+			else
+			{
+				ignoredLayers.Remove(Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+			}
+		}
+
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
+			foreach (GameObject go in Runtime.Snapshot())
+			{
+				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+				{
+					continue;
+				}
+				foreach (Component c in go.components)
+				{
+					Collider2D collider = c as Collider2D;
+					Vector2 min, max;
+					if (collider != null && collider.enabled)
+					{
+						collider.Box(out min, out max);
+						if (origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y)
+						{
+							return new RaycastHit2D { collider = collider, point = origin };
+						}
+					}
+				}
+			}
 			return new RaycastHit2D();
+		}
+
+		/// <summary>One physics step: bodies move, and new overlaps of their colliders enter.</summary>
+		internal static void Simulate(float deltaTime)
+		{
+			List<Collider2D> colliders = new List<Collider2D>();
+			foreach (GameObject go in Runtime.Snapshot())
+			{
+				Rigidbody2D body = go.components.Find(c => c is Rigidbody2D) as Rigidbody2D;
+				if (body != null && !go.destroyed && go.activeInHierarchy)
+				{
+					go.transform.position += (Vector3)(body.velocity * deltaTime);
+					Collider2D collider = go.components.Find(c => c is Collider2D) as Collider2D;
+					if (collider != null)
+					{
+						colliders.Add(collider);
+					}
+				}
+			}
+			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
+			List<Tuple<Collider2D, Collider2D>> entered = new List<Tuple<Collider2D, Collider2D>>();
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				for (int j = i + 1; j < colliders.Count; j++)
+				{
+					Vector2 amin, amax, bmin, bmax;
+					colliders[i].Box(out amin, out amax);
+					colliders[j].Box(out bmin, out bmax);
+					Tuple<Collider2D, Collider2D> pair = Tuple.Create(colliders[i], colliders[j]);
+					int la = colliders[i].gameObject.layer, lb = colliders[j].gameObject.layer;
+					if (colliders[i].enabled && colliders[j].enabled && !ignoredLayers.Contains(Tuple.Create(Math.Min(la, lb), Math.Max(la, lb))) && amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y)
+					{
+						now.Add(pair);
+						if (!touching.Contains(pair))
+						{
+							entered.Add(pair);
+						}
+					}
+				}
+			}
+			touching = now;
+			foreach (Tuple<Collider2D, Collider2D> pair in entered)
+			{
+				Enter(pair.Item1, pair.Item2);
+				Enter(pair.Item2, pair.Item1);
+			}
+		}
+
+		static void Enter(Collider2D self, Collider2D other)
+		{
+			foreach (Component c in self.gameObject.components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				System.Reflection.MethodInfo m = mb == null || mb.destroyed ? null : Runtime.FindMethod(mb.GetType(), "OnTriggerEnter2D", 1);
+				if (m != null)
+				{
+					m.Invoke(mb, new object[] { other });
+				}
+			}
+		}
+
+		internal static void Reset()
+		{
+			touching.Clear();
 		}
 	}
 }

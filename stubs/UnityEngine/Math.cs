@@ -336,9 +336,20 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
+		static readonly System.Collections.Generic.List<string> userLayers = new System.Collections.Generic.List<string>();
+
+		/// <summary>Default is layer 0; the project's own layers (e.g. "Field") take user layers 8 and up, in the order first asked.</summary>
 		public static int NameToLayer(string layerName)
 		{
-			return layerName == "Default" ? 0 : -1;
+			if (layerName == "Default")
+			{
+				return 0;
+			}
+			if (!userLayers.Contains(layerName))
+			{
+				userLayers.Add(layerName);
+			}
+			return 7 + userLayers.Count;
 		}
 	}
 }

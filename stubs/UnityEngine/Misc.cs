@@ -130,9 +130,12 @@ namespace UnityEngine
 			get { return Runtime.frame == touchFrame; }
 		}
 
+		internal static Vector3 touchPosition;
+
+		/// <summary>Where the last touch was (Player.Touch).</summary>
 		public static Vector3 mousePosition
 		{
-			get { return new Vector3(0f, 0f, 0f); }
+			get { return touchPosition; }
 		}
 
 		public static bool GetMouseButtonDown(int button)

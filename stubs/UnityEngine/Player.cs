@@ -31,6 +31,39 @@ namespace UnityEngine.StandIn
 		}
 
 		/// <summary>
+		/// Registers the clip that an absent animator plays by itself (its default state): when the component starts, the
+		/// clip's event at its end calls the method on it after the clip's length (virtual seconds).
+		/// </summary>
+		public static void RegisterDefaultClip(Type component, string method, float length)
+		{
+			System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>> clip = new System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>>(null, Tuple.Create(component, method, length));
+			if (!Runtime.animationEvents.Contains(clip))
+			{
+				Runtime.animationEvents.Add(clip);
+			}
+		}
+
+		/// <summary>
+		/// Registers what the absent scene holds in a component's field in place of a blank (e.g. an inspector array's
+		/// entries): value makes it for each new component, given the component's object.
+		/// </summary>
+		public static void RegisterFieldValue(Type owner, string field, Func<GameObject, object> value)
+		{
+			Serial.fieldValues[Tuple.Create(owner, field)] = value;
+		}
+
+		/// <summary>
+		/// Registers a button that the absent scene or prefab wires in its inspector to a method of a component on the same
+		/// object (e.g. a list cell's tap): Press on an object holding the component calls it on that component.
+		/// </summary>
+		public static void RegisterButton(Type component, string method)
+		{
+			wiredButtons[component] = method;
+		}
+
+		static readonly System.Collections.Generic.Dictionary<Type, string> wiredButtons = new System.Collections.Generic.Dictionary<Type, string>();
+
+		/// <summary>
 		/// Registers what the absent scene holds in a component's field: the blank object made for that field of the owner type
 		/// gets the components; when active is false it starts inactive (a closed popup), so their OnEnable waits for SetActive(true).
 		/// </summary>
@@ -109,9 +142,22 @@ namespace UnityEngine.StandIn
 			Input.touchFrame = Runtime.frame + 1;
 		}
 
+		/// <summary>A touch at a point of the screen, which the camera stand-in maps onto the same world point: Input.mousePosition stays there.</summary>
+		public static void Touch(float x, float y)
+		{
+			Input.touchPosition = new Vector3(x, y, 0f);
+			Touch();
+		}
+
+		/// <summary>Registers what the absent scene holds beside its registered components (e.g. a named object with its art): build runs once the scene's roots are made.</summary>
+		public static void RegisterSceneContents(string name, Action build)
+		{
+			Runtime.sceneContents[name] = build;
+		}
+
 		/// <summary>
 		/// A tap on a button: the n-th (from 1) active object of that name, counted in the order Dump prints, has its
-		/// Button's onClick invoked when the button is interactable. False when there is no such button.
+		/// Button's onClick invoked (after the inspector's call, RegisterButton) when the button is interactable. False when there is no such button.
 		/// </summary>
 		public static bool Press(string name, int n = 1)
 		{
@@ -123,10 +169,16 @@ namespace UnityEngine.StandIn
 					Collect(go, name, found);
 				}
 			}
-			Button button = n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => c is Button) as Button : null;
+			Component wired = n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => Object.IsAlive(c) && wiredButtons.ContainsKey(c.GetType())) : null;
+			Button button = wired != null ? wired.GetComponent<Button>() : n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => c is Button) as Button : null;
 			if (button == null || !button.enabled || !button.interactable)
 			{
 				return false;
+			}
+			if (wired != null)
+			{
+				// The inspector's call runs before the listeners the code added, as Unity's persistent calls do.
+				wired.GetType().GetMethod(wiredButtons[wired.GetType()], Type.EmptyTypes).Invoke(wired, null);
 			}
 			button.onClick.Invoke();
 			return true;
@@ -145,24 +197,6 @@ namespace UnityEngine.StandIn
 			foreach (Transform child in go.transform.children.ToArray())
 			{
 				Collect(child.gameObject, name, found);
-			}
-		}
-
-		/// <summary>The physics' part (no physics scene here): two objects' 2D colliders meet, and the behaviours of each get OnTriggerEnter2D with the other's collider.</summary>
-		public static void Trigger2D(GameObject a, GameObject b)
-		{
-			Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
-			foreach (GameObject go in new[] { a, b })
-			{
-				foreach (Component c in go.components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					System.Reflection.MethodInfo m = mb == null || mb.destroyed ? null : Runtime.FindMethod(mb.GetType(), "OnTriggerEnter2D", 1);
-					if (m != null)
-					{
-						m.Invoke(mb, new object[] { go == a ? cb : ca });
-					}
-				}
 			}
 		}
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 		static readonly Dictionary<ValueTuple<Type, string, int>, MethodInfo> methodCache = new Dictionary<ValueTuple<Type, string, int>, MethodInfo>();
 		internal static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
 		internal static readonly Dictionary<string, string> sceneRoots = new Dictionary<string, string>();
+		internal static readonly Dictionary<string, Action> sceneContents = new Dictionary<string, Action>();
 
 		internal static double time;
 		internal static int frame;
@@ -94,6 +95,18 @@ namespace UnityEngine
 				if (target != null)
 				{
 					dueAnimationEvents.Add(new KeyValuePair<double, KeyValuePair<MonoBehaviour, string>>(time + e.Value.Item3, new KeyValuePair<MonoBehaviour, string>(target, e.Value.Item2)));
+				}
+			}
+		}
+
+		/// <summary>Player.RegisterDefaultClip (events registered without a parameter): the clip plays from the component's start.</summary>
+		static void DefaultClipStarted(MonoBehaviour mb)
+		{
+			foreach (KeyValuePair<string, Tuple<Type, string, float>> e in animationEvents)
+			{
+				if (e.Key == null && e.Value.Item1.IsInstanceOfType(mb))
+				{
+					dueAnimationEvents.Add(new KeyValuePair<double, KeyValuePair<MonoBehaviour, string>>(time + e.Value.Item3, new KeyValuePair<MonoBehaviour, string>(mb, e.Value.Item2)));
 				}
 			}
 		}
@@ -523,8 +536,10 @@ namespace UnityEngine
 					{
 						mb.started = true;
 						Send(mb, "Start");
+						DefaultClipStarted(mb);
 					}
 				}
+				Physics2D.Simulate((float)FrameTime);
 				foreach (MonoBehaviour mb in LiveBehaviours())
 				{
 					if (mb.started && Live(mb))
@@ -642,6 +657,11 @@ namespace UnityEngine
 			{
 				AddComponent(new GameObject(i == 0 ? (sceneRoots.ContainsKey(name) ? sceneRoots[name] : name) : types[i].Name), types[i], 0);
 			}
+			Action build;
+			if (sceneContents.TryGetValue(name, out build))
+			{
+				build();
+			}
 		}
 
 		internal static void ResetAll()
@@ -670,6 +690,8 @@ namespace UnityEngine
 			time = 0;
 			frame = 0;
 			Input.touchFrame = -1;
+			Input.touchPosition = new Vector3(0f, 0f, 0f);
+			Physics2D.Reset();
 			activeScene = "";
 		}
 

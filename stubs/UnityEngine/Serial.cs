@@ -25,6 +25,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<Tuple<Type, string>, Tuple<Type, string>> sharedFields = new Dictionary<Tuple<Type, string>, Tuple<Type, string>>();
 		/// <summary>Player.RegisterFieldContents: (owner type, field) -> what builds the children the scene holds in that object.</summary>
 		internal static readonly Dictionary<Tuple<Type, string>, Action<GameObject>> fieldContents = new Dictionary<Tuple<Type, string>, Action<GameObject>>();
+		/// <summary>Player.RegisterFieldValue: (owner type, field) -> what makes the value the scene holds there, given the component's object.</summary>
+		internal static readonly Dictionary<Tuple<Type, string>, Func<GameObject, object>> fieldValues = new Dictionary<Tuple<Type, string>, Func<GameObject, object>>();
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
@@ -66,7 +68,9 @@ namespace UnityEngine
 					}
 					Tuple<bool, Type[]> parts;
 					bool active = !fieldParts.TryGetValue(Tuple.Create(t, f.Name), out parts) || parts.Item1;
-					object blank = SharedField(t, f, host) ?? MakeBlank(f.FieldType, f.Name, host, depth, active);
+					Func<GameObject, object> value;
+					object blank = fieldValues.TryGetValue(Tuple.Create(t, f.Name), out value) ? value(host)
+						: SharedField(t, f, host) ?? MakeBlank(f.FieldType, f.Name, host, depth, active);
 					if (blank != null)
 					{
 						f.SetValue(target, blank);

@@ -8,7 +8,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J19 group talk, J20 free talk, J22 skip drink, J39 screenshot share, on the chat socket of the server stand-in.</summary>
+	/// <summary>J19 group talk, J20 free talk (and J06's end in it), J22 skip drink, J39 screenshot share, on the chat socket of the server stand-in.</summary>
 	public class ChatTests
 	{
 		/// <summary>Splash and Top (registration, top.php), then the talk scene with its room list built.</summary>
@@ -73,7 +73,8 @@ namespace Game.Tests
 					h.Run(() => MyBaloonText(talk) == "message " + i || i == 5);
 					Player.Step(150);
 				}
-				Assert.Contains("いいね", Lines(baloons.CD0302GRID));
+				// One group reply for each message: the second member's line once each.
+				Assert.Equal(5, Lines(baloons.CD0302GRID).Count(l => l == "いいね"));
 
 				h.Run(() => PopupManager.Instance.AlertBody.text == "トークが終了したよ！", 900);
 				Player.Step(10);
@@ -127,17 +128,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FirstFreeTalkLineEndsTheTutorial()
+		{
+			using (Harness h = new Harness())
+			{
+				// The partner chosen (the record's chara 1, tutorial step 1), the free talk's first line levels up.
+				h.Server.Player["is_tutofinish"] = "1";
+				ToGroupTalk(h);
+				h.Call("GroupListController.tappedFreeTalk");
+				Assert.Equal("よろしくお願いします", FreeTalkController.Instance.InputText.text);
+				h.Call("FreeTalkController.tappedSend");
+				GameObject levelUp = CommonMenuPopupAdapter.Instance.LevelUpPopup;
+				h.Run(() => Shown(levelUp) && h.Sent("t_user.php", "is_tutofinish", "4") && Me.Instance.isFinishTutorial(), 300);
+				Assert.True(h.Sent("master_level.php", "add_master_point", "100"));
+				Assert.Equal("1 → 2", levelUp.GetComponent<LevelUpController>().LvSmallText.text);
+
+				// Its close opens the first level-up popup, which ends on my page with the header's buttons on.
+				Assert.True(Player.Press("CloseBtn"));
+				h.Run(() => Shown(CommonMenuPopupAdapter.Instance.FirstLevelUpPopup), 60);
+				h.Call("FirstLevelUpPopupController.OnClickTutorialAllFinish");
+				h.Call("LevelUpController.OnClickTutorialAllFinish");
+				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null, 600);
+				CommonHeaderController header = CommonHeaderController.Instance;
+				Player.Step(2);
+				Assert.True(header.CoinBtn.enabled && header.LoversLvBtn.enabled);
+				PlayerPrefs.SetString("age", "20");
+				h.Call("CommonHeaderController.tappedShowShopCoinPopup");
+				h.Run(() => CommonPopupManager.Instance.ShopCoinPopupObj.activeSelf, 60);
+			}
+		}
+
+		[Fact]
 		public void FreeTalkRepliesReachTheTalk()
 		{
 			using (Harness h = new Harness())
 			{
+				// A player past the tutorial (the server's record), whose partner is the record's chara 1.
 				h.Server.Player["is_tutofinish"] = "4";
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				// The partner chosen in the tutorial, and the characters' status as the game loads it.
-				Me.Instance.setPreCharaId("1");
-				Chara.instance.UpdateCharaData();
-				h.Run(() => Chara.instance.Status != null && Chara.instance.Status.Length == 7);
 				ToGroupTalk(h);
+				h.Run(() => Chara.instance.Status != null && Chara.instance.Status.Length == 7);
 				h.Call("GroupListController.tappedFreeTalk");
 				FreeTalkController free = FreeTalkController.Instance;
 				Assert.Equal(Chara.instance.getCharaName("1"), free.TitleText.text);
@@ -147,30 +176,27 @@ namespace Game.Tests
 				h.Run(() => Texts(free.Content).Contains("うん") && Texts(free.Content).Contains("そうだね"), 300);
 				Assert.Contains("こんにちは", Texts(free.Content));
 				Assert.True(h.Sent("user_talk_status.php", "add_count", "1"));
+
+				// A stamp from the strip shows as sent (the echo "[stamp:101]").
+				h.Call("FreeTalkController.tappedOpenStampList", "1");
+				Assert.True(Player.Press("StampList(Clone)"));
+				h.Run(() => h.Sent("publish", "item_id", "101") && Rows(free.Content).Any(r => r.name == "ListMeImg(Clone)"), 120);
 			}
 		}
 
 		[Fact]
-		public void SkipDrinkIsSpentOnTheServer()
+		public void SkipDrinkIsUsedOnceThenTheShopIsOffered()
 		{
 			using (Harness h = new Harness())
 			{
-				h.Server.Player["tp_recovery_count"] = "2";
+				// A new player holds one drink; the use sends the count left.
 				GroupTalkSceneController talk = ToGroupTalk(h);
 				h.Call("GroupTalkSceneController.TappedTradeItem");
 				h.Run(() => talk.PopupBg.activeSelf, 60);
-				h.Call("GroupTalkSceneController.UsedItem", "1");
-				h.Run(() => h.Sent("t_user.php", "tp_recovery_count", "1") && !talk.TradeItemPopup.activeSelf);
-				Assert.Equal("1", Me.Instance.getTpRecoveryCount());
-			}
-		}
+				h.Call("GroupTalkSceneController.UsedItem", "0");
+				h.Run(() => h.Sent("t_user.php", "tp_recovery_count", "0") && !talk.TradeItemPopup.activeSelf);
+				Assert.Equal("0", Me.Instance.getTpRecoveryCount());
 
-		[Fact]
-		public void WithoutSkipDrinkTheShopIsOffered()
-		{
-			using (Harness h = new Harness())
-			{
-				GroupTalkSceneController talk = ToGroupTalk(h);
 				h.Call("GroupTalkSceneController.TappedTradeItem");
 				h.Run(() => PopupManager.Instance.SelectBody.text.StartsWith("スキップドリンクを持ってないよ！"), 60);
 				Player.Step(10);
@@ -186,11 +212,8 @@ namespace Game.Tests
 			{
 				h.Server.Player["is_tutofinish"] = "4";
 				SharePopupController.WasShow = false;
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				Me.Instance.setPreCharaId("1");
-				Chara.instance.UpdateCharaData();
-				h.Run(() => Chara.instance.Status != null && Chara.instance.Status.Length == 7);
 				ToGroupTalk(h);
+				h.Run(() => Chara.instance.Status != null && Chara.instance.Status.Length == 7);
 				h.Call("GroupListController.tappedFreeTalk");
 				GameObject share = TalkPopupController.Instance.SharePopup;
 				Assert.True(share.activeSelf);

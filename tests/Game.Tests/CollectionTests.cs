@@ -34,9 +34,6 @@ namespace Game.Tests
 		{
 			h.Load("Splash", () => Player.ActiveScene == "Top" && StatusLoaded(), 900);
 			h.Load("Collection", () => CollectionPopup.instance != null);
-			// The character's profile, as the scene's inspector arrays hold it.
-			Book().Names[1] = "キャラ1";
-			Book().Heights[1] = "180cm";
 			h.Call("CollectionSceneController.TappedChractorDetail", "1");
 			h.Run(() => Book().CharaDetail.activeSelf);
 		}
@@ -48,7 +45,7 @@ namespace Game.Tests
 			h.Call("CollectionSceneController.TappedChractorCardList");
 			GameObject grid = Book().CardList.GetComponent<CollectionCardList>().Grid;
 			h.Run(() => grid.transform.childCount == 2);
-			grid.transform.GetChild(0).GetComponent<CardlThum>().Tapped();
+			Assert.True(Player.Press("Node(Clone)"));
 			h.Run(() => Card().FoodText.text != "");
 		}
 
@@ -90,8 +87,13 @@ namespace Game.Tests
 				string top = File.ReadAllText(Path.Combine(h.Server.DataDir, "top.json"));
 				h.Server.SetReply("top", top.Replace("\"itemBadges\":[]", "\"itemBadges\":[{\"key\":\"card_601_1\",\"value\":\"1\"}]"));
 				OpenCharacter(h);
+				// The profile that the book fills is the popup its profile button opens.
+				Assert.Equal("キャラ1", Book().ChatListCharaName.text);
+				h.Call("CollectionPopup.viewProfilePopup");
+				h.Run(() => Harness.Shown(Book().profilePopup.gameObject));
 				Assert.Equal("キャラ1", Book().profilePopup.Name.text);
-				Assert.Equal("180cm", Book().profilePopup.Height.text);
+				Assert.Equal("Heights1", Book().profilePopup.Height.text);
+				h.Call("CollectionPopup.hiddenProfilePopup");
 				Assert.Equal(1, DataManeger.Instance.GetCharaBadge("1", "card"));
 
 				h.Call("CollectionSceneController.TappedChractorCardList");

@@ -129,6 +129,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MypageGachaTabDrawsFiveOfTheNormalAndTheLimitedGacha()
+		{
+			using (Harness h = Open("Mypage", () => FooterController.instance != null))
+			{
+				h.Call("FooterController.activeGacha");
+				GachaController gacha = UnityEngine.Object.FindObjectOfType<GachaController>();
+				LimitedGachaController limited = UnityEngine.Object.FindObjectOfType<LimitedGachaController>();
+				h.Run(() => gacha.FiveGachaPrice.text == "45" && limited.FiveGachaPrice.text == "45");
+				// A five-draw: confirm, open the five cards, then the result popup lists them (read before it is closed).
+				string DrawFive(string controller, GameObject anime, GameObject popup, Text list)
+				{
+					h.Call(controller + ".tappedStartGacha", "5");
+					Player.Step(10);
+					h.Call("PopupManager.OnPressAcceptBtn");
+					h.Run(() => anime.activeSelf);
+					for (int i = 0; i < 6; i++)
+					{
+						h.Call(controller + ".tappedAnimation");
+						Player.Step(40);
+					}
+					h.Run(() => popup.activeSelf);
+					string shown = list.text;
+					h.Call(controller + ".tappedCloseResultPopup");
+					return shown;
+				}
+				Assert.Equal("・アイテム101\n・アイテム102\n・アイテム101\n・アイテム102\n・アイテム101", DrawFive("GachaController", gacha.GachaAnime,
+					UnityEngine.Object.FindObjectOfType<GachaPopupController>().ItemGetFivePopup, gacha.FiveItemGetText));
+				Assert.Equal(string.Join("\n", Enumerable.Repeat("・アイテム201", 5)), DrawFive("LimitedGachaController", limited.GachaAnime,
+					UnityEngine.Object.FindObjectOfType<LimitedGachaPopupController>().ItemGetFivePopup, limited.FiveItemGetText));
+				Assert.True(h.Sent("gacha.php", "limit", "5") && h.Sent("limited_gacha.php", "limit", "5"));
+			}
+		}
+
+		[Fact]
 		public void GachaResultRevealsTheNewItemThenItsGridAndGoesBack()
 		{
 			using (Harness h = OpenGacha("is_tutofinish", "1"))
@@ -151,22 +185,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADoubleOpensTheFragmentPopup()
+		public void TenDrawShowsTenCardsAndTheFragmentsOfTheRepeats()
 		{
 			using (Harness h = OpenGacha())
 			{
-				h.Server.SetReply("gacha", "{\"user_status\":\"$data.top.user_status\",\"t_user\":\"$t_user\",\"t_item\":[{\"item_id\":\"101\","
-					+ "\"item_kind\":\"10\",\"file_name\":\"item_101\",\"title\":\"アイテム101\",\"has_get\":1,\"is_overlap\":\"true\","
-					+ "\"is_unlimited\":\"false\",\"overlap_item_amount\":\"3\"}]}");
-				DrawOne(h);
+				h.Call("GachaSelectViewController.Gacha10");
+				h.Call("GachaPopupingController.GachaConfirmPopup");
+				h.Run(() => Player.ActiveScene == "GachaResult" && Field<GameObject>(GachaResultController.Instance, "StartButton").activeSelf);
+				Assert.True(h.Sent("gacha.php", "limit", "10"));
 				h.Call("GachaResultController.ViewGachaResultSolo");
 				h.Run(() => UnityEngine.Object.FindObjectOfType<GachaResultDisplayController>() != null, 90);
-				h.Call("GachaResultDisplayController.Tapped");
+				for (int i = 0; i < 10; i++)
+				{
+					h.Call("GachaResultDisplayController.Tapped");
+				}
+				// Ten cells, the three first draws new; the seven repeats each bring fragments.
+				GameObject grid = GachaResultController.Instance.gachagrid;
+				h.Run(() => grid.activeInHierarchy && grid.GetComponentsInChildren<GachaItemList>(false).Length == 10, 60);
+				Assert.Equal(3, grid.GetComponentsInChildren<GachaItemList>(false).Count(c => c.New.activeSelf));
 				GameObject popup = GachaResultController.Instance.KakeraCheckPopup;
-				h.Run(() => popup.activeSelf, 200);
-				h.Run(() => UnityEngine.Object.FindObjectOfType<KakeraNode>() != null, 30);
-				Assert.Equal("x3", UnityEngine.Object.FindObjectOfType<KakeraNode>().NUmberTxt.text);
-				Assert.False(GachaResultController.Instance.gachagrid.GetComponentInChildren<GachaItemList>().New.activeSelf);
+				h.Run(() => popup.activeSelf && GachaResultController.Instance.KakeraGrid.transform.childCount == 7, 200);
+				Assert.Equal(Enumerable.Repeat("x3", 7), Harness.Texts(GachaResultController.Instance.KakeraGrid).Where(t => t != ""));
 			}
 		}
 

@@ -20,15 +20,10 @@ namespace Game.Tests
 			return LockerRoomSceneController.Instance;
 		}
 
-		static void TapBanner(LockerRoomSceneController locker, int i)
+		/// <summary>Taps the i-th (from 0) cell of a list, as play's press does.</summary>
+		static void Tap(string cell, int i)
 		{
-			locker.Grid.transform.GetChild(i).GetComponent<LockerRoomTypeContentSetting>().Click();
-			Player.Step(1);
-		}
-
-		static void TapItem(LockerRoomSceneController locker, int i)
-		{
-			locker.GridItem.transform.GetChild(i).GetComponent<LockerRoomItemContentSetting>().Click();
+			Assert.True(Player.Press(cell, i + 1));
 			Player.Step(1);
 		}
 
@@ -42,9 +37,9 @@ namespace Game.Tests
 				Assert.Equal("2", locker.SelectedAvaterSetId);
 
 				// The worn set's banner lists its items: head, inner, bottoms (bottoms not worn).
-				TapBanner(locker, 0);
+				Tap("Node(Clone)", 0);
 				Assert.Equal(3, locker.GridItem.transform.childCount);
-				TapItem(locker, 2);
+				Tap("NodeItem(Clone)", 2);
 				h.Run(() => h.Sent("locker_room.php", "user_item_id", "203"), 60);
 				Assert.True(h.Sent("locker_room.php", "on", "1"));
 				Player.Step(5);
@@ -66,8 +61,8 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				LockerRoomSceneController locker = LoadLockerRoom(h);
-				TapBanner(locker, 1);
-				TapItem(locker, 0);
+				Tap("Node(Clone)", 1);
+				Tap("NodeItem(Clone)", 0);
 				Player.Step(10);
 				Assert.Equal("今着ているセットを全て脱いで選択したアイテムを着用しますか？", PopupManager.Instance.SelectBody.text);
 				Assert.False(h.Sent("locker_room.php", "update"));
@@ -101,9 +96,15 @@ namespace Game.Tests
 			{
 				LoadLockerRoom(h, "29");
 				h.Call("LockerRoomMyPageSettingController.TappedNumberOfPeople");
+				// Still one character: the tapped cell takes the one mark from the partner's.
+				Transform grid = GameObject.Find("Canvas/Popup/CharactorSelectPopup/Bg/CharactorGrid").transform;
+				Assert.True(grid.Find("1/Center").gameObject.activeSelf);
+				Tap("3", 0);
+				Assert.False(grid.Find("1/Center").gameObject.activeSelf);
+				Assert.True(grid.Find("3/Center").gameObject.activeSelf);
 				h.Call("LockerRoomMyPageSettingController.ConfirmSettings");
 				h.Run(() => PopupManager.Instance.AlertBody.text == "マイページのキャラを設定しました！", 90);
-				Assert.True(h.Sent("mypage.php", "center_user_chara_id", "1"));
+				Assert.True(h.Sent("mypage.php", "center_user_chara_id", "3"));
 				Assert.False(h.Sent("mypage.php", "number_of_people", "2"));
 			}
 		}

@@ -127,16 +127,16 @@ namespace Game.Tests
 			Harness h = MapWith("3", "0");
 			h.Call("MapBtnCharaEpisodeController.OnClickLoadToCharaEpisodeSelect");
 			h.Run(() => Player.ActiveScene == "CharaEpisodeMap");
-			Play.Program.Set("CharaEpisodeMapSelectCharaController.CharaId", "2");
-			h.Call("CharaEpisodeMapSelectCharaController.OnClickLoadCharaStorySelect");
+			Assert.True(Player.Press("Chara2"));
 			h.Run(() => Player.ActiveScene == "CharaEpisodeSelect" && Live<CharaEpisodeSelectCellController>() != null
 				&& TextOf(Live<CharaEpisodeSelectCellController>(), "ChaptorNum") != "");
 			Assert.True(h.Sent("chara_episode_select.php", "chara_id", "2"));
 			return h;
 		}
 
+		/// <summary>The cell hands its episode to the story; the first choice's branch ends it: its points, the finish panel, readed.</summary>
 		[Fact]
-		public void CharacterEpisodeWithItsKeysHeldLoadsTheCharacterStory()
+		public void CharacterEpisodeWithItsKeysHeldPlaysThroughAChoiceToItsFinish()
 		{
 			using (Harness h = EpisodeSelect())
 			{
@@ -146,6 +146,17 @@ namespace Game.Tests
 				cell.OnClickCell();
 				h.Run(() => Player.ActiveScene == "CharaStory" && h.Sent("t_chara_story.php"));
 				Assert.True(h.Sent("t_chara_story.php", "chara_episode_id", "1"));
+				Player.Step(60);
+				h.Call("CharaEpisodeController.tappedScreen");
+				h.Run(() => Live<CharaEpisodeController>().Select.activeSelf);
+				h.Call("CharaEpisodeController.SelectStory01");
+				h.Call("CharaEpisodeController.SelectDecisionCheck");
+				Player.Step(30);
+				h.Call("CharaEpisodeController.tappedScreen");
+				h.Run(() => Live<StoryFinishController>() != null && Live<StoryFinishController>().AddPointText.text == "+3");
+				Assert.True(h.Sent("master_level.php", "add_master_point", "3"));
+				Assert.True(h.Sent("t_episode.php", "readed", "1") && h.Sent("t_episode.php", "episode_id", "1"));
+				Assert.Equal("はじめての約束", Live<StoryFinishController>().EpisodeNameText.text);
 			}
 		}
 

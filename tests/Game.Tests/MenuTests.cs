@@ -37,6 +37,9 @@ namespace Game.Tests
 				Assert.Equal("お知らせ2", news.InfomationDetailPopupTitle.text);
 				Assert.Equal("本文2", news.InfomationDetailPopupBody.text);
 				h.Run(() => h.Sent("t_news.php", "news_id", "2"));
+				h.Call("CommonPopupManager.hiddenInformationDetailPopup");
+				h.Run(() => !news.InfomationDetailPopup.activeSelf, 30);
+				Assert.True(Shown(menu.InformationPopupObj));
 
 				// The news page in the web view.
 				h.Call("CommonPopupManager.ViewInformationAuto");
@@ -48,7 +51,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpListsTheServersContentsAndShowsOne()
+		public void HelpListsTheServersContentsShowsOneAndCloses()
 		{
 			using (Harness h = new Harness())
 			{
@@ -59,10 +62,15 @@ namespace Game.Tests
 				h.Run(() => Shown(menu.HelpPopupObj) && Rows(help.ScrollContents).Length == 2, 120);
 				Assert.Equal("遊び方2", Rows(help.ScrollContents)[1].Find("Title").GetComponent<Text>().text);
 
-				Rows(help.ScrollContents)[0].GetComponent<Button>().onClick.Invoke();
+				Assert.True(Player.Press(Rows(help.ScrollContents)[0].name, 1));
 				h.Run(() => Shown(help.HelpDetailPopup), 30);
 				Assert.Equal("遊び方1", help.HelpTitle.text);
 				Assert.Equal("説明1", help.HelpContent.text);
+
+				h.Call("CommonPopupManager.hiddenHelpDetailPopup");
+				h.Run(() => !help.HelpDetailPopup.activeSelf, 30);
+				h.Call("CommonPopupManager.hiddenHelpPopup");
+				h.Run(() => !menu.HelpPopupObj.activeSelf, 30);
 			}
 		}
 

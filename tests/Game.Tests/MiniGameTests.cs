@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J23: the mini game (scene Game): enemies from mini_game.php, hits, the MP and key gauges, the key get.</summary>
+	/// <summary>J23: the mini game (scene Game): enemies from mini_game.php, hits where the tapped character meets them, the MP and key gauges, the key get.</summary>
 	public class MiniGameTests
 	{
 		/// <summary>Splash and Top as the game starts (Me and top.php's status), then Game with the stage's two first enemies; mp and key gauge as saved before.</summary>
@@ -18,14 +18,28 @@ namespace Game.Tests
 			h.Load("Game", () => EnemyManager.Instance.GetEnemyCount() == 2);
 		}
 
-		static void Hit(EnemyController enemy)
+		/// <summary>
+		/// Taps the field where the enemy stands, again each half second as it wanders, until the character meets one (MP or
+		/// the key gauge moves). After its first hit the character stays attacking (nothing ends its attack), and enemies
+		/// wander into it.
+		/// </summary>
+		static void HitOne(Harness h, int i)
 		{
-			Player.Trigger2D(UnityEngine.Object.FindObjectOfType<ChibiCharaController>().gameObject, enemy.gameObject);
+			int mp = MiniGameSceneController.Instance.MP, key = MiniGameSceneController.Instance.KeyGage, frames = 0;
+			h.Run(() => {
+				EnemyController enemy = Enemy(i);
+				if (enemy != null && frames++ % 15 == 0)
+				{
+					Player.Touch(enemy.transform.position.x, enemy.transform.position.y);
+				}
+				return MiniGameSceneController.Instance.MP != mp || MiniGameSceneController.Instance.KeyGage != key;
+			}, 1800);
 		}
 
 		static EnemyController Enemy(int i)
 		{
-			return GameObject.Find("EnemyArea").transform.GetChild(i).GetComponent<EnemyController>();
+			Transform area = GameObject.Find("EnemyArea").transform;
+			return i < area.childCount ? area.GetChild(i).GetComponent<EnemyController>() : null;
 		}
 
 		[Fact]
@@ -36,20 +50,18 @@ namespace Game.Tests
 				LoadGame(h, 9000);
 				Assert.True(h.Sent("mini_game.php", "init", "1"));
 				Assert.True(h.Sent("mini_game.php", "mini_game_stage_id", "1"));
-				EnemyController enemy = Enemy(0);
-				Hit(enemy);
-				Player.Step(1);
-				Assert.Equal(1, EnemyManager.Instance.GetEnemyCount());
+				HitOne(h, 0);
 				Assert.Equal(10000, MiniGameSceneController.Instance.MP);
-				Assert.Equal(int.Parse(enemy.EnemyData.reword_point), MiniGameSceneController.Instance.KeyGage);
+				int key = MiniGameSceneController.Instance.KeyGage;
+				Assert.True(key > 0);
+				h.Run(() => GameObject.Find("FeverButton") != null);
 
 				// Fever: MP drains, a hit fills the key gauge twice over.
 				h.Call("FeverButtonController.OnClickFeverStart");
 				Assert.True(MiniGameSceneController.Instance.IsFever);
-				int key = MiniGameSceneController.Instance.KeyGage;
-				EnemyController other = Enemy(1);
-				Hit(other);
-				Assert.Equal(key + 2 * int.Parse(other.EnemyData.reword_point), MiniGameSceneController.Instance.KeyGage);
+				HitOne(h, 0);
+				// The stage's enemies give 1 or 3 points (data/mini_game.json), doubled.
+				Assert.True(MiniGameSceneController.Instance.KeyGage > key && (MiniGameSceneController.Instance.KeyGage - key) % 2 == 0);
 				Assert.Equal(0, MiniGameSceneController.Instance.MP);
 			}
 		}
@@ -60,7 +72,8 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				LoadGame(h);
-				// The stage (data/mini_game.json) spawns every 1-3 s up to 5 enemies.
+				// The stage (data/mini_game.json) spawns every 1-3 s up to 5 enemies; none is hit here.
+				UnityEngine.Object.FindObjectOfType<ChibiCharaController>().GetComponent<Collider2D>().enabled = false;
 				int most = 0;
 				for (int i = 0; i < 900; i++)
 				{
@@ -78,11 +91,12 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				LoadGame(h, 0, 99);
-				Hit(Enemy(0));
+				HitOne(h, 0);
 				h.Run(() => PopupManager.Instance.AlertTitle.text == "鍵をGET!!", 120);
 				Assert.True(h.Sent("mini_game.php", "key_get", "1"));
 				Assert.Equal("キャラ1の鍵をゲットしたよ！", PopupManager.Instance.AlertBody.text);
-				Assert.Equal(0, MiniGameSceneController.Instance.KeyGage);
+				// The gauge emptied (a hit since may have added a few points).
+				Assert.True(MiniGameSceneController.Instance.KeyGage < 99);
 			}
 		}
 

@@ -42,6 +42,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NewsOpensOnTheFirstArrivalOnlyAndThenTheLevelPromptComes()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Server.Player["is_tutofinish"] = "1";
+				h.Server.Player["master_level"] = "25";
+				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
+				h.Server.SetReply("top", top.Replace("\"has_get\":\"0\",\"can_get\":\"1\"", "\"has_get\":\"1\",\"can_get\":\"0\""));
+				h.ToMypage();
+				GameObject news = CommonPopupManager.Instance.InformationPopupObj;
+				h.Run(() => Shown(news), 120);
+				h.Call("CommonPopupManager.hiddenInformationPopup");
+
+				MypageSceneController first = MypageSceneController.Instance;
+				h.Call("FooterButtonController.OnClickLoadMyPageSecene");
+				h.Run(() => MypageSceneController.Instance != first && MypageSceneController.Instance != null, 600);
+				h.Run(() => PopupManager.Instance.SelectTitle.text == "LV25クリア!", 120);
+				Assert.False(news.activeSelf);
+				lock (h.Server.Log) Assert.Single(h.Server.Log, r => r.Path.EndsWith("/t_news.php"));
+			}
+		}
+
+		[Fact]
 		public void LoginBonusOffersTheDayAndSendsTheClaim()
 		{
 			using (Harness h = new Harness())
@@ -77,7 +100,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BeginnerMissionsShowTheirStampsAndTheBadge()
+		public void BeginnerMissionButtonStampsAndTakesEachClearedReward()
 		{
 			using (Harness h = new Harness())
 			{
@@ -87,11 +110,14 @@ namespace Game.Tests
 				h.Run(() => button.BagueCount.text == "2", 120);
 				Assert.True(h.Sent("beginner_mission.php", "clear_all", "1"));
 
-				h.Call("MypageSceneController.TappedBegginerMission");
+				h.Call("BeginnerMButton.Tapped");
 				Transform panel = MypageSceneController.Instance.BeginnerMission.transform;
-				Assert.True(panel.Find("Mission1").GetComponent<BeginerMissionNode>().Stamp.activeSelf);
+				Assert.True(panel.Find("Mission1").GetComponent<BeginerMissionNode>().Stamp.GetComponent<Animator>().enabled);
 				Assert.True(panel.Find("Mission3").GetComponent<BeginerMissionNode>().TryButton.activeSelf);
 				Assert.False(panel.Find("Mission3").GetComponent<BeginerMissionNode>().Stamp.activeSelf);
+				h.Run(() => !button.Bague.activeSelf, 120);
+				Assert.True(h.Sent("user_status.php", "beginner_mission_id", "1") && h.Sent("user_status.php", "beginner_mission_id", "2"));
+				Assert.False(h.Sent("user_status.php", "beginner_mission_id", "3"));
 			}
 		}
 
@@ -110,6 +136,18 @@ namespace Game.Tests
 				h.Run(() => !header.RemainTimeBalloon.activeSelf, 10);
 				Assert.False(header.CoinBtn.enabled);
 				Assert.False(header.LoversLvBtn.enabled);
+				// The tutorial's panels: step 0's, then the next one; the partner's profile, and its confirm (mypage.php) shows step 11's.
+				TutorialController panels = UnityEngine.Object.FindObjectOfType<TutorialController>();
+				h.Run(() => panels.Tutorials[0].activeSelf, 10);
+				h.Call("TutorialController.TappedNext");
+				Assert.True(panels.Tutorials[1].activeSelf && !panels.Tutorials[0].activeSelf && !panels.Tutorials[23].activeSelf);
+				h.Call("TutorialController.TappedChractorDetail", "2");
+				Assert.Equal("キャラ2", panels.profilePopup.Name.text);
+				h.Call("TutorialController.TappedComfirm");
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => panels.Tutorials[11].activeSelf, 120);
+				Assert.True(h.Sent("mypage.php", "center_user_chara_id", "2"));
 				MypageSceneController first = MypageSceneController.Instance;
 				h.Call("CharaCommonController.OnClickFirstCharaSelectBtn");
 				h.Run(() => MypageSceneController.Instance != first && MypageSceneController.Instance != null, 600);

@@ -31,12 +31,20 @@ namespace Game.Tests
 			Player.Step(1);
 		}
 
-		/// <summary>My page with the age answered (as the age dialog stores it) and the jewel shop open.</summary>
+		/// <summary>The header's shop tap asks the age first; the answer stores it and closes the dialog, so the same tap then opens the shop.</summary>
+		static void AnswerTheAge(Harness h, string tap)
+		{
+			h.Call(tap);
+			h.Call("AgeConfirmPopup.TappedAge", "20");
+			h.Run(() => !CommonPopupManager.Instance.AgeConfirmPopupObj.activeSelf && !CommonPopupManager.Instance.Bg.activeSelf, 30);
+			h.Call(tap);
+		}
+
+		/// <summary>My page with the age answered in its dialog and the jewel shop open.</summary>
 		static ShopPopup OpenJewelShop(Harness h)
 		{
 			h.ToMypage();
-			PlayerPrefs.SetString("age", "20");
-			h.Call("CommonHeaderController.tappedShowShopCoinPopup");
+			AnswerTheAge(h, "CommonHeaderController.tappedShowShopCoinPopup");
 			GameObject popup = CommonPopupManager.Instance.ShopCoinPopupObj;
 			h.Run(() => Shown(popup), 60);
 			return popup.GetComponent<ShopPopup>();
@@ -48,7 +56,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ShopAsksTheAgeFirst()
+		public void ShopAsksTheAgeFirstAndOpensOnceItIsAnswered()
 		{
 			using (Harness h = new Harness())
 			{
@@ -56,6 +64,13 @@ namespace Game.Tests
 				h.Call("CommonHeaderController.tappedShowShopCoinPopup");
 				h.Run(() => Shown(CommonPopupManager.Instance.AgeConfirmPopupObj), 60);
 				Assert.False(CommonPopupManager.Instance.ShopCoinPopupObj.activeSelf);
+
+				h.Call("AgeConfirmPopup.TappedAge", "20");
+				h.Run(() => !CommonPopupManager.Instance.AgeConfirmPopupObj.activeSelf, 30);
+				Assert.Equal("20", PlayerPrefs.GetString("age"));
+				h.Call("CommonHeaderController.tappedShowShopCoinPopup");
+				h.Run(() => Shown(CommonPopupManager.Instance.ShopCoinPopupObj), 60);
+				Assert.False(CommonPopupManager.Instance.AgeConfirmPopupObj.activeSelf);
 			}
 		}
 
@@ -232,8 +247,7 @@ namespace Game.Tests
 		static ShopNonProductPopup OpenDrinkShop(Harness h)
 		{
 			h.ToMypage();
-			PlayerPrefs.SetString("age", "20");
-			h.Call("CommonHeaderController.tappedShowShopItemPopup");
+			AnswerTheAge(h, "CommonHeaderController.tappedShowShopItemPopup");
 			ShopNonProductPopup shop = CommonPopupManager.Instance.ShopItemPopupObj.GetComponent<ShopNonProductPopup>();
 			h.Run(() => Shown(shop.gameObject) && Rows(shop.ScrollContents).Length == 2, 120);
 			return shop;

@@ -63,6 +63,35 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>An episode opened on the map is saved; after a restart the story button's はい resumes it with no ticket.</summary>
+		[Fact]
+		public void StoryButtonResumesTheEpisodeSavedOnTheMap()
+		{
+			using (Harness h = ToMypage())
+			{
+				h.Call("MyPageBigButtonController.OnClickLoadStorySelectSecene");
+				Func<MapCellController> cell = () => Live<MapSceneController>()?.gameObject.GetComponentsInChildren<MapCellController>(false).FirstOrDefault(c => c.CellData != null && c.CellData.episode_id == "4");
+				h.Run(() => cell() != null);
+				cell().OnClickCell();
+				h.Call("MapConfirmTicketController.OnClickLoadStory");
+				h.Run(() => Player.ActiveScene == "Story");
+				Assert.Equal(4, PlayerPrefs.GetInt("save_episode_id"));
+
+				Player.Reset();
+				StoryController.episode = null;
+				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+				h.Call("TopButtonController.OnClickGameStart");
+				h.Run(() => Player.ActiveScene == "Mypage" && MypageSceneController.Instance != null && Chara.instance.Status != null);
+				h.Call("MypageSceneController.OnClickStoryBtn");
+				Player.Step(10);
+				Assert.Equal("ストーリーの再開", PopupManager.Instance.SelectTitle.text);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => Player.ActiveScene == "Story" && StoryController.episode != null);
+				Assert.Equal("4", StoryController.episode.episode_id);
+				Assert.Equal(1, h.Server.Log.Count(r => r.Path.EndsWith("/t_episode.php")));
+			}
+		}
+
 		[Fact]
 		public void AlbumShowsTheOpenStillWithItsLinesAndPlaysItsVoice()
 		{

@@ -97,10 +97,12 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				NoPush();
-				// top.php's user status names a pushed talk, which my page offers (PushBg).
-				string top = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "top.json"));
-				h.Server.SetReply("top", top.Replace("\"user_status\": {", "\"user_status\": {\"push_story_talk_data\":{\"chara_name\":\"キャラ1\",\"episode_talk_id\":\"5\",\"title\":\"電話\",\"chara_id\":\"1\"},"));
+				// top.php's user status names a pushed talk, which my page offers (PushBg) once the news closes.
 				h.ToMypage();
+				h.Call("MypageSceneController.CloseInfomationPopup");
+				GameObject push = MypageSceneController.Instance.PushBg;
+				h.Run(() => Shown(push), 60);
+				Assert.Equal(new[] { "キャラ1", "電話" }, new[] { push.GetComponent<PushBg>().Name.text, push.GetComponent<PushBg>().Message.text });
 				h.Call("MypageSceneController.GoToTalk");
 				h.Run(() => Player.ActiveScene == "Collection" && h.Sent("story_talk.php", "episode_talk_id", "5"), 600);
 				CollectionSceneController book = UnityEngine.Object.FindObjectOfType<CollectionSceneController>();

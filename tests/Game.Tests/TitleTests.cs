@@ -44,6 +44,8 @@ namespace Game.Tests
 				Assert.Equal("ver." + Application.version, top.Version.text);
 				Assert.False(top.BLACK.activeSelf);
 				Assert.Equal(3, DataManeger.Instance.t_assete_bunlde.Length);
+				// The title's clip ends and asks for the voice of the actor Splash chose.
+				h.Run(() => VoicePlayer.instance.As.clip == top.clips[SoundEffectPlayer.Instance.VoiceActor], 90);
 
 				h.Call("TopSceneController.Contect");
 				h.Run(() => PopupManager.Instance.SelectBody.text == "お問い合わせページを\nブラウザで開きます");
@@ -202,6 +204,14 @@ namespace Game.Tests
 				h.Call("RestorePopup.OnTappedSetting");
 				SeeAlert(h, "パスワードの設定が完了しました。");
 				Assert.True(h.Sent("t_user_password.php", "setting", "1") && h.Sent("t_user_password.php", "user_passwd", "abcd1234"));
+				h.Call("PopupManager.OnPressAcceptBtn");
+
+				// The takeover page closes back to the same popup, still showing the ID.
+				h.Call("RestorePopup.ShowInfo");
+				h.Run(() => !restore.gameObject.activeSelf && Harness.Shown(CommonPopupManager.Instance.WebInformationPopupObj));
+				h.Call("CommonPopupManager.hiddenWebInformationPopup");
+				h.Run(() => Harness.Shown(restore.gameObject));
+				Assert.Equal("8Q3XK2PA", restore.Passwd.text);
 			}
 		}
 
