@@ -46,10 +46,6 @@ namespace GameServer
 		// TUser fields that are not strings in src/TUser.cs.
 		static readonly HashSet<string> BoolFields = new HashSet<string> { "is_levelup" };
 		static readonly HashSet<string> IntFields = new HashSet<string> { "reword_count" };
-		// Fields another endpoint sends for a record field under its own name.
-		static readonly Dictionary<string, string[]> Aliases = new Dictionary<string, string[]> {
-			{ "master_level", new[] { "add_master_point", "master_point" } },
-		};
 
 		HttpListener listener;
 		int nextUserId = 1000001;
@@ -272,10 +268,16 @@ namespace GameServer
 						}
 					}
 				}
-				string[] alias;
-				if (Aliases.TryGetValue(name, out alias) && fields.ContainsKey(alias[0]))
+				if (name == "master_level" && fields.ContainsKey("add_master_point"))
 				{
-					Player[alias[1]] = fields[alias[0]];
+					// The points add up; reaching the points the next level needs raises the level by one.
+					int point = int.Parse(Get("master_point")) + int.Parse(fields["add_master_point"]);
+					Player["master_point"] = point.ToString();
+					if (point >= int.Parse(Get("need_master_point")))
+					{
+						Player["master_level"] = Get("next_master_level");
+						Player["next_master_level"] = (int.Parse(Get("next_master_level")) + 1).ToString();
+					}
 				}
 
 				string text;

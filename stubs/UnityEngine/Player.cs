@@ -27,7 +27,11 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static void RegisterAnimationEvent(string parameter, Type component, string method, float delay)
 		{
-			Runtime.animationEvents.Add(new System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>>(parameter, Tuple.Create(component, method, delay)));
+			System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>> clip = new System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>>(parameter, Tuple.Create(component, method, delay));
+			if (!Runtime.animationEvents.Contains(clip))
+			{
+				Runtime.animationEvents.Add(clip);
+			}
 		}
 
 		/// <summary>
@@ -36,11 +40,7 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static void RegisterDefaultClip(Type component, string method, float length)
 		{
-			System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>> clip = new System.Collections.Generic.KeyValuePair<string, Tuple<Type, string, float>>(null, Tuple.Create(component, method, length));
-			if (!Runtime.animationEvents.Contains(clip))
-			{
-				Runtime.animationEvents.Add(clip);
-			}
+			RegisterAnimationEvent(null, component, method, length);
 		}
 
 		/// <summary>
