@@ -252,12 +252,17 @@ namespace UnityEngine
 		{
 			if (ignore)
 			{
-				ignoredLayers.Add(Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+				ignoredLayers.Add(LayerPair(layer1, layer2));
 			}
 			else
 			{
-				ignoredLayers.Remove(Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+				ignoredLayers.Remove(LayerPair(layer1, layer2));
 			}
+		}
+
+		static Tuple<int, int> LayerPair(int layer1, int layer2)
+		{
+			return Tuple.Create(Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 		}
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -304,16 +309,18 @@ namespace UnityEngine
 			}
 			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
 			List<Tuple<Collider2D, Collider2D>> entered = new List<Tuple<Collider2D, Collider2D>>();
+			Vector2[] mins = new Vector2[colliders.Count], maxs = new Vector2[colliders.Count];
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				colliders[i].Box(out mins[i], out maxs[i]);
+			}
 			for (int i = 0; i < colliders.Count; i++)
 			{
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
-					Vector2 amin, amax, bmin, bmax;
-					colliders[i].Box(out amin, out amax);
-					colliders[j].Box(out bmin, out bmax);
 					Tuple<Collider2D, Collider2D> pair = Tuple.Create(colliders[i], colliders[j]);
-					int la = colliders[i].gameObject.layer, lb = colliders[j].gameObject.layer;
-					if (colliders[i].enabled && colliders[j].enabled && !ignoredLayers.Contains(Tuple.Create(Math.Min(la, lb), Math.Max(la, lb))) && amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y)
+					if (colliders[i].enabled && colliders[j].enabled && !ignoredLayers.Contains(LayerPair(colliders[i].gameObject.layer, colliders[j].gameObject.layer))
+						&& mins[i].x < maxs[j].x && mins[j].x < maxs[i].x && mins[i].y < maxs[j].y && mins[j].y < maxs[i].y)
 					{
 						now.Add(pair);
 						if (!touching.Contains(pair))

@@ -169,8 +169,9 @@ namespace UnityEngine.StandIn
 					Collect(go, name, found);
 				}
 			}
-			Component wired = n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => Object.IsAlive(c) && wiredButtons.ContainsKey(c.GetType())) : null;
-			Button button = wired != null ? wired.GetComponent<Button>() : n >= 1 && n <= found.Count ? found[n - 1].components.Find(c => c is Button) as Button : null;
+			GameObject target = n >= 1 && n <= found.Count ? found[n - 1] : null;
+			Component wired = target != null ? target.components.Find(c => Object.IsAlive(c) && wiredButtons.ContainsKey(c.GetType())) : null;
+			Button button = wired != null ? wired.GetComponent<Button>() : target != null ? target.components.Find(c => c is Button) as Button : null;
 			if (button == null || !button.enabled || !button.interactable)
 			{
 				return false;
