@@ -14,8 +14,9 @@ namespace Play
 			Player.RegisterScene("Splash", typeof(SplashSceneController), typeof(Me), typeof(DataManeger), typeof(PopupManager),
 				typeof(UserStatusManager), typeof(VoicePlayer), typeof(SoundEffectPlayer), typeof(NativeReciver),
 				typeof(LoadingManager), typeof(CommonPopupManager), typeof(BgmPlayer), typeof(GameManager));
-			// The maintenance notice is closed until a reply says mente.
-			Player.RegisterField(typeof(PopupManager), "MentePopup", false);
+			// The maintenance notice and the two choice dialogs are closed until shown.
+			foreach (string popup in new[] { "MentePopup", "Select", "Select2" })
+				Player.RegisterField(typeof(PopupManager), popup, false);
 			Player.RegisterScene("Top", typeof(TopSceneController), typeof(TopButtonController), typeof(NameSettingPopupController),
 				typeof(TopAnimetionFinished));
 			// The title's clip plays from the start; its event at the end (2 s) asks for the title voice.
@@ -244,6 +245,9 @@ namespace Play
 			// The group talk's chat (closed until a room is chosen) holds the balloons and the form; the stamp popup is one object.
 			Player.RegisterField(typeof(GroupTalkSceneController), "Chat", false, typeof(Baloons), typeof(GroupTalkFormController));
 			Player.RegisterField(typeof(GroupTalkSceneController), "StampSelctPopup", false);
+			// The skip drink's popup and its background are closed until the trade button opens them.
+			Player.RegisterField(typeof(GroupTalkSceneController), "TradeItemPopup", false);
+			Player.RegisterField(typeof(GroupTalkSceneController), "PopupBg", false);
 			// The talk scene's story talk (closed until a cut-in or a push opens it).
 			Player.RegisterField(typeof(GroupTalkSceneController), "Talk", false, typeof(StoryTalkController));
 			Player.RegisterSharedField(typeof(GroupPopup), "StampSelctPopup", typeof(GroupTalkSceneController), "StampSelctPopup");
@@ -270,6 +274,8 @@ namespace Play
 				prefab.AddComponent<UnityEngine.Collider2D>();
 			});
 			UnityEngine.Physics2D.IgnoreLayerCollision(UnityEngine.LayerMask.NameToLayer("Enemy"), UnityEngine.LayerMask.NameToLayer("Enemy"));
+			// The character's attack clip ends the attack.
+			Player.RegisterAnimationEvent("IsAttacking", typeof(ChibiCharaAnimation), "EndAttack", 0.5f);
 			// The gacha and exchange scenes' root is the object "Controller", which their nodes find by name.
 			Player.RegisterScene("Gacha", "Controller", typeof(GachaSceneController), typeof(LifePointManager), typeof(GachaPopUp),
 				typeof(GachaPopupingController), typeof(GetGacha));

@@ -71,6 +71,15 @@ public abstract class AreaTimeManagerBase : MonoBehaviour
 		return (seconds / 3600) + ":" + (seconds / 60 % 60).ToString("00") + ":" + (seconds % 60).ToString("00");
 	}
 
+	/// <summary>
+	/// Ends the waiting time (the skip drink): a cooling room is open again.
+	/// </summary>
+	public void EndWaiting()
+	{
+		Recover(restTimer);
+		Save();
+	}
+
 	private void Recover(float seconds)
 	{
 		if (point >= MAX_POINT) {

@@ -156,6 +156,7 @@ public class ChibiCharaController : MonoBehaviour {
 	{
 		StateStartCommon();
 		Status.IsAttacking = true;
+		CharaAnimation.Attack();
 
 		// Sets the destination to the current position so the character settles in place while
 		// attacking.

@@ -264,12 +264,15 @@ public class GroupTalkSceneController : SingletonMonoBehaviour<GroupTalkSceneCon
         {
             this.UserAPI = gameObject.AddComponent<TUserAPI>();
         }
-        // Sends useCount as the new tp_recovery_count value. On success the room list is rebuilt,
-        // so rooms whose cooldown the item cleared show as open.
+        // Sends useCount as the new tp_recovery_count value. On success the item ends the rooms'
+        // cooldown and the room list is rebuilt, so those rooms show as open.
         UserAPI.UpdateKeyValue("tp_recovery_count", useCount.ToString(), (isSuccess) =>
         {
             if (isSuccess)
             {
+                FindObjectOfType<AreaTimeManager>().EndWaiting();
+                FindObjectOfType<AreaTimeManager02>().EndWaiting();
+                FindObjectOfType<AreaTimeManager03>().EndWaiting();
                 this.SetScrollView();
                 this.CloseTradeItem();
             }

@@ -270,13 +270,18 @@ namespace GameServer
 				}
 				if (name == "master_level" && fields.ContainsKey("add_master_point"))
 				{
-					// The points add up; reaching the points the next level needs raises the level by one.
-					int point = int.Parse(Get("master_point")) + int.Parse(fields["add_master_point"]);
+					// The client sends its new total; reaching the points the next level needs raises the level by
+					// one, and the level after it needs the same step of points again.
+					int point = int.Parse(fields["add_master_point"]);
 					Player["master_point"] = point.ToString();
-					if (point >= int.Parse(Get("need_master_point")))
+					int need = int.Parse(Get("need_master_point"));
+					if (point >= need)
 					{
+						int start = int.Parse(Get("current_level_start_master_point"));
 						Player["master_level"] = Get("next_master_level");
 						Player["next_master_level"] = (int.Parse(Get("next_master_level")) + 1).ToString();
+						Player["current_level_start_master_point"] = need.ToString();
+						Player["need_master_point"] = (need + need - start).ToString();
 					}
 				}
 

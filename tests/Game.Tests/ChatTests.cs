@@ -177,6 +177,14 @@ namespace Game.Tests
 				Assert.Contains("こんにちは", Texts(free.Content));
 				Assert.True(h.Sent("user_talk_status.php", "add_count", "1"));
 
+				// Each reply's point is added once to the total the server keeps (1, then 2), below the next level's need.
+				h.Run(() => h.Sent("master_level.php", "add_master_point", "1"), 120);
+				free.InputText.text = "またね";
+				h.Call("FreeTalkController.tappedSend");
+				h.Run(() => h.Sent("master_level.php", "add_master_point", "2"), 300);
+				h.Run(() => Me.Instance.getMasterPoint() == "2", 60);
+				Assert.Equal("1", h.Server.Player["master_level"]);
+
 				// A stamp from the strip shows as sent (the echo "[stamp:101]").
 				h.Call("FreeTalkController.tappedOpenStampList", "1");
 				Assert.True(Player.Press("StampList(Clone)"));
@@ -189,13 +197,20 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				// A new player holds one drink; the use sends the count left.
+				// A new player holds one drink; its use sends the count left and opens the cooling room 1 again.
+				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+				Me.Instance.setGroupTalkLifeArea("1", "0");
+				Me.Instance.SetRestLifeTimerArea("1", 1800f);
+				Me.Instance.setDateOfExitArea("1");
 				GroupTalkSceneController talk = ToGroupTalk(h);
+				Assert.Equal("NoRoomList(Clone)", talk.Grid.transform.GetChild(0).name);
+				Assert.False(talk.TradeItemPopup.activeSelf || talk.PopupBg.activeSelf);
 				h.Call("GroupTalkSceneController.TappedTradeItem");
 				h.Run(() => talk.PopupBg.activeSelf, 60);
 				h.Call("GroupTalkSceneController.UsedItem", "0");
 				h.Run(() => h.Sent("t_user.php", "tp_recovery_count", "0") && !talk.TradeItemPopup.activeSelf);
 				Assert.Equal("0", Me.Instance.getTpRecoveryCount());
+				Assert.Equal("RoomList(Clone)", talk.Grid.transform.GetChild(0).name);
 
 				h.Call("GroupTalkSceneController.TappedTradeItem");
 				h.Run(() => PopupManager.Instance.SelectBody.text.StartsWith("スキップドリンクを持ってないよ！"), 60);

@@ -20,8 +20,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Taps the field where the enemy stands, again each half second as it wanders, until the character meets one (MP or
-		/// the key gauge moves). After its first hit the character stays attacking (nothing ends its attack), and enemies
-		/// wander into it.
+		/// the key gauge moves); the attack's clip ends and the character walks to taps again.
 		/// </summary>
 		static void HitOne(Harness h, int i)
 		{
@@ -90,9 +89,14 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				LoadGame(h, 0, 99);
-				HitOne(h, 0);
-				h.Run(() => PopupManager.Instance.AlertTitle.text == "鍵をGET!!", 120);
+				// Hit after steered hit fills the gauge from 80: each attack ends, and the character walks to taps again.
+				LoadGame(h, 0, 80);
+				ChibiCharaStatus chara = UnityEngine.Object.FindObjectOfType<ChibiCharaStatus>();
+				while (PopupManager.Instance.AlertTitle.text != "鍵をGET!!")
+				{
+					HitOne(h, 0);
+					h.Run(() => !chara.IsAttacking, 60);
+				}
 				Assert.True(h.Sent("mini_game.php", "key_get", "1"));
 				Assert.Equal("キャラ1の鍵をゲットしたよ！", PopupManager.Instance.AlertBody.text);
 				// The gauge emptied (a hit since may have added a few points).
