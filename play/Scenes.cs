@@ -291,9 +291,12 @@ namespace Play
 			// The list's last row (the rates) is no item row.
 			Player.RegisterFieldContents(typeof(GachaDetailSelectController), "Wariai", row => Player.HoldsNone(row, typeof(GachaDetailContentController)));
 			Player.RegisterScene("GachaResult", typeof(GachaResultController));
-			// The result's panels (hidden until their turn): the card reveal, then the grid, and the fragment popup.
-			foreach (string panel in new[] { "StartButton", "AnimeEffect", "KakeraCheckPopup", "gachaItemDetailPopup" })
+			// The result's panels (hidden until their turn): the card reveal, then the grid, the fragment popup, and a new
+			// card's detail (its popup closed until the grid's cell, wired in the inspector, is tapped).
+			foreach (string panel in new[] { "StartButton", "AnimeEffect", "KakeraCheckPopup" })
 				Player.RegisterField(typeof(GachaResultController), panel, false);
+			Player.RegisterField(typeof(GachaItemDetailPopup), "GachaDetailPopup", false);
+			Player.RegisterButton(typeof(GachaItemList), "Tapped");
 			Player.RegisterField(typeof(GachaResultController), "gacharesult", false, typeof(GachaResultDisplayController));
 			Player.RegisterField(typeof(GachaResultController), "gachagrid", false, typeof(GachaResultGridController));
 			Player.RegisterSharedField(typeof(GachaResultDisplayController), "gachagrid", typeof(GachaResultController), "gachagrid");

@@ -304,17 +304,16 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 	}
 
 	/// <summary>
-	/// A page opened from the restore popup goes back to it; any other page closes with the
-	/// background.
+	/// A page opened from the restore popup goes back to it (the title's, which has no
+	/// background); every page closes with the background.
 	/// </summary>
 	public void hiddenWebInformationPopup() {
 		hiddenWebInformationPopupExpectBg();
 		if (fromRestore) {
 			fromRestore = false;
 			OpenPopup(RestorePopupObj);
-		} else {
-			hiddenBg();
 		}
+		hiddenBg();
 	}
 
 	/// <summary>

@@ -203,6 +203,16 @@ namespace Game.Tests
 				GameObject grid = GachaResultController.Instance.gachagrid;
 				h.Run(() => grid.activeInHierarchy && grid.GetComponentsInChildren<GachaItemList>(false).Length == 10, 60);
 				Assert.Equal(3, grid.GetComponentsInChildren<GachaItemList>(false).Count(c => c.New.activeSelf));
+
+				// A new card's tap shows its detail with its image; the detail closes; a repeat's tap opens nothing.
+				GameObject detail = Field<GameObject>(GachaResultController.Instance.gachaItemDetailPopup, "GachaDetailPopup");
+				Assert.True(Player.Press("Node(Clone)", 1));
+				h.Run(() => Harness.Shown(detail) && h.Sent("item_101.png"), 60);
+				h.Call("GachaItemDetailPopup.CloseGachaDetail");
+				h.Run(() => !detail.activeSelf, 60);
+				Assert.True(Player.Press("Node(Clone)", 9));
+				Player.Step(30);
+				Assert.False(detail.activeSelf);
 				GameObject popup = GachaResultController.Instance.KakeraCheckPopup;
 				h.Run(() => popup.activeSelf && GachaResultController.Instance.KakeraGrid.transform.childCount == 7, 200);
 				Assert.Equal(Enumerable.Repeat("x3", 7), Harness.Texts(GachaResultController.Instance.KakeraGrid).Where(t => t != ""));

@@ -110,7 +110,7 @@ namespace Game.Tests
 				Assert.True(h.Sent("still/still_1_1.png"));
 				Assert.True(h.Sent("t_story.php", "start_story_id", "1"));
 				Assert.True(h.Sent("t_story.php", "end_story_id", "4"));
-				Assert.StartsWith("キャラ1: こんにちは", detail.StoryText.text);
+				Assert.StartsWith("キャラ1: こんにちは、太郎さん。", detail.StoryText.text);
 
 				h.Call("AlbumDetailController.OnClickScreenBtn");
 				h.Run(() => detail.PlayCount == 1);

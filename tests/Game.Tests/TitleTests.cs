@@ -206,12 +206,15 @@ namespace Game.Tests
 				Assert.True(h.Sent("t_user_password.php", "setting", "1") && h.Sent("t_user_password.php", "user_passwd", "abcd1234"));
 				h.Call("PopupManager.OnPressAcceptBtn");
 
-				// The takeover page closes back to the same popup, still showing the ID.
+				// The takeover page closes back to the same popup, still showing the ID; its close leaves no background.
 				h.Call("RestorePopup.ShowInfo");
 				h.Run(() => !restore.gameObject.activeSelf && Harness.Shown(CommonPopupManager.Instance.WebInformationPopupObj));
+				Assert.True(CommonPopupManager.Instance.Bg.activeSelf);
 				h.Call("CommonPopupManager.hiddenWebInformationPopup");
 				h.Run(() => Harness.Shown(restore.gameObject));
 				Assert.Equal("8Q3XK2PA", restore.Passwd.text);
+				h.Call("TopSceneController.OnClickRestoreCloseBtn");
+				h.Run(() => !restore.gameObject.activeSelf && !CommonPopupManager.Instance.Bg.activeSelf, 60);
 			}
 		}
 
