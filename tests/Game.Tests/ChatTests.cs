@@ -23,6 +23,15 @@ namespace Game.Tests
 			return GroupTalkSceneController.Instance;
 		}
 
+		/// <summary>Splash and Top, then room 1 talked through half an hour ago (its life spent, 30 minutes of cooldown left).</summary>
+		static void CoolDownRoom1(Harness h)
+		{
+			h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
+			Me.Instance.setGroupTalkLifeArea("1", "0");
+			Me.Instance.SetRestLifeTimerArea("1", 1800f);
+			Me.Instance.setDateOfExitArea("1");
+		}
+
 		/// <summary>Taps the first room and waits until the login popup has gone and the opening line is shown.</summary>
 		static void EnterRoom(Harness h, GroupTalkSceneController talk)
 		{
@@ -103,10 +112,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				Me.Instance.setGroupTalkLifeArea("1", "0");
-				Me.Instance.SetRestLifeTimerArea("1", 1800f);
-				Me.Instance.setDateOfExitArea("1");
+				CoolDownRoom1(h);
 				GroupTalkSceneController talk = ToGroupTalk(h);
 				Transform room1 = talk.Grid.transform.GetChild(0);
 				Assert.Equal("NoRoomList(Clone)", room1.name);
@@ -198,10 +204,7 @@ namespace Game.Tests
 			using (Harness h = new Harness())
 			{
 				// A new player holds one drink; its use sends the count left and opens the cooling room 1 again.
-				h.Load("Splash", () => Player.ActiveScene == "Top", 1200);
-				Me.Instance.setGroupTalkLifeArea("1", "0");
-				Me.Instance.SetRestLifeTimerArea("1", 1800f);
-				Me.Instance.setDateOfExitArea("1");
+				CoolDownRoom1(h);
 				GroupTalkSceneController talk = ToGroupTalk(h);
 				Assert.Equal("NoRoomList(Clone)", talk.Grid.transform.GetChild(0).name);
 				Assert.False(talk.TradeItemPopup.activeSelf || talk.PopupBg.activeSelf);
