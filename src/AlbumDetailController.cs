@@ -73,6 +73,8 @@ public class AlbumDetailController : MonoBehaviour {
 	IEnumerator DownloadVoiceAssets () {
 		// Counts the non-null voices first, so the pending count is complete before any download
 		// callback can lower it.
+		needAssetBundleCount = 0;
+		totalAssetBundleCount = 0;
 		if (storys.voice.Length > 0) {
 			for (int i = 0; i < storys.voice.Length; i++) {
 				if (storys.voice [i].voice != null) {
@@ -159,11 +161,12 @@ public class AlbumDetailController : MonoBehaviour {
 			if (PlayCount >= VoiceClipList.Count) {
 				PlayCount = 0;
 			}
-			cachingLoadAssetBundle.LoadAssetBundle ("https://game-server.example/assets/voice/" + VoiceClipList [PlayCount], VoiceClipList [PlayCount], 1, (isSuccess, bundle) => {
+			string clipName = VoiceClipList [PlayCount];
+			cachingLoadAssetBundle.LoadAssetBundle ("https://game-server.example/assets/voice/" + clipName, clipName, 1, (isSuccess, bundle) => {
 				if (isSuccess) {
-					// PlayCount is read inside the callback, so it must not change before the load
-					// finishes.
-					VoicePlayer.instance.PlayVoice (bundle.LoadAsset<AudioClip> (VoiceClipList [PlayCount]));
+					// The clip name is taken when the tap happens, so later changes to PlayCount
+					// do not affect this load.
+					VoicePlayer.instance.PlayVoice (bundle.LoadAsset<AudioClip> (clipName));
 					PlayCount++;
 				}
 			});
