@@ -32,7 +32,7 @@ namespace Api
             WWW www = new WWW("https://server.example/api/v2/gacha.php", form);
             float requestTime = Time.time;
             // Polls isDone once per frame. Once 20 seconds pass, a network error dialog is shown
-            // and the polling stops.
+            // and the request is given up.
             while (!www.isDone)
             {
                 if (Time.time - requestTime < TIME_OUT_SEC)
@@ -44,11 +44,10 @@ namespace Api
                 {
                     Debug.Log("eee");
                     ErrProgress();
-                    break;
+                    www.Dispose();
+                    yield break;
                 }
             }
-            // After a timeout this still yields on the same request. The result is then handled
-            // below, so the error dialog may be followed by the normal reply handling.
             yield return www;
 
             if (www.error == null)
@@ -115,7 +114,8 @@ namespace Api
                 {
                     Debug.Log("eee");
                     ErrProgress();
-                    break;
+                    www.Dispose();
+                    yield break;
                 }
             }
             yield return www;
