@@ -40,7 +40,7 @@ namespace Api {
         float requestTime = Time.time;
 
         // Poll each frame until the request finishes or TIME_OUT_SEC passes; on timeout the error
-        // dialog is shown, but the request is not aborted.
+        // dialog is shown and the request is given up.
         while (!www.isDone)
         {
             //20秒以内は処理を待機
@@ -53,12 +53,10 @@ namespace Api {
             {
                 Debug.Log("eee");
                 ErrProgress();
-                break;
+                yield break;
             }
         }
 
-        // After a timeout this still waits for the request to finish, so the callback may fire
-        // after the error dialog has already appeared.
         yield return www;
 
         if (www.error == null)
@@ -110,7 +108,7 @@ namespace Api {
             {
                 Debug.Log("eee");
                 ErrProgress();
-                break;
+                yield break;
             }
         }
 
