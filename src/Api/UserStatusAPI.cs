@@ -114,7 +114,13 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = JsonMapper.ToObject<UserStatus>(www.text);
+				UserStatus us = null;
+				try {
+					us = JsonMapper.ToObject<UserStatus>(www.text);
+				} catch (System.Exception) {
+					callback(false);
+					yield break;
+				}
 				// The status is stored first so that GetFakePushData reads this response. Push
 				// data is copied to GaoTalkPushWrap only when the array is non-empty, so an empty
 				// response keeps whatever data was queued before.
@@ -151,7 +157,13 @@ namespace Api
 			// status is both stored and handed back to the caller.
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = JsonMapper.ToObject<UserStatus>(www.text);
+				UserStatus us = null;
+				try {
+					us = JsonMapper.ToObject<UserStatus>(www.text);
+				} catch (System.Exception) {
+					callback(false, null);
+					yield break;
+				}
 				UserStatusManager.Instance.SetUserStatus (us);
 				callback(true, us);
 			} else {
@@ -175,7 +187,13 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = JsonMapper.ToObject<UserStatus>(www.text);
+				UserStatus us = null;
+				try {
+					us = JsonMapper.ToObject<UserStatus>(www.text);
+				} catch (System.Exception) {
+					callback(false);
+					yield break;
+				}
 				UserStatusManager.Instance.SetUserStatus (us);
 				callback(true);
 			} else {
@@ -207,7 +225,13 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				Badge badges = JsonMapper.ToObject<Badge>(www.text);
+				Badge badges = null;
+				try {
+					badges = JsonMapper.ToObject<Badge>(www.text);
+				} catch (System.Exception) {
+					callback(false);
+					yield break;
+				}
 				UserStatusManager.Instance.SetBadges (badges);
 				callback(true);
 			} else {
