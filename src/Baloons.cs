@@ -66,6 +66,7 @@ public class Baloons : MonoBehaviour {
 	{
 		// Depends on baloon_chara having been allocated by the GroupTalkData overload, and reuses
 		// membercount from that call.
+		StopCoroutine("StartTalking");
 		TalkIndex = 0;
 		Debug.Log("フリートークの返信がグループだった場合");
 		members = SingletonMonoBehaviour<GroupTalkSceneController>.Instance.GroupData.group_member;
