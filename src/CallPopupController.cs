@@ -115,7 +115,7 @@ public class CallPopupController : MonoBehaviour {
 
 		cachingLoadAssetBundle.LoadAssetBundle ("https://assets.example/assets/voice/", VoiceFileName, 1, (bool isSuccess, AssetBundle bundle) => {
 			
-			if (isSuccess) {
+			if (isSuccess && bundle != null) {
 
 				//音を再生
 				ASPhone = VoicePlayer.instance.PlayVoiceAndGetSourse (bundle.LoadAsset<AudioClip> (VoiceFileName));
