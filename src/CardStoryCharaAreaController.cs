@@ -67,7 +67,7 @@ public class CardStoryCharaAreaController : MonoBehaviour
 		fadeflg = 2;
 		// Only chara[0] is read elsewhere, which is the text before the first '-'. With no '-', it
 		// is the whole chara string.
-		chara = story.chara.Split('-');
+		chara = (story.chara ?? "").Split('-');
 		name = story.name;
 		zoomflg = story.zoom;
 		
