@@ -480,6 +480,7 @@ public class CardStoryController : SingletonMonoBehaviour<CardStoryController> {
 
 			lineNumber = branchNo;
 			Debug.Log ("lineNumber: " + lineNumber);
+			StoryText = BalloonController.doHyphenationJpn(StringUtil.changeForMyName (CurrentStorys.story [lineNumber].message));
 
 			BalloonController.setNameLable (CurrentStorys.story [lineNumber].name);
 			SetSprites ();
@@ -540,6 +541,7 @@ public class CardStoryController : SingletonMonoBehaviour<CardStoryController> {
 		Faded = true;
 		UIController.HiddenUI(); 
 
+		int fadeLine = lineNumber;
 		GoToReading ();
 		yield return new WaitForSeconds (0.8f);
 		SetSprites (); 
@@ -550,9 +552,9 @@ public class CardStoryController : SingletonMonoBehaviour<CardStoryController> {
 		yield return new WaitForSeconds (0.5f);
 		yield return new WaitForSeconds (0.25f);
 		FadeIn.SetActive (false);
-		// Offsets the increment in the re-entered tappedScreen, which goes through GoToReading
+		// Returns to the fade line, since the re-entered tappedScreen goes through GoToReading
 		// again.
-		lineNumber--;
+		lineNumber = fadeLine;
 		tappedScreen ();
 		yield return new WaitForSeconds (0.25f);
 		TouchScreen.SetActive (true);
