@@ -100,8 +100,8 @@ public class ChangeController : MonoBehaviour {
 				}
             }
 
-			// The callback clears this flag only on success, so a failed download leaves the wait
-			// loop spinning.
+			// The callback clears this flag when each download finishes, whether or not it
+			// succeeds.
 			bool isDownloading;
 			for( int i = 0; i < DLFileList.Count; i++ ) {
 				// A fresh copy of the index is taken so the callback does not hold on to the
@@ -110,8 +110,8 @@ public class ChangeController : MonoBehaviour {
 				if( StringUtil.isNotNullOrNotEmpty(DLFileList[index]) ) {
 					isDownloading = true;
 					cachingLoadAssetBundle.LoadAssetBundle("https://assets.example/assets/item/avatar/assetbundle/"+DLFileList[index], DLFileList[index], 1,(isSuccess, bundle) => {
+						isDownloading = false;
 						if( isSuccess ){
-							isDownloading = false;
 							bundle = null;
 						}
 					});
@@ -364,7 +364,7 @@ public class ChangeController : MonoBehaviour {
 		else{
 			// Clears the selection only if the clicked outfit is the current one. After this,
 			// deciding is refused until another outfit is picked.
-			if(SelectAvatarItemData.item_id == this.closetItems[index].item_id){
+			if(SelectAvatarItemData != null && SelectAvatarItemData.item_id == this.closetItems[index].item_id){
 				SelectAvatarItemData = null;
 				SelectAvatarObj = null;
 			}
