@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Api;
 
 /// <summary>
-/// Shows the main-story stills unlocked for the current character in a grid of four per row, with
+/// Shows the main-story or event stills unlocked for the current character in a grid of four per row, with
 /// an unlocked/total counter and vertical paging.
 /// </summary>
 public class CharaAlbumController : MonoBehaviour 
@@ -109,9 +109,9 @@ public class CharaAlbumController : MonoBehaviour
         GetStillCount = 0;
         if (Stills.Length > 0) {
             for (int i = 0; i < Stills.Length; i++) {
-				// Only stills with event_id "0" are listed and counted, whatever the tab or
-				// EventMode setting. Event stills never appear here.
-				if(Stills[i].event_id.Equals("0")){
+				// Story mode lists and counts stills with event_id "0"; event mode lists and
+				// counts the others.
+				if(EventMode != Stills[i].event_id.Equals("0")){
 					TotalStillCount++;
 
 					// Starts a new row every four stills. For example, stills 0 to 3 go in row 1
