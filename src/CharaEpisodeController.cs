@@ -456,6 +456,7 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
             isFinish = !Array.Exists(CurrentStorys.story, s => s.chara_story_id.Equals(CurrentStorys.story[lineNumber].next_chara_story_id));
             Debug.Log("lineNumber: " + lineNumber);
 
+            StoryText = BalloonController.doHyphenationJpn(StringUtil.changeForMyName(CurrentStorys.story[lineNumber].message));
             BalloonController.setNameLable(CurrentStorys.story[lineNumber].name);
             SetSprites();
             BalloonController.MessageReading(StoryText);
@@ -503,6 +504,7 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
         FadeOut.SetActive (true);
         Faded = true;
         UIController.HiddenUI ();
+        int fadeLineNumber = lineNumber;
         GoToReading ();
 
         yield return new WaitForSeconds (0.75f); 
@@ -511,9 +513,8 @@ public class CharaEpisodeController : SingletonMonoBehaviour<CharaEpisodeControl
         FadeIn.SetActive (true);
         yield return new WaitForSeconds (0.25f); 
         yield return new WaitForSeconds (0.5f);
-        // tappedScreen calls GoToReading again, so the index is stepped back first. It relies on
-        // next rows lying at index + 1.
-        lineNumber--;
+        // tappedScreen calls GoToReading again, so the index is restored to the fade row first.
+        lineNumber = fadeLineNumber;
         tappedScreen ();
         yield return new WaitForSeconds (0.25f);
         TouchScreen.SetActive (true);
