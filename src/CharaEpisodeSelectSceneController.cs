@@ -42,13 +42,18 @@ public class CharaEpisodeSelectSceneController : MonoBehaviour
         };
 
         LoadingManager.Instance.ShowMiniLoading();
-        // On failure the mini loading indicator is never hidden.
+        // The mini loading indicator is hidden whether the request succeeds or fails.
         CharaStorySelectAPI.RequestInit(SelectedCharaId, (isSuccess, episodes) => {
             if (isSuccess)
             {
                 Debug.Log(episodes);
                 SetCellData(episodes);
                 LoadingManager.Instance.HideMiniLoading();
+            }
+            else
+            {
+                LoadingManager.Instance.HideMiniLoading();
+                PopupManager.Instance.ShowNetWorkErrDialog();
             }
         });
     }
