@@ -176,13 +176,16 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 		}
 
 		// Zoom only runs for "1" or "0". Any other value starts no zoom coroutine. Touch input,
-		// which the fade coroutines switch off, is switched back on only by the zoom coroutines.
+		// which the fade coroutines switch off, is switched back on by the zoom coroutines, or
+		// directly here when no zoom runs.
 		if(story.zoom.Equals("1")){
 			Debug.Log("<color=yallow>MEYHOD *#CharaZoomIn#* "+story.method+"</color>");
 			StartCoroutine("CharaZoomIn");
 		}else if(story.zoom.Equals("0")){
 			Debug.Log("<color=yallow>MEYHOD *#CharaZoomOut#* "+story.method+"</color>");
 			StartCoroutine("CharaZoomOut");
+		}else{
+			TouchScreen.SetActive(true);
 		}
 	}
 				
