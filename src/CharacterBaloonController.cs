@@ -149,9 +149,10 @@ public class CharacterBaloonController : MonoBehaviour {
         if (BaloonDatas[TalkIndex].message.IndexOf("stamp") > 0)
         {
             CharacterStamp.SetActive(true);
-            // For a stamp only the balloon image is hidden; Name and the text component keep their
-            // previous enabled state.
+            // For a stamp the balloon image, Name and the text component are hidden.
             BaloonImage.enabled = false;
+            Name.enabled = false;
+            BaloonText.gameObject.GetComponent<Text>().enabled = false;
         }
         else
         {
