@@ -36,6 +36,9 @@ public class CharacterStamp : MonoBehaviour
 
         isDownLoad = false;
 
+        alfa = 1f;
+        gameObject.GetComponent<CanvasGroup>().alpha = alfa;
+
         StampImage.sprite = null;
 
         index = index_;
@@ -60,12 +63,18 @@ public class CharacterStamp : MonoBehaviour
                 sp = null;
                 isDownLoad = true;
             }
+            else
+            {
+                alfa = 0f;
+                gameObject.GetComponent<CanvasGroup>().alpha = alfa;
+                isDownLoad = true;
+            }
         });
     }
 
     /// <summary>
     /// Fading starts on every enable, so SetActive(true) in SetData starts it; it waits until the
-    /// download has succeeded.
+    /// download has ended.
     /// </summary>
     public void OnEnable()
     {
@@ -76,7 +85,7 @@ public class CharacterStamp : MonoBehaviour
     {
         Debug.Log("FadeOut 00");
 
-        // If the download fails, isDownLoad stays false and this loop polls forever.
+        // If the download fails, the stamp is made transparent and isDownLoad is still set, so this loop ends.
         while (isDownLoad == false)
         {
             yield return new WaitForSeconds(0.1f);
