@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the attack animation on this object's Animator. IsAttacked is set once an attack ends and
-/// is never cleared here.
+/// is cleared when a new attack starts.
 /// </summary>
 public class ChibiCharaAnimation : MonoBehaviour {
 
@@ -41,6 +41,7 @@ public class ChibiCharaAnimation : MonoBehaviour {
 
 	public void Attack()
 	{
+		_isAttacked = false;
 		BodyAnimator.SetBool("IsAttacking", true);
 	}
 

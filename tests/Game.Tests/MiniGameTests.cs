@@ -95,6 +95,9 @@ namespace Game.Tests
 				while (PopupManager.Instance.AlertTitle.text != "鍵をGET!!")
 				{
 					HitOne(h, 0);
+					// Every attack, not only the first, lasts its clip.
+					Player.Step(5);
+					Assert.True(chara.IsAttacking);
 					h.Run(() => !chara.IsAttacking, 60);
 				}
 				Assert.True(h.Sent("mini_game.php", "key_get", "1"));
