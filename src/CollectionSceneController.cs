@@ -367,8 +367,8 @@ public class CollectionSceneController : MonoBehaviour {
 
 		// Returning from a card story: reopens that character's detail and the card with the
 		// stored id, then clears the three return fields so the next visit starts at the grid. If
-		// no card matches, or the request fails, the loading indicator stays visible and the
-		// fields are kept.
+		// no card matches, or the request fails, the loading indicator is hidden, the grid is
+		// shown again and the fields are cleared.
 		if (SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory != null && !SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory.Equals (String.Empty)) {
 			SingletonMonoBehaviour<LoadingManager>.Instance.ShowNetWorkLoading ();
 			Content.SetActive (false);
@@ -377,6 +377,7 @@ public class CollectionSceneController : MonoBehaviour {
 				collectionAPI = gameObject.AddComponent<Api.CollectionAPI> ();
 			}
 			collectionAPI.Request ("story_card", FindObjectOfType<CollectionSceneController> ().SelectedCharactor, delegate (bool isSuccess, Collection collection) {
+				bool found = false;
 				if (isSuccess) {
 					for (int i = 0; i < collection.card.Length; i++) {
 						if (collection.card [i].item_id.Equals (SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory)) {
@@ -387,9 +388,18 @@ public class CollectionSceneController : MonoBehaviour {
 							SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory = null;
 							SingletonMonoBehaviour<DataManeger>.Instance.CharaIdBackCardStory = null;
 							SingletonMonoBehaviour<DataManeger>.Instance.SceneBackCardStory = null;
+							found = true;
 							break;
 						}
 					}
+				}
+				if (!found) {
+					SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading ();
+					Content.SetActive (true);
+					CollectionPopup.instance.hiddenBg ();
+					SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory = null;
+					SingletonMonoBehaviour<DataManeger>.Instance.CharaIdBackCardStory = null;
+					SingletonMonoBehaviour<DataManeger>.Instance.SceneBackCardStory = null;
 				}
 			});
 		}
