@@ -19,8 +19,16 @@ public class CommonMenuPopupAdapter : SingletonMonoBehaviour<CommonMenuPopupAdap
     public GameObject SpecialSalePopup;
     public GameObject CharaChangePopup;
 
+    private Coroutine bgHideRoutine;
+
     public void ShowBg()
     {
+        if (bgHideRoutine != null)
+        {
+            StopCoroutine(bgHideRoutine);
+            bgHideRoutine = null;
+            Bg.SetActive(false);
+        }
         // Guarded by activeSelf so a second popup opening over the first does not restart the
         // backdrop fade.
         if (Bg.activeSelf == false)
@@ -38,8 +46,9 @@ public class CommonMenuPopupAdapter : SingletonMonoBehaviour<CommonMenuPopupAdap
         {
             // The backdrop is deactivated only when its fade-out completes, so it still blocks
             // input for 0.15 seconds.
-            StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1, 0, 1, 1, 0.15f, () =>
+            bgHideRoutine = StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1, 0, 1, 1, 0.15f, () =>
             {
+                bgHideRoutine = null;
                 Bg.SetActive(false);
             }));
         }
