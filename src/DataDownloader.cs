@@ -125,37 +125,41 @@ public class DataDownloader : MonoBehaviour {
 		// bring the remaining count to zero too soon.
 		for (int i = 0; i < downloads.bgms.Length; i++) {
 			Debug.Log(downloads.bgms[i].file_name);
-			if (StringUtil.checkNull(downloads.bgms [i].file_name)) {
+			if (StringUtil.isNotNullOrNotEmpty(downloads.bgms [i].file_name)) {
 				needAssetBundleCount += 1;
 				totalAssetBundleCount += 1;
 			}
 		}
 		for (int i = 0; i < downloads.avatars.Length; i++) {
 			Debug.Log(downloads.avatars[i].file_name);
-			if (StringUtil.checkNull(downloads.avatars [i].file_name)) {
+			if (StringUtil.isNotNullOrNotEmpty(downloads.avatars [i].file_name)) {
 				needAssetBundleCount += 1;
 				totalAssetBundleCount += 1;
 			}
 		}
 		for (int i = 0; i < downloads.avatars.Length; i++) {
-			if (StringUtil.checkNull(downloads.avatars [i].parts_file)) {
+			if (StringUtil.isNotNullOrNotEmpty(downloads.avatars [i].parts_file)) {
 				needAssetBundleCount += 1;
 				totalAssetBundleCount += 1;
 			}
 		}
 		for (int i = 0; i < downloads.profiles.Length; i++) {
-			if (StringUtil.checkNull(downloads.profiles [i].file_name)) {
+			if (StringUtil.isNotNullOrNotEmpty(downloads.profiles [i].file_name)) {
 				needAssetBundleCount += 1;
 				totalAssetBundleCount += 1;
 			}
 		}
 		if (downloads.event_master_ids != null) {
 			for (int i = 0; i < downloads.event_master_ids.Length; i++) {
-				if (StringUtil.checkNull (downloads.event_master_ids [i].event_master_id)) {
+				if (StringUtil.isNotNullOrNotEmpty (downloads.event_master_ids [i].event_master_id)) {
 					needAssetBundleCount += 1;
 					totalAssetBundleCount += 1;
 				}
 			}
+		}
+
+		if (needAssetBundleCount <= 0) {
+			hasFinishedDownload = true;
 		}
 
 		// Each loop sets isDownloading and waits until DownloadFinished clears it, so bundles load
@@ -174,8 +178,8 @@ public class DataDownloader : MonoBehaviour {
 					}
 				});
 			}else{
-				// An empty name still calls DownloadFinished to keep the loop moving.
-				DownloadFinished();
+				// An empty name was not counted, so only the wait flag is cleared to keep the loop moving.
+				isDownloading = false;
 			}
 			while(isDownloading) {
 				yield return null;
@@ -194,7 +198,7 @@ public class DataDownloader : MonoBehaviour {
 					}
 				});
 			}else{
-				DownloadFinished();
+				isDownloading = false;
 			}
 			while(isDownloading) {
 				yield return null;
@@ -214,7 +218,7 @@ public class DataDownloader : MonoBehaviour {
 					}
 				});
 			}else{
-				DownloadFinished();
+				isDownloading = false;
 			}
 			while(isDownloading) {
 				yield return null;
@@ -234,7 +238,7 @@ public class DataDownloader : MonoBehaviour {
 					}
 				});
 			}else{
-				DownloadFinished();
+				isDownloading = false;
 			}
 			while(isDownloading) {
 				yield return null;
@@ -257,7 +261,7 @@ public class DataDownloader : MonoBehaviour {
 						}
 					});
 				}else{
-					DownloadFinished();
+					isDownloading = false;
 				}
 				while(isDownloading) {
 					yield return null;
