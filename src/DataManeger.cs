@@ -411,12 +411,12 @@ public class DataManeger : SingletonMonoBehaviour<DataManeger>
                 if (isSuccess)
                 {
                     CharaAssete[count] = obj;
-                    DownLoadAssteCount++;
-                    // Finished is flagged after seven successes no matter how many names are
-                    // listed; a failed download never counts, so the flag can then stay false.
-                    if (DownLoadAssteCount >= 7)
-                        isChibiCharaDownLoadFinished = true;
                 }
+                DownLoadAssteCount++;
+                // Finished is flagged after seven completed downloads, successful or failed,
+                // no matter how many names are listed.
+                if (DownLoadAssteCount >= 7)
+                    isChibiCharaDownLoadFinished = true;
             });
         }
     }
@@ -428,8 +428,8 @@ public class DataManeger : SingletonMonoBehaviour<DataManeger>
     {
         this.cachingLoadAssetBundle.LoadAssetBundle("https://cdn.example/assets/game/assetbundle/", fileName, version, (isSuccess, bundle) =>
         {
-            // Failures are dropped here, so the caller's callback only ever receives true.
-            if (!isSuccess) return;
+            // Failures are passed on to the caller's callback with false.
+            if (!isSuccess) { callback(false, bundle); return; }
 
             callback(true, bundle);
         });
