@@ -18,9 +18,10 @@ public class DeckCardList : MonoBehaviour {
     public void SetData(int position_, TUserCard card)
     {
         position = position_;
-        // Cleared first so an empty slot (null card) shows no leftover skill text from an earlier
-        // call.
+        // Cleared first so an empty slot (null card) shows no leftover skill text or image from an
+        // earlier call.
         Skill.text = string.Empty;
+        CardImage.sprite = null;
 
         if (card != null)
         {
