@@ -59,7 +59,7 @@ public class ExchangeSceneController : MonoBehaviour
             {
                 Debug.Log("EXCHANGE DATA COMPLATED!");
                 exchange = data;
-                // Starts at -1 so the first successful image callback raises it to 0.
+                // Starts at -1; each successful image callback sets it to its entry's index.
                 contentno = -1;
                 GetContentThumImage();
             }
@@ -74,13 +74,14 @@ public class ExchangeSceneController : MonoBehaviour
     {
         for (int i = 0; i < exchange.t_exchanges.Length; i++)
         {
-            // Rows are paired with exchange entries in the order successful callbacks arrive, not
-            // by i.
+            // Rows are added in the order successful callbacks arrive, each paired with its own
+            // entry by i.
+            int index = i;
             LoadImageProgress.Instance.ContinueRequest(1, exchange.t_exchanges[i].file_name, new LoadImageProgress.CallBackObjects((isSuccess, result) =>
             {
                 if (isSuccess)
                 {
-                    contentno++;
+                    contentno = index;
                     SetContantData(result);
                 }
             }));
