@@ -339,10 +339,10 @@ public class GachaController : MonoBehaviour
 							// Each image is moved to the back, so later images end up beneath
 							// earlier ones.
 							gachaMainImgList[i].transform.SetAsFirstSibling();
-							//ループを抜けるためのDLフラグをfalseに切り替え
-							isDownloading = false;
 							sp = null;
 						}
+						//ループを抜けるためのDLフラグをfalseに切り替え
+						isDownloading = false;
 					});
 
 					while(isDownloading){
@@ -351,12 +351,13 @@ public class GachaController : MonoBehaviour
 				}
 			}		
 			
+			gachaMainImgList = Array.FindAll(gachaMainImgList, img => img != null);
 			//格納した素材数が２枚以上ならフェードでの切り替えを開始
 			if(gachaMainImgList.Length >	1){
 				Debug.Log(gachaMainImgList.Length);
 				StartCoroutine(GachaMainFadeSwitch(gachaMainImgList));
 				isShowMain = true;
-			}else{ //素材が一枚しかなかったら切り替えはしない
+			}else if(gachaMainImgList.Length == 1){ //素材が一枚しかなかったら切り替えはしない
 				gachaMainImgList[0].SetActive(true);	
 				isShowMain = true;
 			}		
@@ -491,6 +492,10 @@ public class GachaController : MonoBehaviour
 			LoadingManager.Instance.ShowMiniLoading();
 			// The draw type is sent as "1" or "5".
 			gachaAPI.RequestDraw(flagGachaType.ToString(), (bool isSuccess, TItem[] items) => {
+				if (!isSuccess) {
+					LoadingManager.Instance.HideMiniLoading();
+					return;
+				}
 				drewItems = items;
 				StartCoroutine(DownloadDrawImage());
 			});
@@ -510,8 +515,8 @@ public class GachaController : MonoBehaviour
 				if (isResRSuccess) {
 					DrewSprites[i] = sp;
 					sp = null;
-					isDownloading = false;
 				}
+				isDownloading = false;
 			});
 			// Each thumbnail is awaited before the next loop step, so the callback's i still
 			// points to the right slot.
