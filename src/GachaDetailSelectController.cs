@@ -41,6 +41,7 @@ public class GachaDetailSelectController : MonoBehaviour {
     public Sprite rare5;
 
     private Gacha gachalists;
+    private int listRequest;
 
     public Text selecttext;
 
@@ -103,8 +104,8 @@ public class GachaDetailSelectController : MonoBehaviour {
 
         foreach (Transform transs in SortGrid.transform)
         {
-            // Buttons with a null kind are skipped and keep their check state.
-            if (transs.gameObject.GetComponent<GachaSortButton>().kind != null)
+            // Buttons with a null character id are skipped and keep their check state.
+            if (transs.gameObject.GetComponent<GachaSortButton>().charaId != null)
             {
                 if (transs.gameObject.GetComponent<GachaSortButton>().charaId.Equals(charaId))
                 {
@@ -177,6 +178,8 @@ public class GachaDetailSelectController : MonoBehaviour {
     //スクロールリストを出す
     public void SetGachaDetailList(Gacha gachalist,int gachano)
     {
+        StopAllCoroutines();
+        listRequest++;
         RemoveScroll();
         StartCoroutine(SetGachaContent(gachalist,gachano));
 
@@ -190,6 +193,7 @@ public class GachaDetailSelectController : MonoBehaviour {
     {
 
         gachalists = gachalist;
+        int request = listRequest;
 
         int loopflg = 0;
         for (int i = 0; i < gachalist.t_gacha[gachano].item.Length; i++)
@@ -197,7 +201,7 @@ public class GachaDetailSelectController : MonoBehaviour {
             int index = i;
             SingletonMonoBehaviour<LoadImageProgress>.Instance.ContinueRequest(1, gachalist.t_gacha[gachano].item[index].file_name, delegate (bool isSuccess, Sprite result)
             {
-                if (isSuccess)
+                if (isSuccess && request == listRequest)
                 {
                     print("ガチャアイテム表示");
                     GameObject cell = Instantiate(GachaDetailList) as GameObject;
@@ -230,6 +234,8 @@ public class GachaDetailSelectController : MonoBehaviour {
     //キャラごと
     public void SetGachaDetailListbyChara(int gachano, string chara_id)
     {
+        StopAllCoroutines();
+        listRequest++;
         RemoveScroll();
         StartCoroutine(SetGachaContentbyChara(gachano, chara_id));
     }
@@ -238,6 +244,7 @@ public class GachaDetailSelectController : MonoBehaviour {
     //キャラごと
     private IEnumerator SetGachaContentbyChara(int gachano, string chara_id)
     {
+        int request = listRequest;
 
         int loopflg = 0;
         for (int i = 0; i < gachalists.t_gacha[gachano].item.Length; i++)
@@ -247,7 +254,7 @@ public class GachaDetailSelectController : MonoBehaviour {
                 int index = i;
                 SingletonMonoBehaviour<LoadImageProgress>.Instance.ContinueRequest(1, gachalists.t_gacha[gachano].item[index].file_name, delegate (bool isSuccess, Sprite result)
                 {
-                    if (isSuccess)
+                    if (isSuccess && request == listRequest)
                     {
                         print("ガチャアイテム表示");
                         GameObject cell = Instantiate(GachaDetailList) as GameObject;

@@ -41,6 +41,11 @@ namespace UnityEngine
 			Runtime.StopCoroutines(this, null, routine);
 		}
 
+		public void StopAllCoroutines()
+		{
+			Runtime.StopCoroutines(this, null, null);
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);
