@@ -145,7 +145,7 @@ public class GachaPopupingController : SingletonMonoBehaviour<GachaPopupingContr
                     Debug.Log("GachaConfirmPopup 01");
                     LoadingManager.Instance.ShowNetWorkLoading();
                     // The "1" argument marks a coin payment. The loading overlay is hidden by
-                    // GetGacha only when the request succeeds.
+                    // GetGacha when the request ends.
                     GetGacha.Instance.GetGachaData1(DataManeger.Instance.selectedGacheItem.gacha_id, "1");
                 }
                 else

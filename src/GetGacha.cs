@@ -20,13 +20,17 @@ public class GetGacha : SingletonMonoBehaviour<GetGacha>{
         // A new API component is added on every call and is never removed here.
         var req = gameObject.AddComponent<Api.GachaAPI>();
         req.RequestGacha1(gacha_id,gem, (bool isSuccess, GachaResult _gacha) => {
-            // On failure nothing happens, so the loading overlay stays up.
+            // The loading overlay is hidden whether or not the request succeeded.
+            LoadingManager.Instance.HideNetWorkLoading();
             if (isSuccess)
             {
-                LoadingManager.Instance.HideNetWorkLoading();
                 Debug.Log(_gacha);
                 gacha1 = _gacha;
                 SetGachaResult(gacha1);
+            }
+            else
+            {
+                PopupManager.Instance.ShowNetWorkErrDialog();
             }
         });
     }
@@ -35,12 +39,16 @@ public class GetGacha : SingletonMonoBehaviour<GetGacha>{
     {
         var req = gameObject.AddComponent<Api.GachaAPI>();
         req.RequestGacha10(gacha_id,(bool isSuccess, GachaResult _gacha) => {
+            LoadingManager.Instance.HideNetWorkLoading();
             if (isSuccess)
             {
-                LoadingManager.Instance.HideNetWorkLoading();
                 Debug.Log(_gacha);
                 gacha10 = _gacha;
                 SetGachaResult(gacha10);
+            }
+            else
+            {
+                PopupManager.Instance.ShowNetWorkErrDialog();
             }
         });
     }
