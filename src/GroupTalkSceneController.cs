@@ -506,6 +506,11 @@ public class GroupTalkSceneController : SingletonMonoBehaviour<GroupTalkSceneCon
                    });
 
                }
+               else
+               {
+                   SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+                   FindObjectOfType<PopupManager>().ShowNetWorkErrDialog();
+               }
            }
         );
     }
