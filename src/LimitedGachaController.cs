@@ -507,7 +507,12 @@ public class LimitedGachaController : MonoBehaviour {
 			SingletonMonoBehaviour<LoadingManager>.Instance.ShowMiniLoading();
 			limitedGachaAPI.RequestDraw(flagGachaType.ToString(),
 				delegate(bool isSuccess,TItem[] items) {
-					// The isSuccess flag is not checked; items are used as returned.
+					// Items are used only when the request succeeds with a result list.
+					if (!isSuccess || items == null) {
+						SingletonMonoBehaviour<LoadingManager>.Instance.HideMiniLoading();
+						SingletonMonoBehaviour<PopupManager>.Instance.ShowNetWorkErrDialog();
+						return;
+					}
 					drewItems = items;
 					StartCoroutine(DownloadDrawImage());
 				}
@@ -522,15 +527,15 @@ public class LimitedGachaController : MonoBehaviour {
 		DrewSprites = new Sprite[drewItems.Length];
 		for (int i = 0; i < drewItems.Length; i++) {
 			// Downloads run one at a time so DrewSprites[i] is written with the intended i; a
-			// failed download leaves isDownloading true and the loop waits indefinitely.
+			// failed download leaves DrewSprites[i] empty and moves on.
 			bool isDownloading = true;
 			resRequest.GetItemThumbnailImage(drewItems[i].file_name + ".png",
 				delegate(bool isResRSuccess,Sprite sp) {
 					if (isResRSuccess) {
 						DrewSprites[i] = sp;
 						sp = null;
-						isDownloading = false;
 					}
+					isDownloading = false;
 				});
 			
 			while (isDownloading) {
