@@ -738,11 +738,10 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
 
             lockerRoomApi.RequestSet(SelectedCharaId, avatorItem.user_item_id, "1", delegate(bool isSuccess, TAvatorItemSetMasterTable[] avatorItemSetMaster_){
 
-				if(isSuccess){
+				// The network loading is hidden whether or not the request succeeds.
+				SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
 
-					// The network loading is hidden only on success. A failed request leaves it
-					// visible.
-					SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+				if(isSuccess){
 
 					this.avatorItemSetMaster = avatorItemSetMaster_;
 
@@ -773,9 +772,9 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
 
             lockerRoomApi.RequestSet(SelectedCharaId, avatorItem.user_item_id, "0", delegate(bool isSuccess, TAvatorItemSetMasterTable[] avatorItemSetMaster_){
 
-				if(isSuccess){
+				SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
 
-					SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+				if(isSuccess){
 
 					this.avatorItemSetMaster = avatorItemSetMaster_;
 
@@ -955,8 +954,9 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
                 Popup.SetActive (true);
 				FinishPopup.SetActive (true);
 
-                // bottoms_itemno is not cleared here, so it keeps its value for the next save.
+                // All item numbers are cleared here before the next save.
                 head_itemno = null;
+                bottoms_itemno = null;
                 neck_itemno = null;
                 outer_itemno = null;
                 inner_itemno = null;
@@ -1005,8 +1005,8 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
             if (isSuccess)
             {
 
-                // The loading overlays are hidden only on success. A failed request leaves both
-                // the network loading and the mini loading visible.
+                // The loading overlays are hidden here on success, and in the else branch on
+                // failure.
                 SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
 
                 AvaterSet.SetingToParts(chara, result, filename);
@@ -1016,10 +1016,16 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
 				Resources.UnloadUnusedAssets ();
 
 				AvatorMiniLoading.SetActive (false);
-				// The callback only runs when the download succeeds, so the default body parts set
-				// inside it are not applied when a request fails.
+				// The callback runs whether or not the download succeeds, so the default body
+				// parts set inside it are always applied.
 				callback(true);
 
+            }
+            else
+            {
+                SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+                AvatorMiniLoading.SetActive (false);
+                callback(false);
             }
 
         });
@@ -1232,17 +1238,16 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
                         Debug.Log("imageを配列にセット"+j);
                         itemfilenames[chara][j] = filename;
                         itemthumimages[chara][j] = result;
-                        imflg = 1;
                     }
+                    imflg = 1;
 
                 });
             }
             
 
             
-            // Each slot waits here until the thumbnail callback sets imflg to 1. If a download
-            // never succeeds the flag stays 0 and the coroutine stays on this slot, so the item
-            // list is never shown.
+            // Each slot waits here until the thumbnail callback sets imflg to 1, whether or not
+            // the download succeeds.
             while(imflg != 1)
             {
                 yield return 0;
