@@ -177,9 +177,9 @@ public class LoginBonusController : MonoBehaviour {
           if (us != null)
           {
             for (var i = 0; i < us.t_login_bonus.Length; i++) {
-              // Any received bonus with need_days of 1 or more clears mission "9". The break keeps
+              // Any received bonus with need_days of 2 or more clears mission "9". The break keeps
               // it from being cleared twice.
-              if (int.Parse(us.t_login_bonus[i].need_days) >= 1 && us.t_login_bonus[i].has_get.Equals("1")) {
+              if (int.Parse(us.t_login_bonus[i].need_days) >= 2 && us.t_login_bonus[i].has_get.Equals("1")) {
                 UserStatusManager.Instance.ClearBeginnerMisson("9");
                 break;
               }

@@ -76,8 +76,9 @@ namespace Game.Tests
 
 				h.Call("LoginBonusController.OnClickGetPopupOk");
 				h.Run(() => h.Sent("user_status.php", "update_login_bonus", "1"));
-				// The day got clears the login mission (9), which then opens the mission panel after the board.
-				h.Run(() => h.Sent("beginner_mission.php", "beginner_mission_id", "9"));
+				// Mission 9 is the day-2 bonus's, so the day-1 claim leaves it.
+				h.Run(() => UserStatusManager.Instance.getLoginBonus()[0].has_get == "1");
+				Assert.False(h.Sent("beginner_mission.php", "beginner_mission_id", "9"));
 				h.Call("MypageSceneController.CloseLoginBouns");
 				h.Run(() => !MypageSceneController.Instance.LoginBouns.activeSelf, 60);
 			}
