@@ -206,13 +206,13 @@ public class MapSceneController : SingletonMonoBehaviour<MapSceneController> {
 
 		//進んでいるストーリーの数をカウント
 		int cellcount = 0;
+		IsReadMap = false;
 		//現在のエピソードから次のエピソードを取得する
 		for(int i = 0; i < _mapCell.Length; i++){
 
 			MapCells[i].CellData = _mapCell[i];
 
             Debug.Log("セットセルデータしてる");
-            IsReadMap = false;
 
 			// Episode "1" is always released.
 			if(_mapCell [i].episode_id.Equals ("1")) {
@@ -248,7 +248,7 @@ public class MapSceneController : SingletonMonoBehaviour<MapSceneController> {
 	{
 		MiniLoadnig.SetActive(true);
 		LoadingManager.Instance.ShowNetWorkLoading();
-		// On failure the callback does nothing, so both loading indicators stay visible.
+		// On failure the callback hides both loading indicators and shows the network error dialog.
 		this.MapAPI.RequestInit((isSuccess,_map) => {
 			if(isSuccess == true) {
 				Debug.Log (_map.ToString());
@@ -264,6 +264,9 @@ public class MapSceneController : SingletonMonoBehaviour<MapSceneController> {
 				SetMain();
 				return;
 			}
+			MiniLoadnig.SetActive(false);
+			LoadingManager.Instance.HideNetWorkLoading();
+			PopupManager.Instance.ShowNetWorkErrDialog();
 		});
 	}
 
@@ -285,6 +288,9 @@ public class MapSceneController : SingletonMonoBehaviour<MapSceneController> {
 				LoadingManager.Instance.HideNetWorkLoading();
 				return;
 			}
+			MiniLoadnig.SetActive(false);
+			LoadingManager.Instance.HideNetWorkLoading();
+			PopupManager.Instance.ShowNetWorkErrDialog();
 		});
 	}
 
