@@ -22,8 +22,8 @@ public class NeedLevel : MonoBehaviour {
 		if(10 <= level && level < 100)
 		{
 			S10.gameObject.SetActive(true);
-			this.S10.sprite = numbers[int.Parse(level.ToString().Substring(1,1))];
-			this.S1.sprite = numbers[int.Parse(level.ToString().Substring(0,1))];
+			this.S10.sprite = numbers[int.Parse(level.ToString().Substring(0,1))];
+			this.S1.sprite = numbers[int.Parse(level.ToString().Substring(1,1))];
 		}
 	}
 
