@@ -54,6 +54,7 @@ public class SatoriController : SingletonMonoBehaviour<SatoriController> {
 	private IEnumerator TextRender(){
 
 		//シナリオをズラっと表示する(タップしたら次の文へ移行する)
+		touchno = 0;
 		for(int i = 0; i < text.Length; i++){
 			savetext = text[i].message;
 			SatoriMessageBaloon.GetComponent<StoryBaloonController>().MessageReading(text[i].message);
