@@ -103,7 +103,7 @@ public class SoundEffectPlayer : MonoBehaviour {
 			// The volume is read again on every play, so a changed setting applies to the next
 			// effect without a restart.
 			As.volume = PlayerPrefs.GetFloat("effect");
-			As.loop = false;
+			if(!As.isPlaying) As.loop = false;
 			// PlayOneShot lets short effects overlap, but because As.volume is shared, a new
 			// volume also changes one-shots still playing.
 			As.PlayOneShot(clip);
