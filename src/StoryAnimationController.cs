@@ -76,9 +76,12 @@ public class StoryAnimationController : MonoBehaviour {
 	/// </summary>
 	public void PlayAnimation(TStory story){
 		// These two are scene objects switched on by ids "3" and "15", not children made here.
-		// They are hidden on every line so they never outlive the line that started them.
-		SAKUYA.SetActive (false);
-		SYUCHUU.SetActive (false);
+		// They are hidden on every line except one repeating the running id, so they never
+		// outlive the line that started them.
+		if (story.story_animation_id == "0" || story.story_animation_id != this.continueanimeflg.ToString ()) {
+			SAKUYA.SetActive (false);
+			SYUCHUU.SetActive (false);
+		}
 		// Id "0" resets the flag to 0 and clears the effects. The same-id check below then also
 		// sees "0" and returns, so "0" only ever clears.
 		if (story.story_animation_id == "0") {
@@ -94,8 +97,9 @@ public class StoryAnimationController : MonoBehaviour {
 			return;
 		}
 		// Any id that is not handled below still reaches this line, so effects are cleared and the
-		// flag is left as it was.
+		// flag is reset to 0.
 		this.RemoveScroll ();
+		this.continueanimeflg = 0;
 		if (story.story_animation_id == "1") {
 			Debug.Log("アニメ再生");
 			GameObject scrollParent = Instantiate (TATSUMAKI) as GameObject;
@@ -205,8 +209,8 @@ public class StoryAnimationController : MonoBehaviour {
 			continueanimeflg = 13;
 		}
 		if (story.story_animation_id == "14") {
-			// Id "14" only clears and logs. The flag keeps the previous id, so after it, a line
-			// carrying that earlier id is still skipped even though nothing is showing.
+			// Id "14" only clears and logs. The flag stays 0, so a later line carrying the earlier
+			// id plays it again.
 			Debug.Log("転換スタート");
 		}
 		if (story.story_animation_id == "15") {
