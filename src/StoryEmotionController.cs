@@ -311,7 +311,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(187, 582);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("7n"))
+                    if (chara.Substring(0, 1).Equals("7"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(160, 722);
                         if (zoom.Equals("1"))
