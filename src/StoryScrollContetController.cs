@@ -208,7 +208,8 @@ public class StoryScrollContetController : MonoBehaviour {
 		{
 			if(!episodes.can_read.Equals("1"))
 			{
-				this.LoadKareStory(this.episodes);
+				PopupManager.Instance.ShowAlert("まだ読めないよ", "前のお話を読むと解放されるよ！","OK", (isSuccess) => {
+				});
 				return;
 			}
 		}

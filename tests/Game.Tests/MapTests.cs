@@ -182,7 +182,13 @@ namespace Game.Tests
 				h.Run(() => h.Sent("chara_map.php", "chara_id", "1") && Live<MapSceneController>().episodes != null);
 				StoryScrollViewController list = Field<StoryScrollViewController>(Live<MapSceneController>(), "KareStorys");
 				Assert.Equal("30%", Field<GameObject>(list, "CharactorControll").GetComponent<CharaEpisodeSelectListController>().LevelPerText.text);
-				StoryScrollContetController row = list.gameObject.GetComponentInChildren<StoryScrollContetController>();
+				StoryScrollContetController[] rows = list.gameObject.GetComponentsInChildren<StoryScrollContetController>(false);
+				// The second episode is not readable yet: it is refused, and the map stays.
+				rows[1].SelectStory();
+				Player.Step(30);
+				Assert.Equal("前のお話を読むと解放されるよ！", PopupManager.Instance.AlertBody.text);
+				Assert.Equal("Map", Player.ActiveScene);
+				StoryScrollContetController row = rows[0];
 				Assert.Equal("はじめての約束", TextOf(row, "StoryTitle"));
 				row.SelectStory();
 				h.Run(() => Player.ActiveScene == "KareStory");
