@@ -68,7 +68,7 @@ public class StoryScrollViewController : MonoBehaviour {
 			//分子の数<4の時ストーリー最終までスクロ-ルした場合
 			if(this.list.chapter[chapter].map_cell.Length - scroll_position<4)
 			{
-				scroll_position = this.list.chapter[chapter].map_cell.Length - 4;
+				scroll_position = Mathf.Max(0, this.list.chapter[chapter].map_cell.Length - 4);
 			}
 
 			StartCoroutine(SetScrollPosition(scroll_position));
