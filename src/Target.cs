@@ -40,6 +40,7 @@ public class Target : MonoBehaviour {
 	private float alfa = 1.0f;
 	private float speed = 0.5f;
 	private int kira_per;
+	private bool scored = false;
 
 	// Use this for initialization
 	void Start () {
@@ -161,8 +162,9 @@ public class Target : MonoBehaviour {
 		this.gameObject.transform.localScale = new Vector3(org_vec.x * 1.2f,org_vec.y * 1.2f,0);
 		yield return new WaitForSeconds (0.1f);
 		this.gameObject.transform.localScale = new Vector3(org_vec.x,org_vec.y,0);
-		// The score is awarded after the 0.1 second pulse, on each tap that finds hp below 1.
-		if (hp < 1) {
+		// The score is awarded once, after the 0.1 second pulse, by the first tap that finds hp below 1.
+		if (hp < 1 && !scored) {
+			scored = true;
 			FindObjectOfType<Game> ().AddScore (score ,false);
 			if (this.gameObject != null) {
 				var random = UnityEngine.Random.Range (1, 100);
