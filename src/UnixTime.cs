@@ -22,7 +22,7 @@ public static class UnixTime
 	public static float DiffFromNow2StringTime(string value)
 	{
 		// 変換して時差の分ひく
-		var diff = FromDateTime(String2DateTime(value).AddHours(-9)) - Now();
+		var diff = FromDateTime(DateTime.SpecifyKind(String2DateTime(value), DateTimeKind.Utc).AddHours(-9)) - Now();
 		// Seconds from now until the given time, positive while it lies ahead (3600 for one hour);
 		// the long is narrowed to float.
 		return diff;
