@@ -325,6 +325,7 @@ public class UserStatusManager : SingletonMonoBehaviour<UserStatusManager> {
 
 					SingletonMonoBehaviour<LoadingManager>.Instance.HideMiniLoading ();
 				} else {
+					SingletonMonoBehaviour<LoadingManager>.Instance.HideMiniLoading ();
 					SingletonMonoBehaviour<PopupManager>.Instance.ShowNetWorkErrDialog ();
 				}
 		}));

@@ -242,6 +242,15 @@ namespace Game.Tests
 				Player.Step(10);
 				h.Call("PopupManager.OnPressAcceptBtn");
 				h.Run(() => h.Sent("user_status.php", "add_share_item", "1"));
+
+				// A maintenance notice in place of the status fails the request: the loading goes and the error dialog opens.
+				h.Server.SetReply("user_status", "mente");
+				h.Call("ScreenshotUtill.saveScreenshot");
+				h.Run(() => PopupManager.Instance.SelectTitle.text == "Twitter投稿", 120);
+				Player.Step(10);
+				h.Call("PopupManager.OnPressAcceptBtn");
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "通信エラー", 120);
+				Assert.False(LoadingManager.Instance.MiniLoading.activeSelf);
 			}
 		}
 	}
