@@ -163,7 +163,7 @@ public class AlbumDetailController : MonoBehaviour {
 			}
 			string clipName = VoiceClipList [PlayCount];
 			cachingLoadAssetBundle.LoadAssetBundle ("https://game-server.example/assets/voice/" + clipName, clipName, 1, (isSuccess, bundle) => {
-				if (isSuccess) {
+				if (isSuccess && bundle != null) {
 					// The clip name is taken when the tap happens, so later changes to PlayCount
 					// do not affect this load.
 					VoicePlayer.instance.PlayVoice (bundle.LoadAsset<AudioClip> (clipName));

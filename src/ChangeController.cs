@@ -405,7 +405,7 @@ public class ChangeController : MonoBehaviour {
 	private void Set(CharaItem voice){
         if (voice.file_name != null) {
             cachingLoadAssetBundle.LoadAssetBundle("https://assets.example/assets/voice/" + voice.file_name, voice.file_name, 1, (isSuccess, bundle) => {
-                if (isSuccess) {
+                if (isSuccess && bundle != null) {
                     VoicePlayer.instance.PlayVoice(bundle.LoadAsset<AudioClip>(voice.file_name));
                     bundle = null;
                 }
@@ -435,7 +435,7 @@ public class ChangeController : MonoBehaviour {
 
 		if(item.file_name != null){
 			cachingLoadAssetBundle.LoadAssetBundle("https://assets.example/assets/voice/"+item.file_name,item.file_name, 1, (isSuccess, bundle) => {
-				if(isSuccess){
+				if(isSuccess && bundle != null){
 					VoicePlayer.instance.PlayVoice(bundle.LoadAsset<AudioClip>(item.file_name));
 					bundle = null;
 				}

@@ -41,7 +41,7 @@ public class CollectionVoice : MonoBehaviour {
 		}
 		string assetName = talk.file_name;
 		cachingLoadAssetBundle.LoadAssetBundle("https://assets.example/assets/voice/",assetName, 1, delegate (bool isSuccess, AssetBundle bundle) {
-			if(isSuccess){
+			if(isSuccess && bundle != null){
 				string name = string.Empty;
 				foreach (var n in bundle.GetAllAssetNames()) {
 					name = n;

@@ -549,7 +549,7 @@ public class MypagePopupController : MonoBehaviour {
             // The bundle and the clip inside it share the same file name, and the clip plays only
             // if the load succeeds.
             cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/" + fileName, fileName, 1, (isSuccess, bundle) => {
-                if(isSuccess) {
+                if(isSuccess && bundle != null) {
                     VoicePlayer.instance.PlayVoice(bundle.LoadAsset<AudioClip>(fileName));
                     bundle = null;
                 }

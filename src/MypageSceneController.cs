@@ -213,7 +213,7 @@ public class MypageSceneController : MonoBehaviour
             // the screen silent and shows no bubble.
             cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
             {
-                if (isSuccess)
+                if (isSuccess && bundle != null)
                 {
                     string filepath = string.Empty;
                     // Only the last asset name is kept, so each voice bundle is expected to hold a
@@ -248,7 +248,7 @@ public class MypageSceneController : MonoBehaviour
                 cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
                 {
 
-                    if (isSuccess)
+                    if (isSuccess && bundle != null)
                     {
                         string filepath = string.Empty;
                         foreach (string name in bundle.GetAllAssetNames())
@@ -339,7 +339,7 @@ public class MypageSceneController : MonoBehaviour
 
             cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
             {
-                if (isSuccess)
+                if (isSuccess && bundle != null)
                 {
 
                     string filepath = string.Empty;
@@ -372,7 +372,7 @@ public class MypageSceneController : MonoBehaviour
 
                 cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
                 {
-                    if (isSuccess)
+                    if (isSuccess && bundle != null)
                     {
                         string filepath = string.Empty;
                         foreach (string name in bundle.GetAllAssetNames())
@@ -461,7 +461,7 @@ public class MypageSceneController : MonoBehaviour
             cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
             {
 
-                if (isSuccess)
+                if (isSuccess && bundle != null)
                 {
                     string filepath = string.Empty;
                     foreach (string name in bundle.GetAllAssetNames())
@@ -492,7 +492,7 @@ public class MypageSceneController : MonoBehaviour
 
                 cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
                 {
-                    if (isSuccess)
+                    if (isSuccess && bundle != null)
                     {
                         string filepath = string.Empty;
                         foreach (string name in bundle.GetAllAssetNames())
@@ -815,7 +815,7 @@ public class MypageSceneController : MonoBehaviour
 
         cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/voice/", filename, 1, (isSuccess, bundle) =>
         {
-            if (isSuccess)
+            if (isSuccess && bundle != null)
             {
                
                 string filepath = string.Empty;

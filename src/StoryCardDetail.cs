@@ -73,7 +73,7 @@ public class StoryCardDetail : MonoBehaviour {
 		}
 		string filename = card.voice;
 		cachingLoadAssetBundle.LoadAssetBundle("https://cdn.example/assets/voice/", filename, 1, (isSuccess, bundle) => {
-			if (isSuccess) {
+			if (isSuccess && bundle != null) {
 				string objname = string.Empty;
 				foreach (string o in bundle.GetAllAssetNames()) {
 					objname = o;
