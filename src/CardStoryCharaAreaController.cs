@@ -178,8 +178,8 @@ public class CardStoryCharaAreaController : MonoBehaviour
 
 		// Zoom coroutines are started after the fade coroutines. Each fade has already run up to
 		// its first wait, so any fadeflg value set before that wait is visible to CharaZoomOut.
-		// Any zoom value other than "1" or "0" starts no zoom coroutine. In that case, nothing in
-		// this class turns touch input back on after a fade.
+		// Any zoom value other than "1" or "0" starts no zoom coroutine; touch input is then
+		// turned back on here.
 		if (story.zoom.Equals("1")) {
 			Debug.Log("<color=yallow>MEYHOD *#CharaZoomIn#* " + story.method + "</color>");
 			StartCoroutine("CharaZoomIn");
@@ -189,6 +189,9 @@ public class CardStoryCharaAreaController : MonoBehaviour
 		else if(story.zoom.Equals("0")) {
 			Debug.Log("<color=yallow>MEYHOD *#CharaZoomOut#* " + story.method + "</color>");
 			StartCoroutine("CharaZoomOut");
+		}
+		else {
+			CardStoryController.Instance.TouchScreen.SetActive(true);
 		}
 	}
 

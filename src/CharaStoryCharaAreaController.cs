@@ -57,7 +57,7 @@ public class CharaStoryCharaAreaController : MonoBehaviour {
 
 		// Only chara[0] is used for the per-character offsets below. For example, "10-2" gives
 		// chara[0] = "10".
-		chara = story.chara.Split('-');
+		chara = (story.chara ?? "").Split('-');
 		name = story.name;
 
 		zoomflg = story.zoom;

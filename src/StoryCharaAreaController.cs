@@ -47,10 +47,9 @@ public class StoryCharaAreaController : MonoBehaviour
         story = story_;
         fadeflg = 2;
 
-        // The parts are split on '-' and only the first part, chara[0], is read later. story.chara
-        // must not be null here, even in the two-character modes where it may be empty. An empty
-        // string gives [""], which matches none of the digit checks below.
-        chara = story.chara.Split('-');
+        // The parts are split on '-' and only the first part, chara[0], is read later. A null or
+        // empty story.chara gives [""], which matches none of the digit checks below.
+        chara = (story.chara ?? "").Split('-');
         name = story.name;
         zoomflg = story.zoom;
 
@@ -175,14 +174,18 @@ public class StoryCharaAreaController : MonoBehaviour
         if (story.zoom.Equals("1"))
         {
             Debug.Log("<color=yallow>MEYHOD *#CharaZoomIn#* " + story.method + "</color>");
-            // The zoom coroutines are the only code here that re-enables TouchScreen after the
-            // fades disable it. If zoom is neither "1" nor "0", taps stay blocked by this call.
+            // The zoom coroutines re-enable TouchScreen after the fades disable it; with no zoom
+            // it is re-enabled here.
             StartCoroutine("CharaZoomIn");
         }
         else if (story.zoom.Equals("0"))
         {
             Debug.Log("<color=yallow>MEYHOD *#CharaZoomOut#* " + story.method + "</color>");
             StartCoroutine("CharaZoomOut");
+        }
+        else
+        {
+            SingletonMonoBehaviour<StoryController>.Instance.TouchScreen.SetActive(true);
         }
     }
 
