@@ -324,13 +324,9 @@ public class LimitedGachaController : MonoBehaviour {
 							// top.
 							gachaMainImgList[i].transform.SetAsFirstSibling();
 
-							isDownloading = false;
 							sp = null;
-						} else {
-							// On failure isDownloading stays true, so the wait loop below never
-							// exits and no banner is shown.
-							return;
 						}
+						isDownloading = false;
 					});
 
 					while (isDownloading) {
@@ -338,12 +334,13 @@ public class LimitedGachaController : MonoBehaviour {
 					}
 				}
 
+				gachaMainImgList = System.Array.FindAll(gachaMainImgList, img => img != null);
 				// With several banners they rotate; with exactly one it is simply shown.
 				if (gachaMainImgList.Length > 1) {
 					Debug.Log(gachaMainImgList.Length);
 					StartCoroutine(GachaMainFadeSwitch(gachaMainImgList));
 					isShowMain = true;
-				} else {
+				} else if (gachaMainImgList.Length == 1) {
 					gachaMainImgList[0].SetActive(true);
 					isShowMain = true;
 				}

@@ -238,8 +238,8 @@ public class SpecialSalePopupContoroller : MonoBehaviour
                 {
                     this.DrewSprites[i] = sp;
                     sp = null;
-                    isDownloading = false;
                 }
+                isDownloading = false;
             });
 
             while (isDownloading)
