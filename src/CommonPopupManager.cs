@@ -123,7 +123,14 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 	/// <summary>
 	/// Bg fades in only when inactive, so a second popup reuses the background already showing.
 	/// </summary>
+	private Coroutine bgHideRoutine;
+
 	public void viewBg() {
+		if (bgHideRoutine != null) {
+			StopCoroutine(bgHideRoutine);
+			bgHideRoutine = null;
+			Bg.SetActive(false);
+		}
 		if (!Bg.activeSelf) {
 			Bg.SetActive(true);
 			StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 0f, 1f, 1f, 1f, 0.2f, null));
@@ -132,7 +139,8 @@ public class CommonPopupManager : SingletonMonoBehaviour<CommonPopupManager> {
 
 	private void hiddenBg() {
 		if (Bg.activeSelf) {
-			StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1f, 0f, 1f, 1f, 0.15f, () => {
+			bgHideRoutine = StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1f, 0f, 1f, 1f, 0.15f, () => {
+				bgHideRoutine = null;
 				Bg.SetActive(false);
 			}));
 		}

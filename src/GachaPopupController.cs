@@ -20,7 +20,14 @@ public class GachaPopupController : MonoBehaviour {
     public GameObject ItemGetSinglePopup;
     public GameObject ItemGetFivePopup;
 
+    private Coroutine bgHideRoutine;
+
     public void ShowBg () {
+        if (bgHideRoutine != null) {
+            StopCoroutine(bgHideRoutine);
+            bgHideRoutine = null;
+            Bg.SetActive(false);
+        }
         // The guard keeps a second popup (such as the details over the list) from restarting the
         // fade on a background that is already shown.
         if (Bg.activeSelf == false) {
@@ -32,7 +39,8 @@ public class GachaPopupController : MonoBehaviour {
 
     public void HideBg () {
         if (Bg.activeSelf == true) {
-            StartCoroutine(this.DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1f, 0f, 1f, 1f, 0.15f, delegate () {
+            bgHideRoutine = StartCoroutine(this.DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1f, 0f, 1f, 1f, 0.15f, delegate () {
+                bgHideRoutine = null;
                 Bg.SetActive(false);
                 SetDefaultAlphaScale(Bg);
             }));

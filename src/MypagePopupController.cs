@@ -73,8 +73,15 @@ public class MypagePopupController : MonoBehaviour {
         }));
     }
 
+    private Coroutine bgHideRoutine;
+
     //全体の背景出す
     public void ShowBg() {
+        if(bgHideRoutine != null) {
+            StopCoroutine(bgHideRoutine);
+            bgHideRoutine = null;
+            Bg.SetActive(false);
+        }
         // Bg is shared by stacked popups. The fade is skipped while it is already visible, so
         // opening a second popup over the first does not reset it to alpha 0.
         if(!Bg.activeSelf) {
@@ -85,10 +92,10 @@ public class MypagePopupController : MonoBehaviour {
 
     //全体の背景チョイ消し
     public void HideBg() {
-        // Bg is only deactivated in the callback, so a ShowBg during the 0.15 s fade-out sees it
-        // as active and does nothing.
+        // Bg is only deactivated in the callback; a ShowBg during the 0.15 s fade-out stops it.
         if(Bg.activeSelf) {
-            StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1, 0, 1, 1, 0.15f, () => {
+            bgHideRoutine = StartCoroutine(DoLerpAlphaScale(Bg.GetComponent<CanvasGroup>(), 1, 0, 1, 1, 0.15f, () => {
+                bgHideRoutine = null;
                 Bg.SetActive(false);
             }));
         }
