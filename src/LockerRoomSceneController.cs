@@ -1060,6 +1060,12 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
                 callback(true);
 
             }
+            else
+            {
+                SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+                AvatorMiniLoading.SetActive (false);
+                callback(false);
+            }
 
         });
 
@@ -1109,6 +1115,11 @@ public class LockerRoomSceneController : SingletonMonoBehaviour<LockerRoomSceneC
 
 				AvatorMiniLoading.SetActive (false);
 
+            }
+            else
+            {
+                SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
+                AvatorMiniLoading.SetActive (false);
             }
 
         });

@@ -1254,7 +1254,7 @@ public class MypageSceneController : MonoBehaviour
         // セットするスプライトの選択
 
         string chara = charaname.ToString();
-        // The network indicator is hidden only in the success branch.
+        // The network indicator is hidden whether or not the image arrives.
         SingletonMonoBehaviour<LoadingManager>.Instance.ShowNetWorkLoading();
         LoadImageProgress.Instance.ContinueRequest(6, filename, (isSuccess, result) =>
         {
@@ -1270,6 +1270,10 @@ public class MypageSceneController : MonoBehaviour
 
                    
                 
+            }
+            else
+            {
+                SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading();
             }
 
         });
