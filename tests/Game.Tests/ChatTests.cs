@@ -8,7 +8,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J19 group talk, J20 free talk (and J06's end in it), J22 skip drink, J39 screenshot share, on the chat socket of the server stand-in.</summary>
+	/// <summary>Group talk, free talk (and the tutorial's end in it), skip drink, screenshot share, on the chat socket of the server stand-in.</summary>
 	public class ChatTests
 	{
 		/// <summary>Splash and Top (registration, top.php), then the talk scene with its room list built.</summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// J14 the character book, J15 a card's detail, feeding and card story, J16 my-page voices, J41 the character profile.
+	/// The character book, a card's detail, feeding and card story, my-page voices, the character profile.
 	/// </summary>
 	public class CollectionTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J24 gacha, J25 my page gacha tab, J26 gacha result, J27 exchange.</summary>
+	/// <summary>Gacha, my page gacha tab, gacha result, exchange.</summary>
 	public class GachaTests
 	{
 		/// <summary>Splash to Top (Me and top.php's status) with the player's record set first, then the scene.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// J17 dressing the avatar and J18 the my-page layout (scene LockerRoom), J38 changing the partner on my page.
+	/// Dressing the avatar and the my-page layout (scene LockerRoom), changing the partner on my page.
 	/// </summary>
 	public class LockerRoomTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J10 map and episode tickets, J12 story tab, J13 character stories, J40 album.</summary>
+	/// <summary>Map and episode tickets, story tab, character stories, album.</summary>
 	public class MapTests
 	{
 		/// <summary>Splash to Top (Me and top.php's status), then the Map scene with its chapter shown.</summary>

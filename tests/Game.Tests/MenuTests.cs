@@ -8,7 +8,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J32 news, J33 help, J34 settings, J35 other menu (popups from my page's footer and menu); J42 push registration, J43 advertising id (at the start).</summary>
+	/// <summary>News, help, settings, other menu (popups from my page's footer and menu); push registration, advertising id (at the start).</summary>
 	public class MenuTests
 	{
 		/// <summary>Splash, Top, then the start button with a name already set leads to Mypage, where the footer's menu opens.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J23: the mini game (scene Game): enemies from mini_game.php, hits where the tapped character meets them, the MP and key gauges, the key get.</summary>
+	/// <summary>The mini game (scene Game): enemies from mini_game.php, hits where the tapped character meets them, the MP and key gauges, the key get.</summary>
 	public class MiniGameTests
 	{
 		/// <summary>Splash and Top as the game starts (Me and top.php's status), then Game with the stage's two first enemies; mp and key gauge as saved before.</summary>

@@ -7,7 +7,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J07 my page, J06 tutorial, J08 login bonus, J09 beginner missions, J44 level-up and system notices.</summary>
+	/// <summary>My page, tutorial, login bonus, beginner missions, level-up and system notices.</summary>
 	public class MypageTests
 	{
 		/// <summary>A field the scene sets (serialized, maybe private).</summary>

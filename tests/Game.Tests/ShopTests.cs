@@ -8,7 +8,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J28 buy jewels, J29 drinks shop, J30 special sale, J31 presents, J37 use candy.</summary>
+	/// <summary>Buy jewels, drinks shop, special sale, presents, use candy.</summary>
 	public class ShopTests
 	{
 		/// <summary>The requests of that endpoint that reached the server so far.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J01: the start (Splash) registers the device and moves on to Top.</summary>
+	/// <summary>The start (Splash) registers the device and moves on to Top.</summary>
 	public class StartTests
 	{
 		[Fact]

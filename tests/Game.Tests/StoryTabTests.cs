@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J12 story tab on my page, J40 album, and the choice of a kare story.</summary>
+	/// <summary>Story tab on my page, album, and the choice of a kare story.</summary>
 	public class StoryTabTests
 	{
 		/// <summary>A returning player (tutorial done, name set): Splash, Top, start, Mypage with the characters' status loaded.</summary>

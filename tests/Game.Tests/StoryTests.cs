@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J04 the prologue (digest) and J11 a main-story episode, played in the Story scene.</summary>
+	/// <summary>The prologue (digest) and a main-story episode, played in the Story scene.</summary>
 	public class StoryTests
 	{
 		static StoryBaloonController Balloon()

@@ -8,7 +8,7 @@ using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
-	/// <summary>J21: the pushed talk from my page, the collection's chat with its phone call, the talk scene's group list, and the talk reply's error path.</summary>
+	/// <summary>The pushed talk from my page, the collection's chat with its phone call, the talk scene's group list, and the talk reply's error path.</summary>
 	public class TalkTests
 	{
 		/// <summary>The pushed talk and its flags live on across scenes (statics): each test starts with none queued.</summary>

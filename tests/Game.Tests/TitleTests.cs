@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J02 title screen, J03 first-run download, J05 profile set-up, J36 takeover password.</summary>
+	/// <summary>Title screen, first-run download, profile set-up, takeover password.</summary>
 	public class TitleTests
 	{
 		/// <summary>Starts as play does: Splash registers the device and leads to Top, whose init reply is then set.</summary>
