@@ -114,10 +114,8 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = null;
-				try {
-					us = JsonMapper.ToObject<UserStatus>(www.text);
-				} catch (System.Exception) {
+				UserStatus us;
+				if (!TryParse(www.text, out us)) {
 					callback(false);
 					yield break;
 				}
@@ -157,10 +155,8 @@ namespace Api
 			// status is both stored and handed back to the caller.
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = null;
-				try {
-					us = JsonMapper.ToObject<UserStatus>(www.text);
-				} catch (System.Exception) {
+				UserStatus us;
+				if (!TryParse(www.text, out us)) {
 					callback(false, null);
 					yield break;
 				}
@@ -187,10 +183,8 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				UserStatus us = null;
-				try {
-					us = JsonMapper.ToObject<UserStatus>(www.text);
-				} catch (System.Exception) {
+				UserStatus us;
+				if (!TryParse(www.text, out us)) {
 					callback(false);
 					yield break;
 				}
@@ -225,10 +219,8 @@ namespace Api
 
 			if (www.error == null) {
 				Debug.Log (www.text);
-				Badge badges = null;
-				try {
-					badges = JsonMapper.ToObject<Badge>(www.text);
-				} catch (System.Exception) {
+				Badge badges;
+				if (!TryParse(www.text, out badges)) {
 					callback(false);
 					yield break;
 				}
@@ -288,6 +280,21 @@ namespace Api
 				}
 			} else {
 				callback(false);
+			}
+		}
+
+		/// <summary>
+		/// A reply that is not the expected JSON (such as "mente" or "update") gives false, so the
+		/// caller's callback is told of the failure.
+		/// </summary>
+		private static bool TryParse<T>(string text, out T value)
+		{
+			try {
+				value = JsonMapper.ToObject<T>(text);
+				return true;
+			} catch (System.Exception) {
+				value = default(T);
+				return false;
 			}
 		}
 
