@@ -385,9 +385,6 @@ public class CollectionSceneController : MonoBehaviour {
 							FindObjectOfType<CollectionSceneController> ().TappedChractorCardDetail ();
 							FindObjectOfType<CollectionPopup> ().Bg.SetActive (true);
 							SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading ();
-							SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory = null;
-							SingletonMonoBehaviour<DataManeger>.Instance.CharaIdBackCardStory = null;
-							SingletonMonoBehaviour<DataManeger>.Instance.SceneBackCardStory = null;
 							found = true;
 							break;
 						}
@@ -397,10 +394,10 @@ public class CollectionSceneController : MonoBehaviour {
 					SingletonMonoBehaviour<LoadingManager>.Instance.HideNetWorkLoading ();
 					Content.SetActive (true);
 					CollectionPopup.instance.hiddenBg ();
-					SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory = null;
-					SingletonMonoBehaviour<DataManeger>.Instance.CharaIdBackCardStory = null;
-					SingletonMonoBehaviour<DataManeger>.Instance.SceneBackCardStory = null;
 				}
+				SingletonMonoBehaviour<DataManeger>.Instance.CardIdBackCardStory = null;
+				SingletonMonoBehaviour<DataManeger>.Instance.CharaIdBackCardStory = null;
+				SingletonMonoBehaviour<DataManeger>.Instance.SceneBackCardStory = null;
 			});
 		}
 			
