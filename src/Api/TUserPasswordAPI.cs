@@ -49,10 +49,20 @@ namespace Api{
 			WWW www = new WWW("https://game-api.example/api/v2/t_user_password.php", form);
 			yield return www;
 
-			// There is no check for "mente", "update" or "custom:". Those replies go straight to
-			// JSON parsing and would throw.
 			if (www.error == null) {
 				Debug.Log ("TUserPasswordAPI Success");
+				if (www.text.Equals ("mente")) {
+					PopupManager.Instance.ShowNowMaintenanceDialog ();
+					yield break;
+				} else if (www.text.Equals ("update")) {
+					PopupManager.Instance.ShowAppUpdateDialog ();
+					yield break;
+				} else if (www.text.IndexOf ("custom:") >= 0) {
+					PopupManager.Instance.ShowAlert (string.Empty, www.text.Replace ("custom:", ""), "閉じる", (bool isAlertSuccess) => {
+						LoadingManager.Instance.LoadLevelAnime ("Splash");
+					});
+					yield break;
+				}
 				Restore restore = JsonMapper.ToObject<Restore>(www.text);
 				// Only takeover applies the restored user to Me. An empty t_user array is reported
 				// as failure with a null restore.

@@ -215,6 +215,13 @@ namespace Game.Tests
 				Assert.Equal("8Q3XK2PA", restore.Passwd.text);
 				h.Call("TopSceneController.OnClickRestoreCloseBtn");
 				h.Run(() => !restore.gameObject.activeSelf && !CommonPopupManager.Instance.Bg.activeSelf, 60);
+
+				// A maintenance notice in place of the reply opens the maintenance dialog.
+				h.Server.SetReply("t_user_password", "mente");
+				h.Call("TopSceneController.OnClickRestoreBtn");
+				h.Run(() => Harness.Shown(restore.gameObject));
+				h.Call("RestorePopup.OnTappedSetting");
+				h.Run(() => PopupManager.Instance.MentePopup.activeSelf, 120);
 			}
 		}
 
