@@ -220,18 +220,17 @@ public class GachaResultController : SingletonMonoBehaviour<GachaResultControlle
             Debug.Log("ファイルネーム" + results.t_item[i].file_name);
             cachingLoadAssetBundle.LoadAssetBundle("https://game.example/assets/item/assetbundle/", results.t_item[i].file_name, DataManeger.Instance.GetAsseteVersionByName(results.t_item[i].file_name), delegate (bool isSuccess, AssetBundle bundle)
             {
-                if (isSuccess)
+                if (isSuccess && bundle != null)
                 {
-                    imflg = 1;
                     // i is the loop variable captured by the callback; this relies on the callback
                     // running before the loop advances, which the wait below enforces.
                     gachaimages[i] = bundle.LoadAsset<Sprite>(results.t_item[i].file_name);
                     bundle = null;
                     Destroy(bundle);
                 }
+                imflg = 1;
             });
-            // Waits until the callback sets imflg; if a load fails, imflg stays 0 and this loop
-            // never ends.
+            // Waits until the callback sets imflg, which it does whether or not the load succeeded.
             while (imflg != 1)
             {
                 yield return 0;

@@ -65,7 +65,10 @@ namespace Game.Tests
 				Assert.Equal("90個", Popups.CoinBg.GetComponent<GachaCoinPopup>().AfterCoin.text);
 
 				h.Call("GachaPopupingController.GachaConfirmPopup");
-				h.Run(() => Player.ActiveScene == "GachaResult");
+				h.Run(() => h.Sent("gacha.php"));
+				// The result's item image cannot be loaded: the loading still ends with the start button.
+				h.Offline();
+				h.Run(() => Player.ActiveScene == "GachaResult" && Field<GameObject>(GachaResultController.Instance, "StartButton").activeSelf);
 				Assert.True(h.Sent("gacha.php", "gem", "1"));
 				Assert.True(h.Sent("gacha.php", "limit", "1"));
 				Assert.Equal("101", UserStatusManager.Instance.GetGachaResults().t_item[0].item_id);

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -48,6 +50,21 @@ namespace Game.Tests
 		public void Run(Func<bool> until, int maxFrames = 600)
 		{
 			Assert.True(Player.RunUntil(until, maxFrames), "condition not met; scene " + Player.ActiveScene + "\n" + Player.Dump());
+		}
+
+		/// <summary>Sends the game's requests to a closed loopback port, so that they fail as with no network; Online undoes it.</summary>
+		public void Offline()
+		{
+			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		}
+
+		public void Online()
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", Server.BaseUrl);
 		}
 
 		public object Call(string target, params string[] args)
