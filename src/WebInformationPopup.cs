@@ -142,12 +142,12 @@ public class WebInformationPopup : MonoBehaviour
                     (bool isSuccess, AssetBundle bundle) =>
                 {
                     // Successful access to AssetBundle
-                    if (isSuccess)
+                    if (isSuccess && bundle != null)
                     {
                         VoicePlayer.instance.PlayVoice(bundle.LoadAsset<AudioClip>(fileName));
                         bundle = null;
-                        isRun = false;
                     }
+                    isRun = false;
                 });
             }
         }

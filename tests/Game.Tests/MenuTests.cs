@@ -85,6 +85,11 @@ namespace Game.Tests
 				h.Run(() => Shown(menu.WebInformationPopupObj), 30);
 				Assert.Equal("https://app.game.example/help/index.php?uuid=" + Me.Instance.getUuId(), view.currentUrl);
 
+				// A voice the page asks for that cannot be loaded leaves the page's later messages working.
+				h.Offline();
+				view.SimulateMessage("uniwebview://audio?file_name=voice_1");
+				Player.Step(30);
+				h.Online();
 				view.SimulateMessage("uniwebview://transition?page=gacha");
 				h.Run(() => Player.ActiveScene == "Gacha", 300);
 				Assert.False(menu.WebInformationPopupObj.activeSelf);
