@@ -155,13 +155,12 @@ public class MiniGameSceneController : SingletonMonoBehaviour<MiniGameSceneContr
 
 	public void GetItem()
 	{
-		// The meter resets before the request is sent, so a failed request still loses the points.
-		Status.KeyGage = 0;
-
+		// The meter resets only when the key is granted, so a failed request keeps the points.
 		SingletonMonoBehaviour<LoadingManager>.Instance.ShowMiniLoading();
 		MiniGameAPI.RequestKeyGet((isSuccess, _keyGet) => {
 			if(isSuccess)
 			{
+				Status.KeyGage = 0;
 				ResultKeyGet(_keyGet);
 			}
 			else

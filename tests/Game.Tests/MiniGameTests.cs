@@ -108,6 +108,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AKeyRequestThatFailsKeepsTheGauge()
+		{
+			using (Harness h = new Harness())
+			{
+				LoadGame(h, 0, 99);
+				h.Offline();
+				HitOne(h, 0);
+				h.Run(() => PopupManager.Instance.AlertTitle.text == "通信エラー", 120);
+				Assert.True(MiniGameSceneController.Instance.KeyGage >= 100);
+				Assert.True(PlayerPrefs.GetInt("key_gage") >= 100);
+			}
+		}
+
+		[Fact]
 		public void WithoutMeTheGameGoesBackToSplash()
 		{
 			using (Harness h = new Harness())
