@@ -427,6 +427,9 @@ public class MypagePopupController : MonoBehaviour {
         ClosePopup(BeginnerMission);
         ShowBg();
 
+        SpHowTo.transform.Find("Bg1/UseCandyBtn").GetComponent<Button>().onClick.RemoveAllListeners();
+        SpHowTo.transform.Find("Bg2/ToTalkBtn").GetComponent<Button>().onClick.RemoveAllListeners();
+
         SpHowTo.transform.Find("Bg1/UseCandyBtn").GetComponent<Button>().onClick.AddListener(() => {
             ToUseCandy(SpHowTo);
         });
