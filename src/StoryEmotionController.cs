@@ -177,8 +177,9 @@ public class StoryEmotionController : MonoBehaviour
             {
                 case 1:
 
-                    // Only the first character of chara is compared, so ids such as "1", "12" and
-                    // "1x" all get the same row of positions. chara must hold at least one
+                    // Only the first character of chara is compared (the "10" row, checked last,
+                    // takes the whole id), so ids such as "1", "12" and "1x" all get the same row
+                    // of positions. chara must hold at least one
                     // character: Substring(0, 1) on an empty string throws
                     // ArgumentOutOfRangeException, and on null it throws NullReferenceException.
                     if (chara.Substring(0, 1).Equals("9"))
@@ -233,7 +234,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(146, 659);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(101, 632);
                         this.switchflg = true;
@@ -325,7 +326,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(191, 741);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(135, 721);
                         this.switchflg = true;
@@ -389,7 +390,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(126, 649);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(91, 622);
                         this.switchflg = true;
@@ -442,7 +443,7 @@ public class StoryEmotionController : MonoBehaviour
                     // Both conditions of this test go to one shared spot (187, 694). Changing it
                     // moves the icon for every character the test matches.
                     if (chara.Substring(0, 1).Equals("4") ||
-                         chara.Substring(0, 1).Equals("10"))
+                         chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(187, 694);
                         this.switchflg = true;
@@ -521,7 +522,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(172, 709);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(104, 721);
                         this.switchflg = true;
@@ -587,7 +588,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(202, 768);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(175, 718);
                         this.switchflg = true;
@@ -656,7 +657,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(156, 712);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(130, 689);
                         this.switchflg = true;
@@ -720,7 +721,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(226, 765);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(184, 729);
                         this.switchflg = true;
@@ -790,7 +791,7 @@ public class StoryEmotionController : MonoBehaviour
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(187, 733);
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(155, 688);
                         this.switchflg = true;
@@ -868,7 +869,7 @@ public class StoryEmotionController : MonoBehaviour
                         }
                         this.switchflg = true;
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionCenter.GetComponent<RectTransform>().anchoredPosition = new Vector2(144, 664);
                         this.switchflg = true;
@@ -913,7 +914,8 @@ public class StoryEmotionController : MonoBehaviour
                     // case.
                     this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(167, 515);
 
-                    // As in the centre layout, only the first character of chara is compared, and
+                    // As in the centre layout, only the first character of chara is compared (but
+                    // for "10"), and
                     // an empty chara throws at Substring.
                     if (chara.Substring(0, 1).Equals("1"))
                     {
@@ -947,7 +949,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(126, 693);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(99, 611);
                     }
@@ -997,7 +999,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(160, 772);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(143, 650);
                     }
@@ -1042,7 +1044,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(126, 694);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(90, 595);
                     }
@@ -1085,7 +1087,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(210, 722);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(191, 626);
                     }
@@ -1128,7 +1130,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(136, 739);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(109, 654);
                     }
@@ -1176,7 +1178,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(184, 784);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(153, 685);
                     }
@@ -1219,7 +1221,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(128, 747);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(97, 663);
                     }
@@ -1266,7 +1268,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(179, 810);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(169, 706);
                     }
@@ -1309,7 +1311,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(153, 747);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(131, 651);
                     }
@@ -1358,7 +1360,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(128, 724);
                     }
-                    if (chara.Substring(0, 1).Equals("10"))
+                    if (chara.Equals("10"))
                     {
                         this.EmotionLeft.GetComponent<RectTransform>().anchoredPosition = new Vector2(111, 606);
                     }
@@ -1423,7 +1425,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(126, 693);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(99, 611);
                     }
@@ -1472,7 +1474,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(160, 772);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(143, 650);
                     }
@@ -1518,7 +1520,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(126, 694);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(90, 595);
                     }
@@ -1565,7 +1567,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(210, 722);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(191, 626);
                     }
@@ -1614,7 +1616,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(136, 739);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(109, 654);
                     }
@@ -1661,7 +1663,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(184, 784);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(153, 685);
                     }
@@ -1708,7 +1710,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(128, 747);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(97, 663);
                     }
@@ -1755,7 +1757,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(179, 810);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(169, 706);
                     }
@@ -1803,7 +1805,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(153, 747);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(131, 651);
                     }
@@ -1850,7 +1852,7 @@ public class StoryEmotionController : MonoBehaviour
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(128, 724);
                     }
-                    if (chara2.Substring(0, 1).Equals("10"))
+                    if (chara2.Equals("10"))
                     {
                         this.EmotionRight.GetComponent<RectTransform>().anchoredPosition = new Vector2(111, 606);
                     }

@@ -108,6 +108,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheTenthCharactersEmotionTakesItsOwnSpot()
+		{
+			using (Harness h = new Harness())
+			{
+				string story = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "t_digest_story.json"));
+				h.Server.SetReply("t_digest_story", story.Replace("\"chara\":\"1\"", "\"chara\":\"10\""));
+				MapCell cell = new MapCell();
+				cell.episode_id = "1";
+				cell.chapter = "1";
+				cell.chapter_list = "1";
+				cell.is_read = "1";
+				cell.episode_name = "ダイジェストストーリー";
+				cell.episode_title = "ブロークン";
+				OpenStory(h, cell);
+				Tap(h, "夢を見ていた。");
+				GameObject center = (GameObject)typeof(StoryEmotionController).GetField("EmotionCenter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.GetValue(UnityEngine.Object.FindObjectOfType<StoryEmotionController>());
+				Assert.Equal(new Vector2(101, 632), center.GetComponent<RectTransform>().anchoredPosition);
+			}
+		}
+
+		[Fact]
 		public void MainEpisodePlaysItsLinesAndReportsItReadThenGoesToMap()
 		{
 			using (Harness h = new Harness())
