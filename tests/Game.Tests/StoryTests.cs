@@ -44,6 +44,20 @@ namespace Game.Tests
 			h.Load("Story", () => Text("Title") != "");
 		}
 
+		/// <summary>The prologue's episode as DownLoadSceneController.StartDidestStory leaves it.</summary>
+		static MapCell Prologue()
+		{
+			MapCell cell = new MapCell();
+			cell.can_read = "1";
+			cell.chapter = "1";
+			cell.chapter_list = "1";
+			cell.episode_id = "1";
+			cell.episode_name = "ダイジェストストーリー";
+			cell.episode_title = "ブロークン";
+			cell.is_read = "1";
+			return cell;
+		}
+
 		/// <summary>
 		/// A player past the prologue (DIGEST) opens map.json's second episode, unread, as MapPopupController.LoadStory
 		/// hands it on (normal route, no chapter title).
@@ -75,16 +89,7 @@ namespace Game.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				// The episode as DownLoadSceneController.StartDidestStory leaves it.
-				MapCell cell = new MapCell();
-				cell.can_read = "1";
-				cell.chapter = "1";
-				cell.chapter_list = "1";
-				cell.episode_id = "1";
-				cell.episode_name = "ダイジェストストーリー";
-				cell.episode_title = "ブロークン";
-				cell.is_read = "1";
-				OpenStory(h, cell);
+				OpenStory(h, Prologue());
 				Assert.True(h.Sent("t_digest_story.php", "episode_id", "1"));
 				Assert.False(h.Sent("t_story.php"));
 
@@ -114,14 +119,7 @@ namespace Game.Tests
 			{
 				string story = System.IO.File.ReadAllText(System.IO.Path.Combine(h.Server.DataDir, "t_digest_story.json"));
 				h.Server.SetReply("t_digest_story", story.Replace("\"chara\":\"1\"", "\"chara\":\"10\""));
-				MapCell cell = new MapCell();
-				cell.episode_id = "1";
-				cell.chapter = "1";
-				cell.chapter_list = "1";
-				cell.is_read = "1";
-				cell.episode_name = "ダイジェストストーリー";
-				cell.episode_title = "ブロークン";
-				OpenStory(h, cell);
+				OpenStory(h, Prologue());
 				Tap(h, "夢を見ていた。");
 				GameObject center = (GameObject)typeof(StoryEmotionController).GetField("EmotionCenter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
 					.GetValue(UnityEngine.Object.FindObjectOfType<StoryEmotionController>());
